@@ -1,0 +1,9 @@
+namespace Entities
+{
+    /// <summary>
+    /// Empty internal class with no members.
+    /// </summary>
+    class EntityRecommendationLib
+    {
+    }
+}

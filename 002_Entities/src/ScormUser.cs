@@ -1,0 +1,9 @@
+namespace Entities
+{
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    public class ScormUser
+    {
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using Dal.Idea;
+using Lucene.Net.Analysis;
+using Lucene.Net.Analysis.Standard;
+using Lucene.Net.Documents;
+using Lucene.Net.Index;
+using galrovex;
+using Field = Lucene.Net.Documents.Field;
+
+namespace kernel
+{
+    public class LuceneIndexer
+    {
+        private string _sFilePath;
+
+        #region Properties
+
+        public string FilePath
+        {
+            get { return _sFilePath; }
+            set { _sFilePath = value; }
+        }
+
+        #endregion
+
+        public LuceneIndexer()
+        {
+        }
+
+        public void IndexProject(int pProjectId)
+        {
+            var oWriter = new IndexWriter(_sFilePath, new StandardAnalyzer(), true);
+            var aProject = new Project(pProjectId);
+            var dtIdeas = DalIdea.GetIdeaIdFromAIdea(pProjectId).Tables["result"];
+            var dLength = dtIdeas.Rows.Count;
+            for (var i = 0; i < dLength; i++)
+            {
+                var iIdeaId = int.Parse(dtIdeas.Rows[i]["idea_id"].ToString());
+                var oDoc = Idea2Doc(iIdeaId);
+                oWriter.AddDocument(oDoc);
+            }
+
+            oWriter.Optimize();
+            oWriter.Close();
+        }
+
+        public void AddIdea(int pIdeaId)
+        {
+            //crear document de idea
+            var oWriter = new IndexWriter(_sFilePath, new StandardAnalyzer(), false);
+            var oDoc = Idea2Doc(pIdeaId);
+            oWriter.AddDocument(oDoc);
+            oWriter.Close();
+        }
+
+        public void DeleteIdea(int pIdeaId)
+        {
+            var oReader = IndexReader.Open(_sFilePath);
+            oReader.DeleteDocuments(new Term("id", pIdeaId.ToString()));
+            oReader.Close();
+        }
+
+        public void UpdateIdea(int pIdeaId)
+        {
+            if (CfgVar.LuceneResourceEnabled)
+            {
+                DeleteIdea(pIdeaId);
+                AddIdea(pIdeaId);
+            }
+        }
+
+        private Document Idea2Doc(int pIdeaId)
+        {
+            var o = new Idea(pIdeaId);
+            var oDoc = new Document();
+            var value = o.GetLuceneFlatValue();
+            oDoc.Add(new Field("id", pIdeaId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED));
+            oDoc.Add(new Field("content", value, Field.Store.NO, Field.Index.TOKENIZED));
+            return oDoc;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using log4net;
+using System;
+using System.Reflection;
+using System.Web;
+using System.Web.Http;
+using System.Web.Mvc;
+using System.Web.Routing;
+using System.Web.Security;
+using System.Web.SessionState;
+using WebActivatorEx;
+
+namespace WebApi2
+{
+	public class WebApiApplication : System.Web.HttpApplication
+	{
+		private static readonly ILog _log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
+		protected void Application_Start()
+		{
+			_log.Debug("WebApi start");
+			GlobalConfiguration.Configure(WebApiConfig.Register);
+			FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
+		}
+
+		protected void Application_BeginRequest(object sender, EventArgs e)
+		{
+			var url = ((HttpApplication)sender).Request.RawUrl;
+			_log.Debug($"Call {url}");
+			var contentType = HttpContext.Current.Request.ContentType;
+			if (!string.IsNullOrEmpty(contentType) && contentType.StartsWith("application/json"))
+			{
+				HttpContext.Current.Request.Headers.Set("Content-Type", "application/json");
+			}
+		}
+
+		protected void Application_End(object sender, EventArgs e)
+		{
+			_log.Debug("WebApi end");
+		}
+
+		protected void Application_Error(object sender, EventArgs e)
+		{
+			_log.Error(sender);
+		}
+	}
+}
