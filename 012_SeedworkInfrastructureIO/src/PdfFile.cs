@@ -1,5 +1,5 @@
-using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor;
 using System;
 using System.IO;
 using System.Text;
@@ -13,22 +13,22 @@ namespace SeedworkInfrastructure.IO
     /// </summary>
     public class PdfFile : IFile, IDisposable
     {
-        private readonly PdfReader _pdfReader = null;
+        private readonly PdfDocument _pdfReader = null;
 
         #region Constructor
         public PdfFile(byte[] stream)
         {
-            _pdfReader = new PdfReader(stream);
+            _pdfReader = PdfDocument.Open(stream);
         }
 
         public PdfFile(Stream stream)
         {
-            _pdfReader = new PdfReader(stream);
+            _pdfReader = PdfDocument.Open(stream);
         }
 
         public PdfFile(string pdfPath)
         {
-            _pdfReader= new PdfReader(pdfPath);
+            _pdfReader= PdfDocument.Open(pdfPath);
         }
         #endregion
 
@@ -42,13 +42,13 @@ namespace SeedworkInfrastructure.IO
             //See pdf read all the text from a pdf file
             // http://stackoverflow.com/questions/10664356/pdf-read-all-the-text-from-a-pdf-file
             StringBuilder docText= new StringBuilder();
-            // iTextSharp pages are 1-based, so the loop runs from 1 through NumberOfPages
+            // PdfPig pages are 1-based, so the loop runs from 1 through NumberOfPages
             // inclusive.
             for (int pageNumber = 1; pageNumber <= _pdfReader.NumberOfPages; pageNumber++)
             {
                 // Page texts are joined with no separator, so the last line of one page runs
                 // straight into the first line of the next.
-                docText.Append(PdfTextExtractor.GetTextFromPage(_pdfReader,pageNumber));
+                docText.Append(ContentOrderTextExtractor.GetText(_pdfReader.GetPage(pageNumber)));
             }
 
             return removeDiacritics ? DocumentHelper.RemoveDiacritics(docText.ToString()) : docText.ToString();
@@ -61,7 +61,7 @@ namespace SeedworkInfrastructure.IO
             {
                 // Each page is extracted separately here, so line numbers restart at 1 on every
                 // page.
-                var text = PdfTextExtractor.GetTextFromPage(_pdfReader, pageNumber);
+                var text = ContentOrderTextExtractor.GetText(_pdfReader.GetPage(pageNumber));
                 if (removeDiacritics)
                 {
                     text = DocumentHelper.RemoveDiacritics(text);
@@ -69,7 +69,7 @@ namespace SeedworkInfrastructure.IO
                 var pageDocument = new DocumentFile.Page();
                 pageDocument.PageNumber = pageNumber;
                 // Same line split as the text file: CRLF or LF, with empty lines kept.
-                var items = text.Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.None);
+                var items = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
                 for (int i = 0; i < items.Length; i++)
                 {
                     var lineItem = new DocumentFile.Page.Line();

@@ -14,10 +14,9 @@ namespace SeedworkInfrastructure.IO
         }
         public TxtFile(byte[] stream)
         {
-            // The encoding comes from a leading byte order mark; the mark's bytes stay in the
-            // buffer and are decoded with the rest.
+            // The encoding comes from a leading byte order mark; the mark itself is not text.
             Encoding encoding = DocumentHelper.GetFileEncoding(stream);
-            this._text = encoding.GetString(stream);
+            this._text = encoding.GetString(stream).TrimStart('\uFEFF');
         }
 
         public string GetContentText(bool removeDiacritics = true)
@@ -41,7 +40,7 @@ namespace SeedworkInfrastructure.IO
             // Splitting on CRLF first keeps Windows line endings from leaving a stray carriage
             // return; plain LF is split too. StringSplitOptions.None keeps empty lines, so
             // numbering matches the source: "a\r\n\r\nb" gives three lines, the middle one empty.
-            var items = fileText.Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.None);
+            var items = fileText.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
             for (int i = 0; i < items.Length; i++)
             {
                 var lineItem = new DocumentFile.Page.Line();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Seedwork.Infrastructure.Api.Exceptions;
 using SeedworkInfrastructure.Lucca.Object;
 
 namespace SeedworkInfrastructure.Lucca

@@ -58,14 +58,13 @@ namespace SeedworkInfrastructure.IO.Helpers
             }
             else if (file.Length >= 2 && file[0] == 0xfe && file[1] == 0xff)
             {
-                // Bytes FE FF mark big-endian UTF-16, but Encoding.Unicode decodes little-endian.
-                return System.Text.Encoding.Unicode;
+                // Bytes FE FF mark big-endian UTF-16.
+                return System.Text.Encoding.BigEndianUnicode;
             }
             else if (file.Length >= 4 && file[0] == 0 && file[1] == 0 && file[2] == 0xfe && file[3] == 0xff)
             {
-                // The UTF-32 big-endian mark 00 00 FE FF is decoded with Encoding.UTF32, which is
-                // little-endian.
-                return System.Text.Encoding.UTF32;
+                // The UTF-32 big-endian mark 00 00 FE FF.
+                return new System.Text.UTF32Encoding(true, true);
             }
             else if (file.Length >= 3 && file[0] == 0x2b && file[1] == 0x2f && file[2] == 0x76)
             {
