@@ -1,9 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using Socle.DomainModel.Core.ProjectBlock;
-using Socle.DomainModel.Content.DocumentBlock;
 using Socle.DomainModel.Content.ResourceBlock;
-using Socle.DomainModel.Core.CategoryBlock;
 using Seedwork.DomainModel.Entities;
 using Seedwork.DomainModel.Specifications;
 using Seedwork.DomainModel.Business;

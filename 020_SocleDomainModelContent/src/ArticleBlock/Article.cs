@@ -4,10 +4,7 @@ using System.Linq;
 
 using Seedwork.DomainModel.Entities;
 using Seedwork.DomainModel.Business;
-using Socle.DomainModel.Core.UserBlock;
 using Socle.DomainModel.Core.ProjectBlock;
-using Socle.DomainModel.Structure.CategoryBlock;
-using Socle.DomainModel.Structure.CategorySystemBlock;
 
 namespace Socle.DomainModel.Content.ArticleBlock
 {

@@ -2,10 +2,7 @@ using System;
 
 using Seedwork.DomainModel.Entities;
 using Seedwork.DomainModel.Business;
-using Socle.DomainModel.Core.UserBlock;
 using Socle.DomainModel.Core.ProjectBlock;
-using Socle.DomainModel.Structure.CategoryBlock;
-using Socle.DomainModel.Structure.CategorySystemBlock;
 
 namespace Socle.DomainModel.Content.ArticleBlock
 {

@@ -6,11 +6,8 @@ using System.Linq;
 using Seedwork.CrossCutting.Interfaces;
 using Seedwork.DomainModel.Entities;
 using Seedwork.DomainModel.Business;
-using Socle.DomainModel.Core.UserBlock;
 using Socle.DomainModel.Core.ProjectBlock;
 using Socle.DomainModel.Structure.TagBlock;
-using Socle.DomainModel.Structure.CategoryBlock;
-using Socle.DomainModel.Structure.CategorySystemBlock;
 using Socle.DomainModel.Structure.CompetencyBlock;
 
 namespace Socle.DomainModel.Content.ResourceBlock

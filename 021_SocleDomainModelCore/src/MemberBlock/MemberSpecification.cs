@@ -10,7 +10,7 @@ namespace Socle.DomainModel.Core.MemberBlock
         /// </summary>
         public static ISpecification<Member> SearchMember(MemberSearch search)
         {
-            var options = new TrueSpecification<Member>(search.CheckProperties());
+            Specification<Member> options = new TrueSpecification<Member>(search.CheckProperties());
             if (search.Country != null)
                 options &= new DirectSpecification<Member>(m => m.Country == search.Country);
             if (search.Culture != null)

@@ -12,7 +12,7 @@ namespace Socle.DomainModel.Core.ProjectBlock
         /// </summary>
         public static ISpecification<Project> SearchProject(ProjectSearch search)
         {
-            var options = new TrueSpecification<Project>(search.CheckProperties());
+            Specification<Project> options = new TrueSpecification<Project>(search.CheckProperties());
             if (search.Domain != null)
                 options &= new DirectSpecification<Project>(m => m.Domain.Contains(search.Domain));
             if (search.OwnerId.HasValue)
