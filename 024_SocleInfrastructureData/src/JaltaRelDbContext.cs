@@ -13,6 +13,7 @@ using Socle.DomainModel.Structure.RoleBlock;
 using Socle.DomainModel.Structure.TagBlock;
 using Socle.DomainModel.Unit.DestinationBlock;
 using Socle.DomainModel.Unit.OrganisationBlock;
+using Socle.Infrastructure.Data.Configurations.Content.ArticleBlock;
 using Socle.Infrastructure.Data.Configurations.Content.ResourceBlock;
 using Socle.Infrastructure.Data.Configurations.Core.MemberBlock;
 using Socle.Infrastructure.Data.Configurations.Core.ProjectBlock;
@@ -112,7 +113,7 @@ namespace Socle.Infrastructure.Data
         #region methods
 
         /// <summary>
-        /// Sets with no configuration registered here (articles, events, scorm-independent
+        /// Sets with no configuration registered here (events, scorm-independent
         /// extensions, SysDestination and the tag subtypes without their own class) are mapped by
         /// convention or through the configuration of a related type.
         /// </summary>
@@ -142,6 +143,9 @@ namespace Socle.Infrastructure.Data
             modelBuilder.Configurations.Add(new ResourceETC());
             modelBuilder.Configurations.Add(new ResourceTagETC());
             modelBuilder.Configurations.Add(new ResourceExtPropETC());
+
+            modelBuilder.Configurations.Add(new ArticleETC());
+            modelBuilder.Configurations.Add(new ArticleExtPropETC());
             
             modelBuilder.Configurations.Add(new ResourceTrainingETC());
             modelBuilder.Configurations.Add(new ResourceTrainingArchivedETC());

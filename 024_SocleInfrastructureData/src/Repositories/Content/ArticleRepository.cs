@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Socle.DomainModel.Content.ArticleBlock;
 using Seedwork.Infrastructure.EF;
-using Socle.DomainModel.Content.ArticleBlock.Specifications;
 using Seedwork.DomainModel.Specifications;
 
 

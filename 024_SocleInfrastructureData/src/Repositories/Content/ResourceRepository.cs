@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Socle.DomainModel.Content.ResourceBlock;
 using Seedwork.Infrastructure.EF;
-using Socle.DomainModel.Content.ResourceBlock.Specifications;
 using Seedwork.DomainModel.Specifications;
 
 namespace Socle.Infrastructure.Data.Repositories.Content

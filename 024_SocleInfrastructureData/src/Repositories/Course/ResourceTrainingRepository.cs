@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Socle.DomainModel.Course.ResourceTrainingBlock;
 using Seedwork.Infrastructure.EF;
-using Socle.DomainModel.Course.ResourceTrainingBlock.Specifications;
 using Seedwork.DomainModel.Specifications;
 
 namespace Socle.Infrastructure.Data.Repositories.Course

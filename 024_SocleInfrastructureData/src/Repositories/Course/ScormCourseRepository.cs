@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Socle.DomainModel.Course.ScormCourseBlock;
 using Seedwork.Infrastructure.EF;
-using Socle.DomainModel.Course.ScormCourseBlock.Specifications;
 using Seedwork.DomainModel.Specifications;
 
 namespace Socle.Infrastructure.Data.Repositories.Course

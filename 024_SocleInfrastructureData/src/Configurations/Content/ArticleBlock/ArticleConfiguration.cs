@@ -1,7 +1,6 @@
 using System.Data.Entity.ModelConfiguration;
 using Socle.DomainModel.Content.ArticleBlock;
 using System.ComponentModel.DataAnnotations.Schema;
-using Socle.DomainModel.User;
 using Socle.DomainModel.Core.ProjectBlock;
 using Socle.Infrastructure.Data.Configurations.Core.ProjectBlock;
 
@@ -15,7 +14,6 @@ namespace Socle.Infrastructure.Data.Configurations.Content.ArticleBlock
     {
         public ArticleETC()
         {
-            ToTable("Message");
             HasKey(c => c.Id);
             // The discriminator columns isArticle and isEvent are written by Entity Framework and
             // cannot also be mapped as properties of Article.
