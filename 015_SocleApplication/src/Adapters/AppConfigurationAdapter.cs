@@ -1,6 +1,7 @@
 using System.Linq;
 using Seedwork.CrossCutting.Extensions;
 using Seedwork.DomainModel.Specifications;
+using Socle.Contract;
 using Socle.Contract.AppConfigurationBlock;
 using Socle.DomainModel.Structure.AppConfigurationBlock;
 
@@ -61,7 +62,7 @@ namespace Socle.Application.Adapters
             var search = new AppConfigurationSearch
             {
                 Code = dto.Code.TrimOrNull(),
-                Match = dto.Match == true,
+                Match = dto.Match,
                 Ascending = dto.Ascending == true,
                 PageIndex = dto.PageIndex,
                 PageSize = dto.PageSize,

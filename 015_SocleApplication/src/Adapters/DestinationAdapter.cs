@@ -63,7 +63,7 @@ namespace Socle.Application.Adapters
                 ResourceId = dto.ResourceId,
                 ExternalId = dto.ExternalId.TrimOrNull(),
                 AuthorId = dto.AuthorId,
-                Match = dto.Match == true,
+                Match = dto.Match,
                 Ascending = dto.Ascending == true,
                 PageIndex = dto.PageIndex,
                 PageSize = dto.PageSize,

@@ -23,7 +23,7 @@ namespace Socle.Application.Adapters
 
 
         /// <summary>
-        /// Null Match or Ascending becomes false; paging values pass through unchanged.
+        /// Null Ascending becomes false; paging values pass through unchanged.
         /// </summary>
         public EventSearch CreateEventSearch(EventSearchDTO dto)
         {
@@ -32,7 +32,7 @@ namespace Socle.Application.Adapters
                 ProjectId = dto.ProjectId,
                 NotificationDestinationId = dto.NotificationDestinationId,
                 NotificationProjectMemberId = dto.NotificationProjectMemberId,
-                Match = dto.Match == true,
+                Match = dto.Match,
                 Ascending = dto.Ascending == true,
                 PageIndex = dto.PageIndex,
                 PageSize = dto.PageSize,

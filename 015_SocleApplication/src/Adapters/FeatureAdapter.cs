@@ -1,6 +1,7 @@
 using System.Linq;
 using Seedwork.CrossCutting.Extensions;
 using Seedwork.DomainModel.Specifications;
+using Socle.Contract;
 using Socle.Contract.FeatureBlock;
 using Socle.DomainModel.Structure.FeatureBlock;
 
@@ -57,14 +58,14 @@ namespace Socle.Application.Adapters
         }
 
         /// <summary>
-        /// Null Match or Ascending becomes false.
+        /// Null Ascending becomes false.
         /// </summary>
         public FeatureSearch CreateFeatureSearch(FeatureSearchDTO dto)
         {
             var search = new FeatureSearch
             {
                 Code = dto.Code.TrimOrNull(),
-                Match = dto.Match == true,
+                Match = dto.Match,
                 Ascending = dto.Ascending == true,
                 PageIndex = dto.PageIndex,
                 PageSize = dto.PageSize,

@@ -9,7 +9,6 @@ using Socle.DomainModel.Core.ProjectBlock;
 using Socle.DomainModel.Course.ScormCourseBlock;
 using Socle.DomainModel.Structure.FeatureBlock;
 using Socle.DomainModel.Structure.TagBlock;
-using Socle.DomainModel.Structure.TranslationBlock;
 using Seedwork.CrossCutting.Extensions;
 using Seedwork.DomainModel.Specifications;
 

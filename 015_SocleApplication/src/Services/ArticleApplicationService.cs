@@ -9,7 +9,6 @@ using Socle.DomainModel.Content.ResourceBlock;
 using Seedwork.Infrastructure.Data;
 using Seedwork.DomainModel.Business;
 using Seedwork.DomainModel.Specifications;
-using Seedwork.Domainmodel.Interface.Repository;
 
 namespace Socle.Application.Services
 {

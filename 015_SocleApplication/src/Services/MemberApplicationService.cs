@@ -12,8 +12,7 @@ using Seedwork.DomainModel.Business;
 namespace Socle.Application.Services
 {
     /// <summary>
-    /// Application service for members. It has reads, search, paging and update only, with no
-    /// create.
+    /// Application service for members: reads, search, paging, create and update.
     /// </summary>
     public class MemberApplicationService : IMemberService
     {
@@ -72,6 +71,24 @@ namespace Socle.Application.Services
             var pagedDb = _memberRepository.PaginateMember(spec);
             var pagedDTO = _memberAdapter.CreatePagingShortMemberDTO(pagedDb);
             return pagedDTO;
+        }
+
+        /// <summary>
+        /// The new member gets its creation date and a fresh confirmation key, which the table
+        /// requires.
+        /// </summary>
+        public MemberDTO CreateMember(ShortMemberDTO memberDTO)
+        {
+            memberDTO.ThrowArgumentExceptionIfNull("memberDTO");
+            memberDTO.Id.ThrowArgumentExceptionIfNotNull("Id");
+            var member = _memberRepository.CreateMember();
+            member.CreationDate = System.DateTime.Now;
+            member.CKey = System.Guid.NewGuid();
+            _memberAdapter.UpdateMember(memberDTO, member);
+            member.Validate().ThrowBusinessExceptionIfError();
+            _unitOfWork.Commit();
+
+            return _memberAdapter.CreateMemberDTO(member);
         }
 
         public void UpdateMember(ShortMemberDTO memberDTO)
