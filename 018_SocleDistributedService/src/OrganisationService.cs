@@ -1,5 +1,5 @@
 using log4net;
-using Microsoft.Practices.Unity;
+using Unity;
 using Socle.Contract.OrganisationBlock;
 using System.Collections.Generic;
 using System.ServiceModel;

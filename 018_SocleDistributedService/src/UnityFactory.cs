@@ -1,5 +1,6 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Socle.Application.Services;
 using Socle.Contract.MemberBlock;
 using Socle.DomainModel.Core.MemberBlock;
@@ -8,7 +9,6 @@ using Socle.Infrastructure.Data.Repositories.Core;
 using Seedwork.Infrastructure.Data;
 using Seedwork.Infrastructure.EF;
 using Socle.Application.Adapters;
-using Socle.Contract.CourseBlock;
 using Socle.Contract.ProjectBlock;
 using Socle.Contract.ResourceTrainingBlock;
 using Socle.DomainModel.Core.ProjectBlock;

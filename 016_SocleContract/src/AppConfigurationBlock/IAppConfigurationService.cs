@@ -15,7 +15,7 @@ namespace Socle.Contract.AppConfigurationBlock
         /// <param name="appConfigurationId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         AppConfigurationDTO GetAppConfigurationById(int appConfigurationId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.AppConfigurationBlock
         /// <param name="projectId">Pour savoir le projet auquel a configuration appartient</param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         AppConfigurationDTO GetAppConfigurationByCode(string appConfigurationCode, int projectId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.AppConfigurationBlock
         /// <param name="appConfigurationSearchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<AppConfigurationDTO> SearchAppConfiguration(AppConfigurationSearchDTO appConfigurationSearchDTO);
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Socle.Contract.AppConfigurationBlock
         /// <param name="appConfigurationSearchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         PagingDTO<AppConfigurationDTO> PaginateAppConfiguration(AppConfigurationSearchDTO appConfigurationSearchDTO);
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Socle.Contract.AppConfigurationBlock
         /// <param name="appConfigurationDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         AppConfigurationDTO CreateAppConfiguration(AppConfigurationDTO appConfigurationDTO);
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Socle.Contract.AppConfigurationBlock
         /// </summary>
         /// <param name="appConfigurationDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateAppConfiguration(AppConfigurationDTO appConfigurationDTO);
     }
 }

@@ -15,7 +15,7 @@ namespace Socle.Contract.ArticleBlock
         /// <param name="messageId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ArticleDTO GetArticleById(int messageId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.ArticleBlock
         /// <param name="projectId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ArticleDTO GetArticleByExternalId(string externalId, int projectId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.ArticleBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortArticleDTO> SearchArticle(ArticleSearchDTO searchDTO);
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Socle.Contract.ArticleBlock
         /// <param name="articleDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ArticleDTO CreateArticle(ShortArticleDTO articleDTO);
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Socle.Contract.ArticleBlock
         /// </summary>
         /// <param name="articleDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateArticle(ShortArticleDTO articleDTO);
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Socle.Contract.ArticleBlock
         /// </summary>
         /// <param name="articleId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void Notify(int articleId);
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Socle.Contract.ArticleBlock
         /// <param name="key"></param>
         /// <param name="value"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void CreateOrUpdateExtProp(int articleId, string key, string value);
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Socle.Contract.ArticleBlock
         /// <param name="articleId"></param>
         /// <param name="key"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void DeleteExtProp(int articleId, string key);
     }
 }

@@ -11,15 +11,15 @@ namespace Socle.Contract.CompetencyBlock
     public interface ICompetencyService
     {
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         IEnumerable<CompetencyDTO> GetAll(int projectId, string culture);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         CompetencyDTO Get(int id, string culture);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         CompetencyDTO Get(int projectId, string externalId, string culture);
 
         /// <summary>
@@ -27,22 +27,22 @@ namespace Socle.Contract.CompetencyBlock
         /// project.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         bool Exist(int projectId, string externalId, int id);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         bool Delete(int id);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void SaveTranslations(int id, string culture, string label, string description);
 
         /// <summary>
         /// Save takes and returns a full CompetencyDTO, so callers can read back the stored values.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         CompetencyDTO Save(CompetencyDTO dto);
     }
 }

@@ -16,7 +16,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="destinationId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         DestinationDTO GetDestinationById(int destinationId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<DestinationDTO> SearchDestination(DestinationSearchDTO searchDTO);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortSysDestinationDTO> SearchSysDestination(DestinationSearchDTO searchDTO);
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortAudDestinationDTO> SearchAudDestination(DestinationSearchDTO searchDTO);
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<AudDestinationResourceDTO> SearchAudDestinationResource(AudDestinationResourceSearchDTO searchDTO);
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="resourceId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<AudDestinationResourceDTO> SearchAudDestinationResource(int resourceId);
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="destinationId"></param>
         /// <param name="memberId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddMember(int destinationId, int memberId);
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="destinationId"></param>
         /// <param name="memberId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveMember(int destinationId, int memberId);
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="closingDate"></param>
         /// <param name="desiredEndDate"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResource(int audDestinationId, int resourceId, DateTime? openingDate, DateTime? closingDate, DateTime? desiredEndDate);
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="resourceId"></param>
         /// <param name="assignerId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResource(int audDestinationId, int resourceId, int assignerId);
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="audDestinationId"></param>
         /// <param name="resourceId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveResource(int audDestinationId, int resourceId);
     }
 }

@@ -15,7 +15,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="eventId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         EventDTO GetEventById(int eventId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="projectId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         EventDTO GetEventByExternalId(string externalId, int projectId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortEventDTO> SearchEvent(EventSearchDTO searchDTO);
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="eventDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         EventDTO CreateEvent(ShortEventDTO eventDTO);
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Socle.Contract.EventBlock
         /// </summary>
         /// <param name="eventDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateEvent(ShortEventDTO eventDTO);
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="eventId"></param>
         /// <param name="ideaId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResource(int eventId, int ideaId);
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="eventId"></param>
         /// <param name="externalId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResourceByExternalId(int eventId, string externalId);
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Socle.Contract.EventBlock
         /// </summary>
         /// <param name="eventId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveResource(int eventId);
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="key"></param>
         /// <param name="value"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void CreateOrUpdateExtProp(int eventId, string key, string value);
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Socle.Contract.EventBlock
         /// <param name="eventId"></param>
         /// <param name="key"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void DeleteExtProp(int eventId, string key);
     }
 }

@@ -15,7 +15,7 @@ namespace Socle.Contract.FeatureBlock
         /// <param name="featureId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         FeatureDTO GetFeatureById(int featureId);
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace Socle.Contract.FeatureBlock
         /// <param name="featureCode"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         FeatureDTO GetFeatureByCode(string featureCode);
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Socle.Contract.FeatureBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         IEnumerable<FeatureDTO> SearchFeature(FeatureSearchDTO searchDTO);
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Socle.Contract.FeatureBlock
         /// <param name="projectId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         IEnumerable<FeatureDTO> GetByProjectId(int projectId);
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Socle.Contract.FeatureBlock
         /// <param name="featureDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         FeatureDTO CreateFeature(FeatureDTO featureDTO);
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Socle.Contract.FeatureBlock
         /// </summary>
         /// <param name="featureDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateFeature(FeatureDTO featureDTO);
     }
 }

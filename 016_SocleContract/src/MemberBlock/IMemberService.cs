@@ -15,7 +15,7 @@ namespace Socle.Contract.MemberBlock
         /// <param name="memberId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         MemberDTO GetMemberById(int memberId);
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace Socle.Contract.MemberBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortMemberDTO> SearchMember(MemberSearchDTO searchDTO);
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Socle.Contract.MemberBlock
         /// <param name="memberDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         MemberDTO CreateMember(ShortMemberDTO memberDTO);
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Socle.Contract.MemberBlock
         /// </summary>
         /// <param name="memberDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateMember(ShortMemberDTO memberDTO);
     }
 }

@@ -16,7 +16,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="rootId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO GetOrganisationByRootId(int rootId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="organisationId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO GetOrganisationById(int organisationId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="organisationId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ShortOrganisationDTO GetShortOrganisationById(int organisationId);
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="projectId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO GetOrganisationByExternalId(string organisationExternalId, int projectId);
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO GetOrganisationFromLDAP(LDAPSearchDTO searchDTO);
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortOrganisationDTO> SearchOrganisation(OrganisationSearchDTO searchDTO);
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<OrganisationProjectMemberDTO> SearchProjectMemberOrganisation(OrganisationProjectMemberSearchDTO searchDTO);
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<OrganisationResourceDTO> SearchOrganisationResource(OrganisationResourceSearchDTO searchDTO);
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="organisationDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         int BulkImportOrganisation(OrganisationDTO organisationDTO);
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="memberId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO CreateOrganisation(ShortOrganisationDTO organisationDTO, int memberId);
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="projectMemberId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO CreateOrganisationByProjectMemberId(ShortOrganisationDTO organisationDTO, int projectMemberId);
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Socle.Contract.OrganisationBlock
         /// </summary>
         /// <param name="organisationDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateOrganisation(ShortOrganisationDTO organisationDTO);
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Socle.Contract.OrganisationBlock
         /// </summary>
         /// <param name="organisationId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void DeleteOrganisation(int organisationId);
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="memberId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO AddSubOrganisation(int organisationId, ShortOrganisationDTO subOrganisationDTO, int memberId);
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace Socle.Contract.OrganisationBlock
         /// </summary>
         /// <param name="organisationId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void EnableOrganisation(int organisationId);
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace Socle.Contract.OrganisationBlock
         /// </summary>
         /// <param name="organisationId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void DisableOrganisation(int organisationId);
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="parentOrganisationId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationDTO RebaseOrganisation(int organisationId, int parentOrganisationId);
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="role"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         OrganisationProjectMemberDTO AddMember(int organisationId, int memberId, int role);
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="organisationId"></param>
         /// <param name="memberId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveMember(int organisationId, int memberId);
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="projectMemberId"></param>
         /// <param name="role"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateRole(int organisationId, int projectMemberId, int role);
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="closingDate"></param>
         /// <param name="desiredEndDate"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResource(int organisationId, int resourceId, DateTime? openingDate, DateTime? closingDate, DateTime? desiredEndDate);
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="organisationId"></param>
         /// <param name="resourceId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveResource(int organisationId, int resourceId);
     }
 }

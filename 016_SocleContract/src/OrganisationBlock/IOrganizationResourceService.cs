@@ -16,7 +16,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="resourceId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<OrganisationResourceDTO> SearchOrganisationResource(int resourceId);
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Socle.Contract.OrganisationBlock
         /// <param name="resourceId"></param>
         /// <param name="assignerId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResource(int organisationId, int resourceId, int assignerId);
     }
 }

@@ -15,7 +15,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="projectId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ProjectDTO GetProjectById(int projectId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="memberId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ProjectMemberDTO GetProjectMemberById(int projectId, int memberId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortProjectDTO> SearchProject(ProjectSearchDTO searchDTO);
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="projectDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ProjectDTO CreateProject(ShortProjectDTO projectDTO);
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Socle.Contract.ProjectBlock
         /// </summary>
         /// <param name="projectDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateProject(ShortProjectDTO projectDTO);
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="projectId"></param>
         /// <param name="featureId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddFeature(int projectId, int featureId);
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="projectId"></param>
         /// <param name="featureId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveFeature(int projectId, int featureId);
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="projectId"></param>
         /// <param name="memberId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ShortProjectMemberDTO AddMember(int projectId, int memberId);
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="memberId"></param>
         /// <param name="isHidden"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateMember(int projectId, int memberId, bool isHidden);
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="projectId"></param>
         /// <param name="memberId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveMember(int projectId, int memberId);
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="memberId"></param>
         /// <param name="managerId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddManager(int projectId, int memberId, int managerId);       
                 
         /// <summary>
@@ -119,7 +119,7 @@ namespace Socle.Contract.ProjectBlock
         /// <param name="memberId"></param>
         /// <param name="managerId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveManager(int projectId, int memberId, int managerId);
     }
 }

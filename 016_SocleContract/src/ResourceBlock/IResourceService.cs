@@ -15,7 +15,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resourceId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ResourceDTO GetResourceById(int resourceId);
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="projectId"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ResourceDTO GetResourceByExternalId(string externalId, int projectId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="searchDTO"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortResourceDTO> SearchResource(ResourceSearchDTO searchDTO);
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resource"></param>
         /// <returns></returns>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ResourceDTO CreateResource(ShortResourceDTO resource);
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Socle.Contract.ResourceBlock
         /// </summary>
         /// <param name="resourceDTO"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateResource(ShortResourceDTO resourceDTO);
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resourceId"></param>
         /// <param name="tagId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddTag(int resourceId, int tagId);
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resourceId"></param>
         /// <param name="tagId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveTag(int resourceId, int tagId);
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resourceId"></param>
         /// <param name="competencyId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddCompetency(int resourceId, int competencyId);
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resourceId"></param>
         /// <param name="competencyId"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void RemoveCompetency(int resourceId, int competencyId);
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="key"></param>
         /// <param name="value"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void CreateOrUpdateExtProp(int resourceId, string key, string value);
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Socle.Contract.ResourceBlock
         /// <param name="resourceId"></param>
         /// <param name="key"></param>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void DeleteExtProp(int resourceId, string key);
     }
 }

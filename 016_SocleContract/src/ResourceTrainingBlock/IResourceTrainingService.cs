@@ -18,15 +18,15 @@ namespace Socle.Contract.ResourceTrainingBlock
         /// ShortResourceTrainingDTO for the same id.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ResourceTrainingDTO GetResourceTrainingById(int resourceTrainingId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ShortResourceTrainingDTO GetShortResourceTrainingById(int resourceTrainingId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         IEnumerable<ShortResourceTrainingDTO> SearchResourceTraining(ResourceTrainingSearchDTO searchDTO);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Socle.Contract.ResourceTrainingBlock
         /// searches below.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         IEnumerable<ShortResourceTrainingDTO> SearchNotAssignedResourceTrainingByProjectMemberId(int projectMemberId);
 
         #endregion
@@ -47,11 +47,11 @@ namespace Socle.Contract.ResourceTrainingBlock
         /// same filter.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortProjectMemberDTO> SearchProjectMemberByAssignedResourceId(int resourceId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortProjectMemberDTO> SearchProjectMemberByNotAssignedResourceId(int resourceId);
 
         /// <summary>
@@ -59,27 +59,27 @@ namespace Socle.Contract.ResourceTrainingBlock
         /// and the shown code does not define them.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortProjectMemberDTO> SearchDestinationProjectMemberByNotAssignedResourceId(int resourceId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortProjectMemberDTO> SearchOrganizationProjectMemberByNotAssignedResourceId(int resourceId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortResourceTrainingForProjectMemberDTO> SearchProjectMemberByAssignedResourceIdWithAssignInformation(int resourceId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortResourceTrainingForProjectMemberDTO> SearchProjectMemberByNotAssignedResourceIdWithAssignInformation(int resourceId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortResourceTrainingForProjectMemberDTO> SearchDestinationProjectMemberByNotAssignedResourceIdWithAssignInformation(int resourceId);
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         List<ShortResourceTrainingForProjectMemberDTO> SearchOrganizationProjectMemberByNotAssignedResourceIdWithAssignInformation(int resourceId);
 
         #endregion
@@ -90,14 +90,14 @@ namespace Socle.Contract.ResourceTrainingBlock
         /// stored record rather than their input.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ResourceTrainingDTO CreateResourceTraining(ShortResourceTrainingDTO resourceTrainingDTO);
 
         /// <summary>
         /// Returns nothing, so a caller that needs the stored state must fetch it again by id.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void UpdateResourceTraining(ShortResourceTrainingDTO resourceTrainingDTO);
 
         #endregion
@@ -105,7 +105,7 @@ namespace Socle.Contract.ResourceTrainingBlock
         #region Delete
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         void DeleteResourceTraining(int resourceTrainingId);
 
         #endregion

@@ -13,14 +13,14 @@ namespace Socle.Contract.ScormCourseBlock
         #region Get
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ScormCourseDTO GetScormCourseById(int scormCourseId);
 
         /// <summary>
         /// Looks a course up by the directory it occupies instead of by its id.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ScormCourseDTO GetScormCourseByPathDirectory(string pathDirectory);
 
         #endregion
@@ -28,7 +28,7 @@ namespace Socle.Contract.ScormCourseBlock
         #region Create
 
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ScormCourseDTO CreateScormCourse(string zipPath);
         #endregion
 
@@ -40,7 +40,7 @@ namespace Socle.Contract.ScormCourseBlock
         /// stored course it replaces.
         /// </summary>
         [OperationContract]
-        [FaultContract(typeof(IDictionary<string, string[]>))]
+        [FaultContract(typeof(Dictionary<string, string[]>))]
         ScormCourseDTO UpdateScormCourse(string zipPath);
 
         #endregion
