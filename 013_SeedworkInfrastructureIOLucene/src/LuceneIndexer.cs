@@ -7,7 +7,7 @@ using SeedworkInfrastructure.IO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 
 namespace Seedwork.Infrastructure.IO.Lucene
 {
@@ -17,7 +17,7 @@ namespace Seedwork.Infrastructure.IO.Lucene
     /// </summary>
     public class LuceneIndexer : IDisposable
     {
-        private const global::Lucene.Net.Util.Version LuceneVersion = global::Lucene.Net.Util.Version.LUCENE_30;
+        private const global::Lucene.Net.Util.LuceneVersion LuceneVersion = global::Lucene.Net.Util.LuceneVersion.LUCENE_48;
         private const string TagField = "tag";
         private const string IdField = "id";
         private const string PathField = "path";
@@ -59,7 +59,7 @@ namespace Seedwork.Infrastructure.IO.Lucene
             {
                 // The identifier is stored NOT_ANALYZED, so an exact TermQuery matches it without
                 // going through the analyzer.
-                using (IndexWriter indexWriter = new IndexWriter(directory, this._analyzer, IndexWriter.MaxFieldLength.UNLIMITED))
+                using (IndexWriter indexWriter = new IndexWriter(directory, new IndexWriterConfig(LuceneVersion, this._analyzer)))
                 {
                     var deleteQuery = new TermQuery(new Term(IdField, id));
                     indexWriter.DeleteDocuments(deleteQuery);
@@ -71,7 +71,7 @@ namespace Seedwork.Infrastructure.IO.Lucene
         {
             using (var directory = FSDirectory.Open(this.IndexFolder))
             {
-                using (IndexWriter indexWriter = new IndexWriter(directory, this._analyzer, IndexWriter.MaxFieldLength.UNLIMITED))
+                using (IndexWriter indexWriter = new IndexWriter(directory, new IndexWriterConfig(LuceneVersion, this._analyzer)))
                 {
                     // Deleting by identifier before adding makes this an add-or-replace. Without
                     // it, re-indexing would leave duplicate entries.
@@ -118,7 +118,7 @@ namespace Seedwork.Infrastructure.IO.Lucene
         {
             using (var directory = FSDirectory.Open(this.IndexFolder))
             {
-                using (IndexWriter indexWriter = new IndexWriter(directory, this._analyzer, IndexWriter.MaxFieldLength.UNLIMITED))
+                using (IndexWriter indexWriter = new IndexWriter(directory, new IndexWriterConfig(LuceneVersion, this._analyzer)))
                 {
                     // Same add-or-replace step as IndexDocument. The content is searchable but not
                     // stored, and no line fields are written.
@@ -146,9 +146,9 @@ namespace Seedwork.Infrastructure.IO.Lucene
 
             using (var directory = FSDirectory.Open(this.IndexFolder))
             {
-                using (IndexReader reader = IndexReader.Open(directory, true))
+                using (IndexReader reader = DirectoryReader.Open(directory))
                 {
-                    using (IndexSearcher searcher = new IndexSearcher(reader))
+                    IndexSearcher searcher = new IndexSearcher(reader);
                     {
                         var luceneQuery = new TermQuery(new Term(IdField, id));
 
@@ -172,15 +172,15 @@ namespace Seedwork.Infrastructure.IO.Lucene
         /// Parses the term against the content field. The default operator joins bare terms, so
         /// with AND every word must appear. At most 2000 identifiers are returned, in score order.
         /// </summary>
-        public List<string> SearchDocument(string searchTerm, QueryParser.Operator _operator = QueryParser.Operator.AND)
+        public List<string> SearchDocument(string searchTerm, Operator _operator = Operator.AND)
         {
             var data = new List<string>();
 
             using (var directory = FSDirectory.Open(this.IndexFolder))
             {
-                using (IndexReader reader = IndexReader.Open(directory, true))
+                using (IndexReader reader = DirectoryReader.Open(directory))
                 {
-                    using (IndexSearcher searcher = new IndexSearcher(reader))
+                    IndexSearcher searcher = new IndexSearcher(reader);
                     {
 
                         var queryParser = new QueryParser(LuceneVersion, ContentField, this._analyzer);
@@ -208,15 +208,15 @@ namespace Seedwork.Infrastructure.IO.Lucene
         /// Identifiers are collected by two searches of the same query, each capped at 2000, and
         /// added into one list.
         /// </summary>
-        public List<string> SearchContent(string searchTerm, QueryParser.Operator _operator = QueryParser.Operator.AND)
+        public List<string> SearchContent(string searchTerm, Operator _operator = Operator.AND)
         {
             var data = new List<string>();
 
             using (var directory = FSDirectory.Open(this.IndexFolder))
             {
-                using (IndexReader reader = IndexReader.Open(directory, true))
+                using (IndexReader reader = DirectoryReader.Open(directory))
                 {
-                    using (IndexSearcher searcher = new IndexSearcher(reader))
+                    IndexSearcher searcher = new IndexSearcher(reader);
                     {
 
                         var queryParser = new QueryParser(LuceneVersion, ContentField, this._analyzer);
@@ -237,7 +237,7 @@ namespace Seedwork.Infrastructure.IO.Lucene
                         // appended after the first set.
                         var collector = TopScoreDocCollector.Create(2000, true);
                         searcher.Search(luceneQuery, collector);
-                        ScoreDoc[] hits2 = collector.TopDocs().ScoreDocs;
+                        ScoreDoc[] hits2 = collector.GetTopDocs().ScoreDocs;
 
                         for (int i = 0; i < hits2.Length; i++)
                         {
