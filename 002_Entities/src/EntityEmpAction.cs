@@ -2,7 +2,6 @@ using System;
 using kernel;
 using kernel.Enums;
 using galrovex;
-using galrovex.Response;
 
 namespace Entities
 {

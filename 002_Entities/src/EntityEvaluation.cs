@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using kernel;
 using galrovex;
-using galrovex.Response;
 
 namespace Entities
 {

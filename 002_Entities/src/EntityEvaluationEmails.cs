@@ -1,7 +1,6 @@
 using System;
 using kernel;
 using galrovex;
-using galrovex.Response;
 
 namespace Entities
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using KERNEL = kernel;
-using kernel.Tlx.Entity;
 using galrovex;
 using kernel.Enums;
-using kernel.PublishOn;
 namespace Entities
 {
     /// <summary>

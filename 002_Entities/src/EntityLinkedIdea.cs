@@ -1,7 +1,6 @@
 using kernel;
 using kernel.Enums;
 using galrovex;
-using galrovex.Response;
 
 namespace Entities
 {

@@ -1,6 +1,5 @@
 using kernel;
 using galrovex;
-using galrovex.Response;
 using System;
 using System.Collections.Generic;
 

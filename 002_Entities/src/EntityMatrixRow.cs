@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using kernel;
 using galrovex;
-using galrovex.Response;
 
 namespace Entities
 {

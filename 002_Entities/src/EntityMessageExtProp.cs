@@ -1,6 +1,5 @@
 using kernel;
 using galrovex;
-using galrovex.Response;
 
 namespace Entities
 {
