@@ -404,7 +404,7 @@ namespace Dal
 			DataSet retval = new DataSet();
 			SqlDataAdapter da = new SqlDataAdapter();
 			da.SelectCommand = cmd;
-			da.Fill(retval);
+			da.Fill(retval, "Result");
 			conn.CloseConnection();
 
 			return retval;
@@ -458,7 +458,7 @@ namespace Dal
 			DataSet retval = new DataSet();
 			SqlDataAdapter da = new SqlDataAdapter();
 			da.SelectCommand = cmd;
-			da.Fill(retval);
+			da.Fill(retval, "Result");
 			conn.CloseConnection();
 
 			return retval;

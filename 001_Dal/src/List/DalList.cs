@@ -37,7 +37,7 @@ namespace Dal.List
             cmd.Parameters.Add(new SqlParameter("@ExtId", SqlDbType.VarChar) { Value = (object)pExtId ?? DBNull.Value });
             DataSet ds = new DataSet();
             var adapter = new SqlDataAdapter { SelectCommand = cmd };
-            adapter.Fill(ds);
+            adapter.Fill(ds, "Result");
             cls.CloseConnection();
             return ds;
         }

@@ -136,7 +136,7 @@ namespace Dal.Log
             cmd.Parameters.Add(new SqlParameter("@ObjectType", SqlDbType.VarChar) { Value = (object)Object_type ?? DBNull.Value });
             DataSet ds = new DataSet();
             var adapter = new SqlDataAdapter { SelectCommand = cmd };
-            adapter.Fill(ds);
+            adapter.Fill(ds, "Result");
             cls.CloseConnection();
             return ds;
         }
@@ -152,7 +152,7 @@ namespace Dal.Log
             cmd.Parameters.Add(new SqlParameter("@ConsumerId", SqlDbType.Int) { Value = pConsumerId });
             DataSet ds = new DataSet();
             var adapter = new SqlDataAdapter { SelectCommand = cmd };
-            adapter.Fill(ds);
+            adapter.Fill(ds, "Result");
             cls.CloseConnection();
             return ds;
         }

@@ -25,7 +25,7 @@ namespace Dal.Message
             DataSet ds = new DataSet();
             SqlDataAdapter fSQLAdapter = new SqlDataAdapter();
             fSQLAdapter.SelectCommand = fSQLCmd;
-            fSQLAdapter.Fill(ds);
+            fSQLAdapter.Fill(ds, "Result");
 
             fSQL_Connection.CloseConnection();
 

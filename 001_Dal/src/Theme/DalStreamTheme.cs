@@ -70,7 +70,7 @@ namespace Dal.Theme
             DataSet mydata = new DataSet();
             using (var adapter = new SqlDataAdapter(myCmd))
             {
-                adapter.Fill(mydata);
+                adapter.Fill(mydata, "Result");
             }
             myConn.CloseConnection();
             return mydata;

@@ -46,7 +46,7 @@ namespace Dal.WebApi
             var ds = new DataSet();
             using (var adapter = new SqlDataAdapter(cmd))
             {
-                adapter.Fill(ds);
+                adapter.Fill(ds, "Result");
             }
             return ds;
         }
