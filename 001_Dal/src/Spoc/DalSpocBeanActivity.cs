@@ -61,7 +61,7 @@ namespace Dal.Spoc
 					 ", author_id = " + authorId +
 					 ", bean_id = " + beanId +
 					 ", position = " + position +
-					 " WHERE bean_id = " + activityId;
+					 " WHERE activity_id = " + activityId;
 
 			SQLConn cn = new SQLConn();
 			cn.OpenConnection();

@@ -61,7 +61,7 @@ namespace Dal.Spoc
 					 ", bean_id = " + beanId +
 					 ", position = " + position +
 					 ", idea_id = " + ((ideaId > 0) ? ideaId.ToString() : "NULL") +
-					 " WHERE bean_id = " + relatedId;
+					 " WHERE related_id = " + relatedId;
 
 			SQLConn cn = new SQLConn();
 			cn.OpenConnection();
