@@ -5,7 +5,7 @@ using System.Linq;
 using Dal;
 using Dal.Project;
 using Entities;
-using Enums;
+using kernel.Enums;
 using log4net;
 using kernel.Mapping;
 using galrovex;

@@ -1,7 +1,7 @@
 using Dal;
 using Dal.Project;
 using Entities;
-using Enums;
+using kernel.Enums;
 using galrovex;
 using System;
 using System.Data;
