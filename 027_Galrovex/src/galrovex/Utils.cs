@@ -153,13 +153,14 @@ namespace galrovex
         #region Text
 
         /// <summary>
-        /// Plain text of an HTML fragment: tags removed, entities decoded.
+        /// Plain text of an HTML fragment: tags removed, entities decoded, runs of spaces made one.
         /// </summary>
         public static string htm2txt(string html)
         {
             if (string.IsNullOrEmpty(html))
                 return html;
-            return HttpUtility.HtmlDecode(Regex.Replace(html, "<[^>]*>", " ")).Trim();
+            string text = HttpUtility.HtmlDecode(Regex.Replace(html, "<[^>]*>", " "));
+            return Regex.Replace(text, "[ \t]+", " ").Trim();
         }
 
         /// <summary>
