@@ -1,0 +1,9 @@
+namespace Models.Areas.Shared
+{
+    /// <summary>
+    /// View model for a rich-text (CKEditor) input.
+    /// </summary>
+    public class VMCkeditor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Models.Areas.Shared
+{
+    /// <summary>
+    /// View model for the organization tree of a destination picker.
+    /// </summary>
+    public class VMOrganizationTree
+    {
+    }
+}

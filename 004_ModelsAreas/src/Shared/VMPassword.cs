@@ -1,0 +1,9 @@
+namespace Models.Areas.Shared
+{
+    /// <summary>
+    /// View model for a password input.
+    /// </summary>
+    public class VMPassword
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Models.Areas.Shared
+{
+    /// <summary>
+    /// View model for the per-culture translations of an edited item.
+    /// </summary>
+    public class VMTranslation
+    {
+    }
+}
