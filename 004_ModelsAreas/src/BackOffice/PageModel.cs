@@ -1,10 +1,7 @@
 using Entities;
 using kernel.Enums;
 using Models.Areas.BackOffice.EditorFor;
-using Models.Areas.BackOffice.Support;
 using Models.Areas.Shared;
-using Support.Persistance.Files;
-using Support.Persistance.Images.ImageCreation;
 using System.Collections.Generic;
 using System;
 

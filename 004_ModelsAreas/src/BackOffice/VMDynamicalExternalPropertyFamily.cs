@@ -1,11 +1,8 @@
 using Entities;
 using Models.Areas.BackOffice.EditorFor;
-using Models.Areas.Employee.ViewModels;
 using Models.Areas.Shared;
 using Newtonsoft.Json;
 using Services;
-using Services.Caching;
-using Services.Helpers;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 using System.Web.Mvc;

@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Models.Areas.Shared;
 using Services;
-using Services.Caching;
 using Entities;
 
 namespace Models.Areas.BackOffice

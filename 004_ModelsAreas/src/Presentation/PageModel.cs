@@ -5,14 +5,9 @@ using Socle.Contract.ResourceBlock;
 using Socle.Contract.ResourceTrainingBlock;
 using Models.Areas.Shared;
 using kernel;
-using Models.Areas.Shared.Evaluation;
-using Models.Areas.Shared.Signature;
-using FineUploader.Models.Upload;
 using System;
 using kernel.Enums;
 using System.Collections.Generic;
-using TraininSessionFront.Areas.Presentation.Helpers;
-using TraininSessionFront.Helpers;
 using System.Linq;
 using Services;
 

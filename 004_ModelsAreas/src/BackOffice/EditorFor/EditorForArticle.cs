@@ -1,7 +1,6 @@
 using Entities;
 using Models.Areas.Shared;
 using System.Web.Mvc;
-using Socle.Contract.Ext;
 
 namespace Models.Areas.BackOffice.EditorFor
 {

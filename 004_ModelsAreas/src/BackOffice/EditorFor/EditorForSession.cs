@@ -1,9 +1,7 @@
 using Entities;
 using kernel.Enums;
 using Models.Areas.Shared;
-using Socle.Contract.Ext;
 using Socle.Contract.ResourceTrainingBlock;
-using Socle.Server;
 using System;
 using System.Collections.Generic;
 using System.Transactions;

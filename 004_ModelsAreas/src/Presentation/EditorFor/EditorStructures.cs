@@ -1,12 +1,8 @@
-using TraininSessionFront.Helpers;
-using Support.Persistance.Files;
-using TraininSessionFront.Areas.Presentation.Helpers;
 using Models.Areas.Shared;
 using System.ComponentModel.DataAnnotations;
 using System.Collections.Generic;
 using System;
 using kernel.Enums;
-using http.Presentation.Helpers;
 using System.Web.Mvc;
 using Entities;
 
