@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Data;
+using Entities;
+using galrovex;
 
 namespace kernel.Mapping
 {
     /// <summary>
     /// Maps DataSet rows onto T by matching each column name to a public property of the same name;
-    /// columns with no matching property are ignored.
+    /// columns with no matching property are ignored. Properties carrying DataNamesAttribute are then
+    /// also read from the columns the attribute names.
     /// </summary>
     public class Mapper<T> where T : new()
     {
@@ -48,7 +51,19 @@ namespace kernel.Mapping
             {
                 retour=(T)setProperty(retour, c.ColumnName.ToString(), dr[c.ColumnName.ToString()]);
             }
-            return retour;
+            return Map(dr, retour);
+        }
+
+        protected T Map(DataRow row, T entity)
+        {
+            // Only properties carrying DataNamesAttribute are mapped here, from the columns the
+            // attribute names; all others keep what the column names gave them.
+            var properties = typeof(T).GetProperties().Where(x => x.GetCustomAttributes(typeof(DataNamesAttribute), true).Any()).ToList();
+            foreach (var propertyInfo in properties)
+            {
+                PropertyMapHelper.Map(typeof(T), row, propertyInfo, entity);
+            }
+            return entity;
         }
 
         /// <summary>
