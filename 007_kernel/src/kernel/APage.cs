@@ -152,6 +152,11 @@ namespace kernel
             get { return _sProjectCss; }
         }
 
+        public string ImgFolder
+        {
+            get { return "/skin/" + CfgVar.DEFAULT_SKIN + "/img/"; }
+        }
+
         public string[] DurationLitteralLoc
         {
             get

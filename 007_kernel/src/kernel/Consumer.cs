@@ -17,6 +17,9 @@ namespace kernel
         public Consumer(string pConsumerKey) { Load(pConsumerKey); }
         public Consumer(int pConsumerId) { Load(pConsumerId, "",""); }
 
+        // The secret itself, for the local development sign-in only.
+        public string ConsumerSecretDoNotUse { get { return ConsumerSecret; } }
+
         public int Load(int pConsumerId, string pConsumerKey = "", string pAuthKey = "")
         {
             DataSet ds = DalWebApi.Load(pConsumerId, pConsumerKey, pAuthKey);

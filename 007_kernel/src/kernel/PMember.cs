@@ -9,7 +9,7 @@ using System.Web;
 namespace kernel
 {
     [Serializable]
-    public class PMember: EntityPMember
+    public class PMember: ProjectMember
     {
         public PMember() { }
         public PMember(int pPMemberId)
@@ -154,7 +154,7 @@ namespace kernel
             return atMember;
         }
 
-        public void Revoke()
+        public override void Revoke()
         {
             CacheManager<DataSet>.Remove(string.Format("CachedPMember_{0}", PMemberId));
             Dal.Member.DalPMember.Revoke(PMemberId);
