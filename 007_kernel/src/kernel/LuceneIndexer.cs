@@ -4,6 +4,8 @@ using Lucene.Net.Analysis;
 using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
+using Lucene.Net.Store;
+using Lucene.Net.Util;
 using galrovex;
 using Field = Lucene.Net.Documents.Field;
 
@@ -29,7 +31,7 @@ namespace kernel
 
         public void IndexProject(int pProjectId)
         {
-            var oWriter = new IndexWriter(_sFilePath, new StandardAnalyzer(), true);
+            var oWriter = new IndexWriter(FSDirectory.Open(_sFilePath), new IndexWriterConfig(LuceneVersion.LUCENE_48, new StandardAnalyzer(LuceneVersion.LUCENE_48)) { OpenMode = OpenMode.CREATE });
             var aProject = new Project(pProjectId);
             var dtIdeas = DalIdea.GetIdeaIdFromAIdea(pProjectId).Tables["result"];
             var dLength = dtIdeas.Rows.Count;
@@ -40,24 +42,24 @@ namespace kernel
                 oWriter.AddDocument(oDoc);
             }
 
-            oWriter.Optimize();
-            oWriter.Close();
+            oWriter.ForceMerge(1);
+            oWriter.Dispose();
         }
 
         public void AddIdea(int pIdeaId)
         {
             //crear document de idea
-            var oWriter = new IndexWriter(_sFilePath, new StandardAnalyzer(), false);
+            var oWriter = new IndexWriter(FSDirectory.Open(_sFilePath), new IndexWriterConfig(LuceneVersion.LUCENE_48, new StandardAnalyzer(LuceneVersion.LUCENE_48)) { OpenMode = OpenMode.APPEND });
             var oDoc = Idea2Doc(pIdeaId);
             oWriter.AddDocument(oDoc);
-            oWriter.Close();
+            oWriter.Dispose();
         }
 
         public void DeleteIdea(int pIdeaId)
         {
-            var oReader = IndexReader.Open(_sFilePath);
-            oReader.DeleteDocuments(new Term("id", pIdeaId.ToString()));
-            oReader.Close();
+            var oWriter = new IndexWriter(FSDirectory.Open(_sFilePath), new IndexWriterConfig(LuceneVersion.LUCENE_48, new StandardAnalyzer(LuceneVersion.LUCENE_48)) { OpenMode = OpenMode.APPEND });
+            oWriter.DeleteDocuments(new Term("id", pIdeaId.ToString()));
+            oWriter.Dispose();
         }
 
         public void UpdateIdea(int pIdeaId)
@@ -69,13 +71,13 @@ namespace kernel
             }
         }
 
-        private Document Idea2Doc(int pIdeaId)
+        private Lucene.Net.Documents.Document Idea2Doc(int pIdeaId)
         {
             var o = new Idea(pIdeaId);
-            var oDoc = new Document();
+            var oDoc = new Lucene.Net.Documents.Document();
             var value = o.GetLuceneFlatValue();
-            oDoc.Add(new Field("id", pIdeaId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED));
-            oDoc.Add(new Field("content", value, Field.Store.NO, Field.Index.TOKENIZED));
+            oDoc.Add(new Field("id", pIdeaId.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
+            oDoc.Add(new Field("content", value, Field.Store.NO, Field.Index.ANALYZED));
             return oDoc;
         }
     }

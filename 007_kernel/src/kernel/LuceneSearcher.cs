@@ -5,8 +5,10 @@ using Lucene.Net.Analysis;
 using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
+using Lucene.Net.Store;
+using Lucene.Net.Util;
 
 namespace kernel
 {
@@ -32,23 +34,23 @@ namespace kernel
         {
             try
             {
-				var parser = new QueryParser("content", new StandardAnalyzer());
-				parser.SetDefaultOperator(QueryParser.Operator.AND);
+				var parser = new QueryParser(LuceneVersion.LUCENE_48, "content", new StandardAnalyzer(LuceneVersion.LUCENE_48));
+				parser.DefaultOperator = Operator.AND;
 				var oQuery = parser.Parse(Utils.removeDiacritics(pKeywords));
 
-				var oSearcher = new IndexSearcher(_sFilePath);
-				var oHits = oSearcher.Search(oQuery);
-				var iQueryLength = oHits.Length();
+				var oSearcher = new IndexSearcher(DirectoryReader.Open(FSDirectory.Open(_sFilePath)));
+				var oHits = oSearcher.Search(oQuery, int.MaxValue).ScoreDocs;
+				var iQueryLength = oHits.Length;
 				var dtAnswer = new DataTable();
 				dtAnswer.Columns.Add(new DataColumn("idea_id", Type.GetType("System.Int32")));
 				for (var i = 0; i < iQueryLength; i++)
 				{
-					var oDoc = oHits.Doc(i);
+					var oDoc = oSearcher.Doc(oHits[i].Doc);
 					var oRow = dtAnswer.NewRow();
 					oRow["idea_id"] = int.Parse(oDoc.Get("id").ToString());
 					dtAnswer.Rows.Add(oRow);
 				}
-				oSearcher.Close();
+				oSearcher.IndexReader.Dispose();
 				return dtAnswer;
             }
             catch (Exception)
