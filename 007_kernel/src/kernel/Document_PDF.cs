@@ -5,7 +5,6 @@ using iTextSharp.text;
 using iTextSharp.text.html;
 using iTextSharp.text.html.simpleparser;
 using iTextSharp.text.pdf;
-using Dal.Information;
 using galrovex;
 
 namespace kernel
@@ -28,7 +27,7 @@ namespace kernel
         {
 
             //Create document
-            Document oDocument = new Document(PageSize.A4, 50, 50, 150, 50);
+            iTextSharp.text.Document oDocument = new iTextSharp.text.Document(PageSize.A4, 50, 50, 150, 50);
             MemoryStream returnStream = new MemoryStream();
             PdfWriter oPdfWriter = PdfWriter.GetInstance(oDocument, returnStream);
 
@@ -62,7 +61,7 @@ namespace kernel
             //Let's build it
             oDocument.Open();
             oDocument.NewPage();
-            List<IElement> listForEbook = HTMLWorker.ParseToList(new StringReader(pHtml), styles);
+            List<IElement> listForEbook = HtmlWorker.ParseToList(new StringReader(pHtml), styles);
 
             foreach (IElement item in listForEbook)
             {
@@ -101,7 +100,7 @@ namespace kernel
         {
 
             // step 1: creation of a document-object
-            Document document = new Document();
+            iTextSharp.text.Document document = new iTextSharp.text.Document();
             // step 2: we create a writer that listens to the document
             PdfCopy writer = new PdfCopy(document, new FileStream(pOutput, FileMode.Create));
             // step 3: we open the document

@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using Dal.Information;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using galrovex;
@@ -16,10 +15,6 @@ namespace kernel
         private PdfContentByte oContentByte;
         // we will put the final number of pages in a template
         private PdfTemplate oHeaderTemplate;
-        /// <summary>
-        /// Drawn near the bottom of every page but never written to, so the page-number slot stays
-        /// empty.
-        /// </summary>
         private PdfTemplate oFooterTemplate;
 
         // this is the header text
@@ -37,7 +32,7 @@ namespace kernel
         DateTime oPrintTime = DateTime.Now;
 
 
-        public override void OnOpenDocument(PdfWriter pWriter, Document pDocument)
+        public override void OnOpenDocument(PdfWriter pWriter, iTextSharp.text.Document pDocument)
         {
             try
             {
@@ -57,13 +52,13 @@ namespace kernel
             }
         }
 
-        public override void OnEndPage(PdfWriter pWriter, Document pDocument)
+        public override void OnEndPage(PdfWriter pWriter, iTextSharp.text.Document pDocument)
         {
             //Header
             base.OnEndPage(pWriter, pDocument);
-            var printTitleFont = new Font(Font.FontFamily.HELVETICA, 10, Font.BOLD, BaseColor.BLACK);
-            var printParagraphFont = new Font(Font.FontFamily.HELVETICA, 8, Font.NORMAL, BaseColor.BLACK);
-            var headerTitleFont = new Font(Font.FontFamily.HELVETICA, 12, Font.BOLD, BaseColor.BLACK);
+            var printTitleFont = new Font(Font.HELVETICA, 10, Font.BOLD, BaseColor.Black);
+            var printParagraphFont = new Font(Font.HELVETICA, 8, Font.NORMAL, BaseColor.Black);
+            var headerTitleFont = new Font(Font.HELVETICA, 12, Font.BOLD, BaseColor.Black);
 
             //Footer Image
             var footerImage = string.Empty;
@@ -86,7 +81,7 @@ namespace kernel
             #region Page Number
             // Places the shared template on each page; whatever is written into it at close shows
             // on every page.
-            oContentByte.AddTemplate(oFooterTemplate, 25, pDocument.PageSize.GetBottom(10));
+            oContentByte.AddTemplate(oHeaderTemplate, 25, pDocument.PageSize.GetBottom(10));
             #endregion
 
             //Print header
@@ -122,7 +117,7 @@ namespace kernel
             pdftable2.WriteSelectedRows(0, -1, 40f, pDocument.PageSize.Height - 30f, pWriter.DirectContent);
         }
 
-        public override void OnCloseDocument(PdfWriter writer, Document document)
+        public override void OnCloseDocument(PdfWriter writer, iTextSharp.text.Document document)
         {
             base.OnCloseDocument(writer, document);
 
@@ -131,9 +126,7 @@ namespace kernel
             oHeaderTemplate.SetFontAndSize(oBaseFont, 8);
             oHeaderTemplate.SetTextMatrix(0, 0);
 
-            // Writes the page count into oHeaderTemplate, which is never placed on a page, so the
-            // count does not show; PageNumber minus 1 is used because by close it has moved past
-            // the last page.
+            // PageNumber minus 1 is used because by close it has moved past the last page.
             oHeaderTemplate.ShowText((writer.PageNumber - 1).ToString());
             oHeaderTemplate.EndText();
 
