@@ -150,7 +150,7 @@ namespace kernel
 			}
 			if (ret > 0)
 			{
-				int actionId = DalEmpAction.Create(pPlannificationId, pCondDelta, pDestId, sLabel, sDescr, sSubject, sBody, pAuthorId, pProjectId);
+				int actionId = DalEmpAction.Create(pPlannificationId, pCondDelta, pDestId, sLabel, sDescr, sSubject, sBody, pAuthorId, pProjectId, null);
 
 				if (actionId > 0)
 				{
@@ -185,12 +185,12 @@ namespace kernel
         {   
 			// IsActive is sent as the string "1" or "0".
 			return DalEmpAction.Update(
-				isActive:					base.IsActive == true ? "1" : "0", 
-				condRef:					base.CondRef, 
+				active:						base.IsActive == true ? "1" : "0", 
+				CondRef:					base.CondRef, 
 				condDelta:					base.CondDelta, 
-				destId:						base.DestinationId, 
+				destinationId:				base.DestinationId, 
 				label:						base.Label, 
-				descr:						base.Description, 
+				description:				base.Description, 
 				subject:					base.Subject, 
 				body:						base.Body, 
 				actionId:					base.ActionId, 

@@ -71,7 +71,7 @@ namespace kernel
         /// <returns>list_id</returns>
         public int Create(int pProjectId, int pAuthorId, string pTitle, string pDescr, bool pIsSystem = false)
         {
-            var iListId = DalList.Create(pProjectId, pAuthorId, pTitle, pDescr, pIsSystem);
+            var iListId = DalList.Create(pProjectId, pAuthorId, pTitle, pDescr, pIsSystem, ExtId);
             if (iListId > 0)
                 Load(iListId);
             return iListId;
@@ -82,7 +82,7 @@ namespace kernel
         /// </summary>
         public int Update()
         {
-            return DalList.Update(Title, Description, ExtId, IsSystem, ListId);
+            return DalList.Update(Title, Description, ExtId, IsSystem, ListId, IsDynamic, SqlRequest);
         }
 
         /// <summary>

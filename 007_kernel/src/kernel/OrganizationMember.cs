@@ -52,9 +52,8 @@ namespace kernel
                 // hold an int.
                 this.RoleId = (OrganizationMemberRole)(int)Utils.Nvl(ds.Tables["Result"].Rows[0]["org_role_id"], 0);
                 this.Status = (OrganizationMemberStatus)(int)Utils.Nvl(ds.Tables["Result"].Rows[0]["org_status_id"], 0);
-                // A NULL date falls back to the current time. The cast to String requires the
-                // column to hold text, not a DateTime.
-                this.CreationDate = DateTime.Parse((String)Utils.Nvl(ds.Tables["Result"].Rows[0]["org_cdate"], DateTime.Now.ToString()));
+                // A NULL date falls back to the current time.
+                this.CreationDate = DateTime.Parse(Utils.Nvl(ds.Tables["Result"].Rows[0]["org_cdate"], DateTime.Now).ToString());
             }
         }
 

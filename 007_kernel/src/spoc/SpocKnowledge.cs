@@ -306,7 +306,7 @@ namespace spoc
                 if(spoc.ProjectId != projectId)
                 {
                     Project current = new Project(spoc.ProjectId);
-                    if(current.Kind == Enums.ProjectKind.COMMUNITY) 
+                    if(current.Kind == kernel.Enums.ProjectKind.COMMUNITY) 
                     {
                         return CfgVar.SHARE_PATH + "/thumbnails/tipi_" + nBeanProjectId + "/" + image;
                     }

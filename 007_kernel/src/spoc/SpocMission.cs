@@ -30,10 +30,10 @@ namespace spoc
         /// <summary>
         /// The messageType argument is ignored; EVENT is always used.
         /// </summary>
-        public override int Create(int pProjectId, int pAuthorId, string pTitle, string pContent, bool pAllowComments, string pDestinationType, int pDestinationId, Enums.MessageType messageType = Enums.MessageType.MESSAGE)
+        public override int Create(int pProjectId, int pAuthorId, string pTitle, string pContent, bool pAllowComments, string pDestinationType, int pDestinationId, kernel.Enums.MessageType messageType = kernel.Enums.MessageType.MESSAGE)
         {
             int messageId;
-            messageId =  base.Create(pProjectId, pAuthorId, pTitle, pContent, pAllowComments, pDestinationType, pDestinationId, Enums.MessageType.EVENT);
+            messageId =  base.Create(pProjectId, pAuthorId, pTitle, pContent, pAllowComments, pDestinationType, pDestinationId, kernel.Enums.MessageType.EVENT);
             // IsMission is not part of the base Create, so it is set afterwards and saved with a
             // second update.
             base.IsMission = true;
