@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Utility;
 using Entities;
 using System.Web.SessionState;
 using log4net;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Entities;
-using Utility;
 
 namespace Services
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using Entities;
 using log4net;
-using Utility;
 
 namespace Services
 {

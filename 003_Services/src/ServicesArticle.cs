@@ -10,7 +10,6 @@ using galrovex;
 
 using Entities;
 using Dal.Message;
-using Services.Items;
 
 namespace Services
 {

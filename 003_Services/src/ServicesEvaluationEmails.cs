@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using kernel;
-using kernel.utils;
 
 using Entities;
 

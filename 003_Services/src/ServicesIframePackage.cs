@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using Entities;
 using log4net;
-using Utility;
-using Entities.Transition;
 
 
 namespace Services

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using System.Collections.Concurrent;
 
-using kernel.utils;
 
 using Entities;
 using kernel;

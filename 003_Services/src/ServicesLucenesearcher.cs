@@ -5,7 +5,6 @@ using Seedwork.Infrastructure.IO.Lucene;
 using galrovex;
 using Entities;
 using kernel;
-using kernel.utils;
 using Lucene.Net.QueryParsers;
 
 namespace Services

@@ -5,8 +5,6 @@ using kernel.Enums;
 using log4net;
 using galrovex;
 using Newtonsoft.Json;
-using SeedworkCrossCutting;
-using SeedworkCrossCutting.IO.Lucene;
 using Services;
 using System;
 using System.Collections.Generic;

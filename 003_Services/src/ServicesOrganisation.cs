@@ -9,7 +9,6 @@ using Entities;
 using kernel;
 using kernel.Enums;
 using galrovex;
-using SeedworkCrossCutting.Multilingual.Entities;
 using Cls = kernel.CfgVar;
 
 namespace Services

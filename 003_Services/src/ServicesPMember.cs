@@ -12,8 +12,6 @@ using Dal;
 using Dal.Competencies;
 using Dal.Member;
 using Dal.Message;
-using Services.Social;
-using Services.Search;
 using Dal.Project;
 
 namespace Services

@@ -1,5 +1,4 @@
 using kernel;
-using kernel.utils;
 
 namespace Services
 {

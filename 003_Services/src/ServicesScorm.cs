@@ -5,10 +5,7 @@ using System.Linq;
 using System.Web.UI.WebControls;
 using Dal.Scorm;
 using Entities;
-using kernel.Exceptions;
 using galrovex;
-using galrovex.SCORM;
-using User = Entities.User;
 
 namespace Services
 {

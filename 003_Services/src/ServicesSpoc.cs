@@ -1,6 +1,4 @@
-using Dal.Community;
 using kernel;
-using kernel.Alteration;
 using kernel.Enums;
 using galrovex;
 using System;
@@ -12,7 +10,6 @@ using System.Linq.Expressions;
 using Entities;
 using System.IO;
 using Dal.Spoc;
-using SeedworkCrossCutting;
 using Dal;
 
 namespace Services

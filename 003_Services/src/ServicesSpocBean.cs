@@ -1,7 +1,5 @@
 using Dal;
-using Dal.Community;
 using kernel;
-using kernel.Alteration;
 using kernel.Enums;
 using galrovex;
 using System;

@@ -1,6 +1,5 @@
 using Dal.Spoc;
 using kernel;
-using kernel.Alteration;
 using galrovex;
 using System.Web;
 

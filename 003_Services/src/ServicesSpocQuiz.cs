@@ -1,7 +1,5 @@
 using Dal;
-using Dal.Community;
 using kernel;
-using kernel.Alteration;
 using galrovex;
 using System;
 using System.Collections.Generic;

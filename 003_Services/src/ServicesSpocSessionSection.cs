@@ -5,7 +5,6 @@ using Dal.Spoc;
 using Entities;
 using kernel;
 using galrovex;
-using SeedworkCrossCutting.Multilingual.Entities;
 
 namespace Services
 {

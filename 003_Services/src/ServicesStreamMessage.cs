@@ -1,7 +1,5 @@
 using System;
-using SeedworkInfrastructure.IO.Lucene.Manager;
 using Entities;
-using Dal.Topic;
 
 namespace Services
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using Dal.Homepage;
 using Dal.Tag;
 using Dal.Project;
 using System.Web;
