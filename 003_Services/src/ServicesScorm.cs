@@ -108,12 +108,12 @@ namespace Services
 
         public static int SaveUserStats(ScormUserStat userStat)
         {
-            return DalScorm.SaveUserStats(userStat.Id, userStat.SessionId, userStat.Location, userStat.Status, userStat.Suspend, userStat.Score, userStat.TimeSpent, userStat.StartDate, userStat.Data, userStat.EndDate, userStat.UserAgent);
+            return DalScorm.SaveUserStats(userStat.Id, userStat.SessionId, userStat.Location, userStat.Status, userStat.Suspend, userStat.Score, userStat.TimeSpent, userStat.StartDate, userStat.Data, userStat.EndDate, userStat.UserAgent, userStat.Success, userStat.Completion);
         }
 
         public static List<ScormCourseParam> GetAllCourseParam(int projectId)
         {
-            var ds = DalScorm.GetCourseParam(projectId: projectId);
+            var ds = DalScorm.GetCourseParam(null, projectId: projectId);
             var mapper = new Mapper<ScormCourseParam>();
             return mapper.MapList(ds);
         }
