@@ -1196,7 +1196,7 @@ namespace Services
             using (DataSet ds = DalProject.GetCategoryTree(categoryId, Common.CurrentCulture, projectId, OnlyUsedCat, extProp, extPropValue))
             {
                 Mapper<EntityTag> mapper = new Mapper<EntityTag>();
-                IEnumerable<EntityTag> categoryTree = mapper.MapList(ds);
+                List<EntityTag> categoryTree = mapper.MapList(ds);
                 // The categories are given their tag delegates before they are returned.
                 return ServicesTag.MapDelegates(categoryTree);
             }
