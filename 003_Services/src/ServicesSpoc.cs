@@ -405,7 +405,7 @@ namespace Services
                         var idea = ServicesIdea.Get(bean.IdeaId, false);
                         // Only resources whose modality is exercise are kept; beans without a
                         // resource are skipped.
-                        if (idea.Modality != null && idea.Modality.Type == ModalityType.exercise)
+                        if (idea.Modality != null && idea.Modality.Type == SystemTagType.exercise)
                         {
                             resources.Add(idea);
                         }

@@ -82,7 +82,8 @@ namespace kernel.Enums
     [Flags]
     public enum SystemTagType
     {
-        PedagogyType = 1
+        PedagogyType = 1,
+        exercise = 2
     }
 
     public enum AnimationPlanDestinationKind
@@ -140,11 +141,6 @@ namespace kernel.Enums
 
     public enum SignatureType
     {
-    }
-
-    public enum ModalityType
-    {
-        exercise
     }
 
     public enum ResourceKind
