@@ -5,7 +5,7 @@ using Seedwork.Infrastructure.IO.Lucene;
 using galrovex;
 using Entities;
 using kernel;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 
 namespace Services
 {
@@ -19,7 +19,7 @@ namespace Services
         {
             using (var luceneWriter = new LuceneIndexer(filePath))
             {
-                return luceneWriter.SearchDocument(Utils.removeDiacritics(pKeywords), QueryParser.Operator.OR);
+                return luceneWriter.SearchDocument(Utils.removeDiacritics(pKeywords), Operator.OR);
             }
         }
     }
