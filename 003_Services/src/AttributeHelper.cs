@@ -3,6 +3,7 @@ using System.Data;
 using System.Reflection;
 using Entities;
 using galrovex;
+using kernel.Mapping;
 
 namespace Services
 {

@@ -4,6 +4,7 @@ using Entities.Signature;
 using kernel;
 using kernel.Enums;
 using galrovex;
+using Seedwork.CrossCutting.Helpers;
 using Services.Signature;
 using System;
 using System.Collections.Generic;
