@@ -1,6 +1,4 @@
-using Dal.Community;
 using kernel;
-using kernel.Alteration;
 using kernel.Enums;
 using galrovex;
 using System;
@@ -12,7 +10,6 @@ using System.Linq.Expressions;
 using Entities;
 using System.IO;
 using Dal.Spoc;
-using SeedworkCrossCutting;
 using Dal;
 
 namespace Services
@@ -408,7 +405,7 @@ namespace Services
                         var idea = ServicesIdea.Get(bean.IdeaId, false);
                         // Only resources whose modality is exercise are kept; beans without a
                         // resource are skipped.
-                        if (idea.Modality != null && idea.Modality.Type == ModalityType.exercise)
+                        if (idea.Modality != null && idea.Modality.Type == SystemTagType.exercise)
                         {
                             resources.Add(idea);
                         }
