@@ -1,8 +1,6 @@
 using System.Net.Http;
 using System.Security.Authentication;
 using System.Web.Http;
-using System.Web.Http.Cors;
-using Dal.Consumer;
 using Entities;
 using kernel;
 using Services;

@@ -14,7 +14,7 @@ namespace WebApi.Controllers
         [Route("GetDocuments")]
         public HttpResponseMessage GetDocuments(string token, int commentId)
         {
-            return ApiCall.CallApi(token, () => ServicesComment.GetDocuments(pRowCount: 0, pCommentId: commentId));
+            return ApiCall.CallApi(token, () => ServicesComment.GetDocuments(pRowCount: 0, commentId: commentId));
         }
     }
 }

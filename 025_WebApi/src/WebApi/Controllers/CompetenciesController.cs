@@ -1,4 +1,3 @@
-using Business;
 using Entities;
 using kernel;
 using log4net;

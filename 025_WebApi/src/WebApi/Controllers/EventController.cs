@@ -5,7 +5,6 @@ using System;
 using System.Net.Http;
 using System.Security.Authentication;
 using System.Web.Http;
-using System.Web.Http.Cors;
 
 namespace WebApi.Controllers
 {

@@ -11,7 +11,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Authentication;
 using System.Web.Http;
-using System.Web.Http.Cors;
 
 namespace WebApi.Controllers
 {

@@ -21,14 +21,14 @@ namespace WebApi.Controllers
         [Route("GetTags")]
         public HttpResponseMessage GetTags(string token, int messageId, int rowCount = 0)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.GetTags(pMessageId: messageId, pRowCount: rowCount));
+            return ApiCall.CallApi(token, () => ServicesMessage.GetTags(messageId: messageId, pRowCount: rowCount));
         }
 
         [HttpPost]
         [Route("GetDocuments")]
         public HttpResponseMessage GetDocuments(string token, int messageId, int pRowCount = 0)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.GetDocuments(pMessageId: messageId, pRowCount: pRowCount));
+            return ApiCall.CallApi(token, () => ServicesMessage.GetDocuments(messageId: messageId, pRowCount: pRowCount));
         }
 
         [HttpPost]
@@ -37,7 +37,7 @@ namespace WebApi.Controllers
             string sortOrder = "ASC", int rowCount = 0)
         {
             return ApiCall.CallApi(token, () =>
-                ServicesMessage.GetComments(pMessageId: messageId,
+                ServicesMessage.GetComments(messageId: messageId,
                     pSortOrder: sortOrder, pRowCount: rowCount));
         }
 
@@ -46,7 +46,7 @@ namespace WebApi.Controllers
         public HttpResponseMessage GetExtProp(string token, string key, int messageId)
         {
             return ApiCall.CallApi(token, () =>
-                ServicesMessage.GetExtProp(pKey: key, pMessageId: messageId));
+                ServicesMessage.GetExtProp(pKey: key, messageId: messageId));
         }
 
         [HttpPost]
@@ -54,7 +54,7 @@ namespace WebApi.Controllers
         public HttpResponseMessage SetExtProp(string token, string key, string value, int messageId)
         {
             return ApiCall.CallApi(token, () =>
-                ServicesMessage.SetExtProp(pKey: key, pValue: value, pMessageId: messageId));
+                ServicesMessage.SetExtProp(pKey: key, pValue: value, messageId: messageId));
         }
 
         [HttpPost]
@@ -62,7 +62,7 @@ namespace WebApi.Controllers
         public HttpResponseMessage DropExtProp(string token, string key, int messageId)
         {
             return ApiCall.CallApi(token, () =>
-                ServicesMessage.DropExtProp(pKey: key, pMessageId: messageId));
+                ServicesMessage.DropExtProp(pKey: key, messageId: messageId));
         }
 
         [HttpPost]
@@ -99,7 +99,7 @@ namespace WebApi.Controllers
         [Route("AddTag")]
         public HttpResponseMessage AddTag(string token, string tag, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.AddTag(tag: tag, messageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.AddTag(pTag: tag, messageId: messageId));
         }
 
         [HttpPost]
@@ -109,14 +109,14 @@ namespace WebApi.Controllers
         /// </summary>
         public HttpResponseMessage AddCategory(string token, int categoryId, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.AddCategory(categoryId: categoryId, messageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.AddCategory(pCategoryId: categoryId, messageId: messageId));
         }
 
         [HttpPost]
         [Route("RemoveCategory")]
         public HttpResponseMessage RemoveCategory(string token, int categoryId, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.RemoveCategory(categoryId: categoryId, messageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.RemoveCategory(pCategoryId: categoryId, messageId: messageId));
         }
 
         [HttpPost]
@@ -126,7 +126,7 @@ namespace WebApi.Controllers
         /// </summary>
         public HttpResponseMessage AddDestination(string token, int listId, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.AddDestination(listId: listId, messageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.AddDestination(pListId: listId, messageId: messageId));
         }
 
         [HttpPost]
@@ -136,7 +136,7 @@ namespace WebApi.Controllers
         /// </summary>
         public HttpResponseMessage RemoveDestination(string token, int listId, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.RemoveDestination(listId: listId, messageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.RemoveDestination(pListId: listId, messageId: messageId));
         }
 
         [HttpPost]
@@ -158,7 +158,7 @@ namespace WebApi.Controllers
         [Route("GetParentComments")]
         public HttpResponseMessage GetParentComments(string token, string sortOrder, int rowCount, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.GetParentComments(pSortOrder: sortOrder, pRowCount: rowCount, pMessageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.GetParentComments(pSortOrder: sortOrder, pRowCount: rowCount, messageId: messageId));
 
         }
 
@@ -166,7 +166,7 @@ namespace WebApi.Controllers
         [Route("GetDocumentCount")]
         public HttpResponseMessage GetDocumentCount(string token, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.GetDocumentCount(pMessageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.GetDocumentCount(messageId: messageId));
         }
 
 

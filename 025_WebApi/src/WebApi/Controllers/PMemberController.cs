@@ -1,4 +1,3 @@
-using Business;
 using Dal.Comment;
 using Entities;
 using kernel;
@@ -44,7 +43,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetCategoryTree(pParentCategoryId: parentCategoryId, pProjectLng: lng, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.GetCategoryTree(parentCategory: parentCategoryId, lng: lng, pMemberId: pmember.PMemberId);
             });
         }
 
@@ -54,10 +53,10 @@ namespace WebApi.Controllers
         {
             System.Net.Http.HttpResponseMessage hret = ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.HasEventAccess(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.HasEventAccess(pEventId: eventId, pMemberId: pmember.PMemberId);
             }, (pmember) =>
             {
-                return ServicesEvent.Get(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesEvent.Get(eventId: eventId, pMemberId: pmember.PMemberId);
             });
 
             //get report users
@@ -86,14 +85,14 @@ namespace WebApi.Controllers
             {
                 return ApiCall.CallApi(token, authKey, (pmember) =>
                 {
-                    return ServicesPMember.GetAllEventsForWS(pPMemberId: pmember.PMemberId, pType: "n/a");
+                    return ServicesPMember.GetAllEventsForWS(PMemberId: pmember.PMemberId, period: "n/a");
                 });
             }
             else
             {
                 return ApiCall.CallApi(token, authKey, (pmember) =>
                 {
-                    return ServicesPMember.GetEventsFromTag(pPMemberId: pmember.PMemberId, pSysTagId: sysTagId);
+                    return ServicesPMember.GetEventsFromTag(PMemberId: pmember.PMemberId, sysTagId: sysTagId);
                 });
             }
         }
@@ -105,10 +104,10 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.HasEventAccess(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.HasEventAccess(pEventId: eventId, pMemberId: pmember.PMemberId);
             }, (pmember) =>
             {
-                return ServicesPMember.GetIdeaEvent(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.GetIdeaEvent(eventId: eventId, pMemberId: pmember.PMemberId);
             });
         }
 
@@ -118,7 +117,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetIdeaEventsForWS(pIdeaId: ideaId, pType: "", pFuture: true, pPast: false, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.GetIdeaEventsForWS(pIdeaId: ideaId, pRegStatus: "", pUpcomingOnly: true, pHighlightedOnly: false, pMemberId: pmember.PMemberId);
             });
         }
 
@@ -129,10 +128,10 @@ namespace WebApi.Controllers
         {
             System.Net.Http.HttpResponseMessage hret = ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.HasEventAccess(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.HasEventAccess(pEventId: eventId, pMemberId: pmember.PMemberId);
             }, (pmember) =>
             {
-                return ServicesPMember.RequestEventRegistration(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.RequestEventRegistration(pEventId: eventId, pMemberId: pmember.PMemberId);
             });
 
             //get report users
@@ -159,10 +158,10 @@ namespace WebApi.Controllers
         {
             System.Net.Http.HttpResponseMessage hret = ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.HasEventAccess(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.HasEventAccess(pEventId: eventId, pMemberId: pmember.PMemberId);
             }, (pmember) =>
             {
-                return ServicesPMember.CancelEventRegistration(pEventId: eventId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.CancelEventRegistration(eventId: eventId, pMemberId: pmember.PMemberId, lng: Common.CurrentCulture);
             });
 
             //get report users
@@ -189,7 +188,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetVote(pPMemberId: pmember.PMemberId, pIdeaId: ideaId);
+                return ServicesPMember.GetVote(pmemberId: pmember.PMemberId, ideaId: ideaId);
             });
         }
 
@@ -202,7 +201,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetHighlighedIdeasForWS(pCategoryId: 0, pProjectLng: lng.ToUpper(), pLngAllowNull: lngAllowNull, pPMemberId: pmember.PMemberId, pRowCount: rowCount);
+                return ServicesPMember.GetHighlighedIdeasForWS(pCategoryId: 0, pLng: lng.ToUpper(), pAllowNullLng: lngAllowNull, pMemberId: pmember.PMemberId, rowCount: rowCount);
             });
         }
 
@@ -216,7 +215,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetPortfolioForWS(pType: "fav", pPMemberId: pmember.PMemberId);
+                return ServicesPMember.GetPortfolioForWS(pFilter: "fav", pMemberId: pmember.PMemberId);
             });
         }
 
@@ -229,7 +228,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetIdeasByAuthor(pPMemberId: pmember.PMemberId, specifyProjectId: projectId);
+                return ServicesPMember.GetIdeasByAuthor(pMemberId: pmember.PMemberId, projectId: projectId);
             });
         }
 
@@ -242,7 +241,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetPortfolioForWS(pType: "commented", pPMemberId: pmember.PMemberId);
+                return ServicesPMember.GetPortfolioForWS(pFilter: "commented", pMemberId: pmember.PMemberId);
             });
         }
 
@@ -255,7 +254,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.SetDownloadedIdea(pIdeaId: ideaId, pPMemberId: pmember.PMemberId);
+                return ServicesPMember.SetDownloadedIdea(ideaId: ideaId, pMemberId: pmember.PMemberId);
             });
         }
 
@@ -268,7 +267,7 @@ namespace WebApi.Controllers
         {
             return ApiCall.CallApi(token, authKey, (pmember) =>
             {
-                return ServicesPMember.GetDownloadedIdeas(pPMemberId: pmember.PMemberId, specifyProjectId: projectId);
+                return ServicesPMember.GetDownloadedIdeas(pMemberId: pmember.PMemberId, projectId: projectId);
             });
         }
 
@@ -288,10 +287,10 @@ namespace WebApi.Controllers
                 switch (objType)
                 {
                     case "idea":
-                        newId = ServicesComment.Create(ideaId: objId, PMemberId: pmember.PMemberId, com: content, parentComId: parentComId);
+                        newId = ServicesComment.Create(ideaId: objId, authorId: pmember.PMemberId, content: content, parentComId: parentComId);
                         break;
                     case "article":
-                        newId = ServicesMComment.Create(messageId: objId, PMemberId: pmember.PMemberId, com: content, parentComId: parentComId);
+                        newId = ServicesMComment.Create(messageId: objId, authorId: pmember.PMemberId, content: content, parentComId: parentComId);
                         break;
 
                     default:
@@ -304,7 +303,7 @@ namespace WebApi.Controllers
                 HttpFileCollection files = httpRequest.Files;
                 if (newId > 0 && files.Count > 0)
                 {
-                    ServicesComment.CreateAndSaveAttachedDocument(newId: newId, type: (objType == "idea" ? "comment" : "mcomment"), projectId: pmember.ProjectId, currentMemberId: pmember.PMemberId, pFiles: files);
+                    ServicesComment.CreateAndSaveAttachedDocument(objId: newId, objType: (objType == "idea" ? "comment" : "mcomment"), projectID: pmember.ProjectId, pmemberID: pmember.PMemberId, uploadedFiles: files);
                 }
 
                 return newId;
@@ -345,7 +344,7 @@ namespace WebApi.Controllers
                 {
                     case "idea":
                     case "article":
-                        ret = DalComment.DeleteComment(pCommentId: commentId);
+                        ret = DalComment.DeleteComment(commentId: commentId);
                         break;
                     default:
                         break;

@@ -1,4 +1,3 @@
-using Business;
 using Entities;
 using Services;
 using System;
@@ -19,7 +18,7 @@ namespace WebApi.Controllers
         [Route("GetMembers")]
         public HttpResponseMessage GetMembers(string token, int projectId)
         {
-            return ApiCall.CallApi(token, () => ServicesProject.GetMembers(pProjectId: projectId, pRowCount: 0));
+            return ApiCall.CallApi(token, () => ServicesProject.GetMembers(projectId: projectId, pRowCount: 0));
         }
 
         [HttpPost]
@@ -53,7 +52,7 @@ namespace WebApi.Controllers
             sql = sql.Replace("@LeadersOnly", pLeadersOnly ? "1" : "0");
             sql = sql.Replace("@RowCount", pRowCount.ToString());
 
-            DataSet ds = Business.BusinessCommon.ExecuteDataSet(sql: sql);
+            DataSet ds = Common.ExecuteDataSet(sqlRequest: sql);
 
             Mapper<EntityPMember> mapper = new Mapper<EntityPMember>();
             return mapper.MapList(ds: ds);
