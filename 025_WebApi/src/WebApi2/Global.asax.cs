@@ -17,6 +17,7 @@ namespace WebApi2
 
 		protected void Application_Start()
 		{
+			log4net.Config.XmlConfigurator.Configure();
 			_log.Debug("WebApi start");
 			GlobalConfiguration.Configure(WebApiConfig.Register);
 			FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);

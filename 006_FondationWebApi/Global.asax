@@ -1,0 +1,1 @@
+<%@ Application Inherits="Fondation_WebApi.WebApiApplication" Language="C#" %>
