@@ -1,0 +1,50 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in (stubs/SqlServer) on a fresh database, built from db/, on the
+    /// port of the JaltaRelDB connection string in App.config; it stops with the tests.
+    /// </summary>
+    public sealed class Database : IDisposable
+    {
+        private readonly Process _server;
+        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
+
+        public Database()
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "LearningPlatform.sln")))
+                root = Path.GetDirectoryName(root);
+            var port = Regex.Match(ConfigurationManager.ConnectionStrings["JaltaRelDB"].ConnectionString, @"127\.0\.0\.1,(\d+)").Groups[1].Value;
+            _server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(root, "stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")}\" --port {port} --db \"{_file}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            string line;
+            while ((line = _server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+            {
+            }
+            if (line == null)
+                throw new InvalidOperationException("The SQL Server stand-in did not start.");
+        }
+
+        public void Dispose()
+        {
+            _server.Kill();
+            _server.WaitForExit();
+            File.Delete(_file);
+        }
+    }
+
+    [CollectionDefinition("Database")]
+    public class DatabaseCollection : ICollectionFixture<Database>
+    {
+    }
+}
