@@ -242,6 +242,27 @@ namespace Services
             return Get(id);
         }
 
+        /// <summary>
+        /// Sends an email (HTML body) from the postmaster address on a pool thread, out of the
+        /// request's context, and returns at once; EmailServices fills in the parameters, split by
+        /// the entity's own separators, and logs any failure.
+        /// </summary>
+        /// <param name="emailAsynchrone"></param>
+        public static void SendBodyEmailAsyncStateless(EntityEmailAsynchrone emailAsynchrone)
+        {
+            var email = new EntityEmail
+            {
+                FromAddress = kernel.CfgVar.POSTMASTER_EMAIL,
+                FromName = emailAsynchrone.FromName ?? kernel.CfgVar.POSTMASTER_NAME,
+                To = emailAsynchrone.To,
+                Subject = emailAsynchrone.Subject,
+                Body = emailAsynchrone.Body,
+                Parameters = emailAsynchrone.Parameters,
+                DefaultSplit = emailAsynchrone.DefaultSplit
+            };
+            System.Threading.Tasks.Task.Run(() => new EmailServices().SendAsync(email, true));
+        }
+
         #region transaltion of mail
         /// <summary>
         /// get a translated subject

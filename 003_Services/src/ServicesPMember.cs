@@ -231,6 +231,37 @@ namespace Services
             CacheManager<DataSet>.Remove(String.Format("CachedPMember_{0}", pMemberId));
             DalPMember.UnRevoke(pMemberId);
         }
+
+        /// <summary>
+        /// Disables the membership (Revoke) or enables it again (UnRevoke). Both go the same way
+        /// whatever the kind of its project, which callers may name.
+        /// </summary>
+        public static void DisableOrEnable(bool disable, int pMemberId, ProjectKind? kind = null)
+        {
+            if (disable)
+                Revoke(pMemberId);
+            else
+                UnRevoke(pMemberId);
+        }
+
+        /// <summary>
+        /// Disables the membership on behalf of another system and records it as the ext prop the
+        /// marker names (for example "SYS_DisabledByEfficy" set to "true").
+        /// </summary>
+        public static void DisableByOther(int pMemberId, string marker)
+        {
+            DisableOrEnable(true, pMemberId);
+            SetExtProp(marker, "true", pMemberId);
+        }
+
+        /// <summary>
+        /// The member's membership in the project even when it is disabled, read past the cache so
+        /// IsDisabled is current.
+        /// </summary>
+        public static EntityPMember GetWithDisabled(int projectId, int memberId)
+        {
+            return GetWithoutCache(ServicesMember.GetProjectMemberId(projectId, memberId, true));
+        }
         #region message
 
         public static IEnumerable<EntityMessage> GetAllMessages(int pRowCount, string pObjectType, string pYyyyMM, string pLng, bool pAllowNullLng, bool pHighlighted, int pMemberId)
