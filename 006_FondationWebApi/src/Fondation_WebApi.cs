@@ -16,7 +16,6 @@ using Entities;
 using Models.Areas.BackOffice.EditorFor;
 using Models.Areas.Shared;
 using kernel;
-using Entities.Files;
 using BusinessClient.Helpers;
 using Services;
 
@@ -159,7 +158,7 @@ namespace WebApi.Controllers
                                     // The back office project is looked up again for each record.
                                     // First throws if no project has kind BackOffice. The outer
                                     // catch then stops the whole batch and logs the error.
-                                    var entityProject = Business.BusinessProject.GetAll().First(p => p.Kind == Enums.ProjectKind.BackOffice);
+                                    var entityProject = ServicesProject.GetAll().First(p => p.Kind == kernel.Enums.ProjectKind.BackOffice);
                                     if (record.operation == "Create" || record.operation == "Update")
                                     {
                                         EfficyService.WriteAlphaLog($"Record : {JsonConvert.SerializeObject(record)}");
@@ -176,7 +175,7 @@ namespace WebApi.Controllers
                                                 if (!string.IsNullOrEmpty(firstUser.EMAIL1) && !string.IsNullOrEmpty(record.key))
                                                 {
                                                     EntityPMember projectMember;
-                                                    var existingMember = Business.BusinessMember.GetByEmail(firstUser.EMAIL1);
+                                                    var existingMember = ServicesMember.GetByEmail(firstUser.EMAIL1);
                                                     if (existingMember == null)
                                                     {
                                                         // Civility "1" is mapped to Monsieur; any other
@@ -198,10 +197,10 @@ namespace WebApi.Controllers
                                                         // The new account is disabled straight after it is
                                                         // saved. It stays disabled until the member enters
                                                         // the emailed digit or follows the token link.
-                                                        Business.BusinessProjectMember.DisableOrEnable(true, projectMember.PMemberId);
+                                                        ServicesPMember.DisableOrEnable(true, projectMember.PMemberId);
                                                         //Send email with code and token
-                                                        var accountValidationToken = BusinessProjectMember.GetExtProp(projectMember.PMemberId, "SYS_AccountValidationToken");
-                                                        var digit = BusinessProjectMember.GetExtProp(projectMember.PMemberId, "SYS_AccountValidationDigit");
+                                                        var accountValidationToken = ServicesPMember.GetExtProp("SYS_AccountValidationToken", projectMember.PMemberId);
+                                                        var digit = ServicesPMember.GetExtProp("SYS_AccountValidationDigit", projectMember.PMemberId);
                                                         SendActivationEmail(projectMember, accountValidationToken, digit, entityProject);
 
                                                         result.AppendLine($"Account with ProjectMemberId :{projectMember.PMemberId} Created");
@@ -215,12 +214,12 @@ namespace WebApi.Controllers
                                                         // GetWithDisabled also returns a disabled
                                                         // membership, so an account disabled by an earlier
                                                         // Delete notice can be found here and reactivated.
-                                                        projectMember = Business.BusinessProjectMember.GetWithDisabled(entityProject.ProjectId, existingMember.MemberId);
+                                                        projectMember = ServicesPMember.GetWithDisabled(entityProject.ProjectId, existingMember.MemberId);
                                                         if (projectMember.IsDisabled)
                                                         {
                                                             EfficyService.WriteAlphaLog($"Account with Email :{firstUser.EMAIL1} Activated", statusCode: HttpStatusCode.OK.ToString());
 
-                                                            Business.BusinessProjectMember.DisableOrEnable(false, projectMember.PMemberId, Enums.ProjectKind.BackOffice);
+                                                            ServicesPMember.DisableOrEnable(false, projectMember.PMemberId, kernel.Enums.ProjectKind.BackOffice);
                                                         }
                                                     }
                                                     // The member is fetched by email again so that the
@@ -228,10 +227,10 @@ namespace WebApi.Controllers
                                                     // linking steps. Those steps tie the member to the
                                                     // CRM key for this consumer and copy account data
                                                     // both ways.
-                                                    var Member = Business.BusinessMember.GetByEmail(firstUser.EMAIL1);
+                                                    var Member = ServicesMember.GetByEmail(firstUser.EMAIL1);
                                                     if (Member != null)
                                                     {
-                                                        Business.BusinessConsumer.UpdateApiConsumerMemberExternalId(Member.MemberId, APIAuth.ConsumerId, record.key);
+                                                        ServicesConsumer.UpdateApiConsumerMemberExternalId(Member.MemberId, APIAuth.ConsumerId, record.key);
                                                         // In both paths projectMember was assigned above: it
                                                         // comes from Save for a new account or from
                                                         // GetWithDisabled for an existing one.
@@ -265,16 +264,16 @@ namespace WebApi.Controllers
                                         // stored for this consumer when the record was created or
                                         // updated. A key that was never linked returns 0 or less
                                         // and is skipped with no message.
-                                        var MemberId = Business.BusinessMember.GetByExternalId(record.key, APIAuth.ConsumerId);
+                                        var MemberId = ServicesConsumer.GetMemberIdFromExtId(record.key, APIAuth.ConsumerId);
                                         if (MemberId > 0)
                                         {
-                                            var currentProjectMember = Business.BusinessProjectMember.Get(entityProject.ProjectId, MemberId);
+                                            var currentProjectMember = ServicesMember.GetProjectMember(entityProject.ProjectId, MemberId);
                                             if (currentProjectMember != null)
                                             {
                                                 // The account is disabled with a marker rather than
                                                 // deleted. A later Create or Update for the same
                                                 // email re-enables it through the branch above.
-                                                Business.BusinessProjectMember.DisableByOther(currentProjectMember.PMemberId, "SYS_DisabledByEfficy");
+                                                ServicesPMember.DisableByOther(currentProjectMember.PMemberId, "SYS_DisabledByEfficy");
                                                 result.AppendLine($"Account with ProjectMemberId :{currentProjectMember.PMemberId} Disabled");
                                                 EfficyService.WriteAlphaLog($"Account with ProjectMemberId :{currentProjectMember.PMemberId} Disabled", statusCode: HttpStatusCode.OK.ToString());
                                             }
@@ -354,7 +353,7 @@ namespace WebApi.Controllers
             // parameters; the To address keeps it. The parameters are joined with semicolons in a
             // fixed order: name, digit, link, email.
             emailParameters += $"{projectMember.Member.Email.Replace("@nomail.com", "")};";
-            var email = BusinessEmail.Get(project.ProjectId, "ACTIVATE_ACCOUNT_BY_DIGIT", BusinessCommon.CurrentCulture);
+            var email = ServicesEmail.Get(project.ProjectId, "ACTIVATE_ACCOUNT_BY_DIGIT", Common.CurrentCulture);
             // If no ACTIVATE_ACCOUNT_BY_DIGIT template exists for the project and culture, no
             // email is sent, yet the account is still reported as created.
             if (email != null)
@@ -366,7 +365,7 @@ namespace WebApi.Controllers
                 _emailAsynchrone.Parameters = emailParameters;
                 _emailAsynchrone.Culture = "fr-FR";
                 _emailAsynchrone.ProjectId = project.ProjectId;
-                BusinessEmail.SendBodyEmailAsyncStateless(_emailAsynchrone);
+                ServicesEmail.SendBodyEmailAsyncStateless(_emailAsynchrone);
             }
         }
     }
