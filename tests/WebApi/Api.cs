@@ -15,6 +15,8 @@ namespace Tests.WebApi
 
         private static readonly Lazy<HttpClient> Client = new Lazy<HttpClient>(() =>
         {
+            // Loads the web application's assembly, so that its controller (api/GetToken) is routed too.
+            GC.KeepAlive(typeof(global::WebApi.Controllers.ApiFondationController));
             var config = new HttpConfiguration();
             WebApi2.WebApiConfig.Register(config);
             return new HttpClient(new HttpServer(config)) { BaseAddress = new Uri("http://localhost/") };

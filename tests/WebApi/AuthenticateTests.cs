@@ -14,6 +14,15 @@ namespace Tests.WebApi
         }
 
         [Fact]
+        public void FondationGetTokenGivesASessionKeyForTheConsumersVerifier()
+        {
+            var timeStamp = Utils.GenerateTimeStamp();
+            var answer = Api.Get($"api/GetToken?TimeStamp={timeStamp}&Verifier={Utils.GetMD5(timeStamp + Api.ConsumerSecret)}");
+            Assert.True((bool)answer["Success"]);
+            Assert.True(Guid.TryParse((string)answer["Response"], out _));
+        }
+
+        [Fact]
         public void GetTokenRefusesAStaleTimeStampAndAWrongVerifier()
         {
             var stale = DateTime.UtcNow.AddMinutes(-10).ToString("yyyy-MM-ddTHH:mm:ssZ");
