@@ -16,18 +16,18 @@ namespace Dal
 
     public static DataSet GetAll()
     {
-      return GetDataSet("EvaluationInResourceGetAll");
+      return DalProcedure.GetDataSet("EvaluationInResourceGetAll");
     }
 
     public static DataSet Get(int id)
     {
-      return GetDataSet("EvaluationInResourceGetById",
+      return DalProcedure.GetDataSet("EvaluationInResourceGetById",
         new SqlParameter("@Id", SqlDbType.Int) { Value = id });
     }
 
     public static DataSet GetByIdeaId(int ideaId)
     {
-      return GetDataSet("EvaluationInResourceGetByIdeaId",
+      return DalProcedure.GetDataSet("EvaluationInResourceGetByIdeaId",
         new SqlParameter("@IdeaId", SqlDbType.Int) { Value = ideaId });
     }
 
@@ -36,7 +36,7 @@ namespace Dal
     /// </summary>
     public static DataSet GetByISessionId(int sessionId)
     {
-      return GetDataSet("EvaluationInResourceGetBySessionId",
+      return DalProcedure.GetDataSet("EvaluationInResourceGetBySessionId",
         new SqlParameter("@SessionId", SqlDbType.Int) { Value = sessionId });
     }
 
@@ -49,7 +49,7 @@ namespace Dal
     /// </summary>
     public static int Create(int evaluationId, int? ideaId, int? messageId, int? projectMemberId, int? delayDay)
     {
-      return CreateWithId("EvaluationInResourceCreate",
+      return DalProcedure.CreateWithId("EvaluationInResourceCreate",
         new SqlParameter("@EvaluationId", SqlDbType.Int) { Value = evaluationId },
         new SqlParameter("@IdeaId", SqlDbType.Int) { Value = (object)ideaId ?? DBNull.Value },
         new SqlParameter("@MessageId", SqlDbType.Int) { Value = (object)messageId ?? DBNull.Value },
@@ -63,7 +63,7 @@ namespace Dal
 
     public static int Update(int id, int evaluationId, int? ideaId, int? messageId, int? projectMemberId, int? delayDay)
     {
-      return Execute("EvaluationInResourceUpdate",
+      return DalProcedure.Execute("EvaluationInResourceUpdate",
         new SqlParameter("@Id", SqlDbType.Int) { Value = id },
         new SqlParameter("@EvaluationId", SqlDbType.Int) { Value = evaluationId },
         new SqlParameter("@IdeaId", SqlDbType.Int) { Value = (object)ideaId ?? DBNull.Value },
@@ -73,84 +73,5 @@ namespace Dal
     }
 
     #endregion Update
-
-    #region Helpers
-
-    /// <summary>
-    /// Runs the procedure and fills its rows into the table "Result", as SQLConn.FillDataSet names it.
-    /// </summary>
-    private static DataSet GetDataSet(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        DataSet dtSource = new DataSet();
-        using (SqlDataAdapter adapter = new SqlDataAdapter(cmd))
-        {
-          adapter.Fill(dtSource, SQLConn.ResultTable);
-        }
-        sqlConn.CloseConnection();
-
-        return dtSource;
-      }
-    }
-
-    /// <summary>
-    /// Runs the procedure and returns its output @Id, or -11 when it fails.
-    /// </summary>
-    private static int CreateWithId(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        int id = -1;
-
-        sqlConn.OpenConnection();
-
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-
-        SqlParameter paramOut = new SqlParameter("@Id", SqlDbType.Int);
-        paramOut.Direction = ParameterDirection.Output;
-        cmd.Parameters.Add(paramOut);
-
-        try
-        {
-          cmd.ExecuteNonQuery();
-          id = int.Parse(cmd.Parameters["@Id"].Value.ToString());
-        }
-        catch (Exception)
-        {
-          id = -11;
-        }
-
-        sqlConn.CloseConnection();
-
-        return id;
-      }
-    }
-
-    /// <summary>
-    /// Runs the procedure and returns the count of rows it changed.
-    /// </summary>
-    private static int Execute(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        int ret = cmd.ExecuteNonQuery();
-        sqlConn.CloseConnection();
-
-        return ret;
-      }
-    }
-
-    #endregion Helpers
   }
 }

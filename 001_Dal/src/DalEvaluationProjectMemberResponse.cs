@@ -16,19 +16,19 @@ namespace Dal
 
     public static DataSet GetById(int id)
     {
-      return GetDataSet("EvaluationProjectMemberResponseGetById",
+      return DalProcedure.GetDataSet("EvaluationProjectMemberResponseGetById",
         new SqlParameter("@Id", SqlDbType.Int) { Value = id });
     }
 
     public static DataSet GetByEvaluationInResourceId(int evaluationInResourceId)
     {
-      return GetDataSet("EvaluationProjectMemberResponseGetByEvaluationInResourceId",
+      return DalProcedure.GetDataSet("EvaluationProjectMemberResponseGetByEvaluationInResourceId",
         new SqlParameter("@EvaluationInResourceId", SqlDbType.Int) { Value = evaluationInResourceId });
     }
 
     public static DataSet GetByEvaluationInResourceIdAndProjectMemberId(int evaluationInResourceId, int projectMemberId)
     {
-      return GetDataSet("EvaluationProjectMemberResponseGetByEvaluationInResourceIdAndProjectMemberId",
+      return DalProcedure.GetDataSet("EvaluationProjectMemberResponseGetByEvaluationInResourceIdAndProjectMemberId",
         new SqlParameter("@EvaluationInResourceId", SqlDbType.Int) { Value = evaluationInResourceId },
         new SqlParameter("@ProjectMemberId", SqlDbType.Int) { Value = projectMemberId });
     }
@@ -42,7 +42,7 @@ namespace Dal
     /// </summary>
     public static bool DeleteCascade(int id)
     {
-      return Execute("EvaluationProjectMemberResponseDeleteCascade",
+      return DalProcedure.Execute("EvaluationProjectMemberResponseDeleteCascade",
         new SqlParameter("@Id", SqlDbType.Int) { Value = id }) >= 0;
     }
 
@@ -52,7 +52,7 @@ namespace Dal
 
     public static int Create(int evaluationInResourceId, int projectMemberId, DateTime responseDate, int durationInSecond)
     {
-      return CreateWithId("EvaluationProjectMemberResponseCreate",
+      return DalProcedure.CreateWithId("EvaluationProjectMemberResponseCreate",
         new SqlParameter("@EvaluationInResourceId", SqlDbType.Int) { Value = evaluationInResourceId },
         new SqlParameter("@ProjectMemberId", SqlDbType.Int) { Value = projectMemberId },
         new SqlParameter("@ResponseDate", SqlDbType.DateTime) { Value = responseDate },
@@ -60,84 +60,5 @@ namespace Dal
     }
 
     #endregion Create
-
-    #region Helpers
-
-    /// <summary>
-    /// Runs the procedure and fills its rows into the table "Result", as SQLConn.FillDataSet names it.
-    /// </summary>
-    private static DataSet GetDataSet(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        DataSet dtSource = new DataSet();
-        using (SqlDataAdapter adapter = new SqlDataAdapter(cmd))
-        {
-          adapter.Fill(dtSource, SQLConn.ResultTable);
-        }
-        sqlConn.CloseConnection();
-
-        return dtSource;
-      }
-    }
-
-    /// <summary>
-    /// Runs the procedure and returns its output @Id, or -11 when it fails.
-    /// </summary>
-    private static int CreateWithId(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        int id = -1;
-
-        sqlConn.OpenConnection();
-
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-
-        SqlParameter paramOut = new SqlParameter("@Id", SqlDbType.Int);
-        paramOut.Direction = ParameterDirection.Output;
-        cmd.Parameters.Add(paramOut);
-
-        try
-        {
-          cmd.ExecuteNonQuery();
-          id = int.Parse(cmd.Parameters["@Id"].Value.ToString());
-        }
-        catch (Exception)
-        {
-          id = -11;
-        }
-
-        sqlConn.CloseConnection();
-
-        return id;
-      }
-    }
-
-    /// <summary>
-    /// Runs the procedure and returns the count of rows it changed.
-    /// </summary>
-    private static int Execute(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        int ret = cmd.ExecuteNonQuery();
-        sqlConn.CloseConnection();
-
-        return ret;
-      }
-    }
-
-    #endregion Helpers
   }
 }

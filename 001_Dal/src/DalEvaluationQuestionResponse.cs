@@ -19,7 +19,7 @@ namespace Dal
     /// </summary>
     public static DataSet GetByResponseIdAndQuestionId(int responseId, int questionId)
     {
-      return GetDataSet("EvaluationQuestionResponseGetByResponseIdAndQuestionId",
+      return DalProcedure.GetDataSet("EvaluationQuestionResponseGetByResponseIdAndQuestionId",
         new SqlParameter("@ResponseId", SqlDbType.Int) { Value = responseId },
         new SqlParameter("@QuestionId", SqlDbType.Int) { Value = questionId });
     }
@@ -29,20 +29,20 @@ namespace Dal
     /// </summary>
     public static DataSet EvaluationMatrixQuestionResponseGetByResponseId(int responseId)
     {
-      return GetDataSet("EvaluationMatrixQuestionResponseGetByResponseId",
+      return DalProcedure.GetDataSet("EvaluationMatrixQuestionResponseGetByResponseId",
         new SqlParameter("@ResponseId", SqlDbType.Int) { Value = responseId });
     }
 
     public static DataSet GetByResponseIdAndRowId(int responseId, int rowId)
     {
-      return GetDataSet("EvaluationMatrixQuestionResponseGetByResponseIdAndRowId",
+      return DalProcedure.GetDataSet("EvaluationMatrixQuestionResponseGetByResponseIdAndRowId",
         new SqlParameter("@ResponseId", SqlDbType.Int) { Value = responseId },
         new SqlParameter("@MatrixRowId", SqlDbType.Int) { Value = rowId });
     }
 
     public static DataSet GetByResponseIdAndColumnId(int responseId, int columnId)
     {
-      return GetDataSet("EvaluationMatrixQuestionResponseGetByResponseIdAndColumnId",
+      return DalProcedure.GetDataSet("EvaluationMatrixQuestionResponseGetByResponseIdAndColumnId",
         new SqlParameter("@ResponseId", SqlDbType.Int) { Value = responseId },
         new SqlParameter("@MatrixColumnId", SqlDbType.Int) { Value = columnId });
     }
@@ -56,7 +56,7 @@ namespace Dal
     /// </summary>
     public static int Create(int evaluationProjectMemberResponseId, int questionId, string textAnswer, int? selectedScal)
     {
-      return CreateWithId("EvaluationQuestionResponseCreate",
+      return DalProcedure.CreateWithId("EvaluationQuestionResponseCreate",
         new SqlParameter("@EvaluationProjectMemberResponseId", SqlDbType.Int) { Value = evaluationProjectMemberResponseId },
         new SqlParameter("@QuestionId", SqlDbType.Int) { Value = questionId },
         new SqlParameter("@TextAnswer", SqlDbType.VarChar, -1) { Value = (object)textAnswer ?? DBNull.Value },
@@ -64,66 +64,5 @@ namespace Dal
     }
 
     #endregion Create
-
-    #region Helpers
-
-    /// <summary>
-    /// Runs the procedure and fills its rows into the table "Result", as SQLConn.FillDataSet names it.
-    /// </summary>
-    private static DataSet GetDataSet(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        DataSet dtSource = new DataSet();
-        using (SqlDataAdapter adapter = new SqlDataAdapter(cmd))
-        {
-          adapter.Fill(dtSource, SQLConn.ResultTable);
-        }
-        sqlConn.CloseConnection();
-
-        return dtSource;
-      }
-    }
-
-    /// <summary>
-    /// Runs the procedure and returns its output @Id, or -11 when it fails.
-    /// </summary>
-    private static int CreateWithId(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        int id = -1;
-
-        sqlConn.OpenConnection();
-
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-
-        SqlParameter paramOut = new SqlParameter("@Id", SqlDbType.Int);
-        paramOut.Direction = ParameterDirection.Output;
-        cmd.Parameters.Add(paramOut);
-
-        try
-        {
-          cmd.ExecuteNonQuery();
-          id = int.Parse(cmd.Parameters["@Id"].Value.ToString());
-        }
-        catch (Exception)
-        {
-          id = -11;
-        }
-
-        sqlConn.CloseConnection();
-
-        return id;
-      }
-    }
-
-    #endregion Helpers
   }
 }

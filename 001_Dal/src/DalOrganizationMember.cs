@@ -21,7 +21,7 @@ namespace Dal
     /// </summary>
     public static DataSet Load(DTOOrganizationMember member)
     {
-      return GetDataSet("OrganizationMemberGetInfo",
+      return DalProcedure.GetDataSet("OrganizationMemberGetInfo",
         new SqlParameter("@OrganizationId", SqlDbType.Int) { Value = member.OrganizationId },
         new SqlParameter("@MemberId", SqlDbType.Int) { Value = member.MemberId });
     }
@@ -35,7 +35,7 @@ namespace Dal
     /// </summary>
     public static bool Create(DTOOrganizationMember member)
     {
-      return Execute("OrganizationMemberCreate",
+      return DalProcedure.Execute("OrganizationMemberCreate",
         new SqlParameter("@OrganizationId", SqlDbType.Int) { Value = member.OrganizationId },
         new SqlParameter("@MemberId", SqlDbType.Int) { Value = member.MemberId },
         new SqlParameter("@RoleId", SqlDbType.Int) { Value = (int)member.RoleId }) > 0;
@@ -50,7 +50,7 @@ namespace Dal
     /// </summary>
     public static bool Update(DTOOrganizationMember member)
     {
-      return Execute("OrganizationMemberUpdate",
+      return DalProcedure.Execute("OrganizationMemberUpdate",
         new SqlParameter("@OrganizationId", SqlDbType.Int) { Value = member.OrganizationId },
         new SqlParameter("@MemberId", SqlDbType.Int) { Value = member.MemberId },
         new SqlParameter("@RoleId", SqlDbType.Int) { Value = (int)member.RoleId },
@@ -58,49 +58,5 @@ namespace Dal
     }
 
     #endregion Update
-
-    #region Helpers
-
-    /// <summary>
-    /// Runs the procedure and fills its rows into the table "Result", as SQLConn.FillDataSet names it.
-    /// </summary>
-    private static DataSet GetDataSet(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        DataSet dtSource = new DataSet();
-        using (SqlDataAdapter adapter = new SqlDataAdapter(cmd))
-        {
-          adapter.Fill(dtSource, SQLConn.ResultTable);
-        }
-        sqlConn.CloseConnection();
-
-        return dtSource;
-      }
-    }
-
-    /// <summary>
-    /// Runs the procedure and returns the count of rows it changed.
-    /// </summary>
-    private static int Execute(string procedure, params SqlParameter[] parameters)
-    {
-      using (SQLConn sqlConn = new SQLConn())
-      {
-        sqlConn.OpenConnection();
-        SqlCommand cmd = new SqlCommand(procedure, sqlConn.Connection);
-        cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddRange(parameters);
-        int ret = cmd.ExecuteNonQuery();
-        sqlConn.CloseConnection();
-
-        return ret;
-      }
-    }
-
-    #endregion Helpers
   }
 }
