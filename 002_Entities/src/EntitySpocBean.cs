@@ -1,11 +1,9 @@
-using System;
-
 namespace Entities
 {
     /// <summary>
     /// A bean (step) of a SPOC section (table SPOC_bean).
     /// </summary>
-    public class EntitySpocBean
+    public class EntitySpocBean : EntitySpocItem
     {
         [DataNames("bean_id")]
         public int BeanId { get; set; }
@@ -19,14 +17,8 @@ namespace Entities
         [DataNames("quiz_id")]
         public int QuizId { get; set; }
 
-        [DataNames("title")]
-        public string Title { get; set; }
-
         [DataNames("introduction")]
         public string Introduction { get; set; }
-
-        [DataNames("illustration")]
-        public string Illustration { get; set; }
 
         [DataNames("position")]
         public int Position { get; set; }
@@ -51,29 +43,5 @@ namespace Entities
 
         [DataNames("ValidationNext")]
         public string ValidationNext { get; set; }
-
-        [DataNames("author_id")]
-        public int AuthorId { get; set; }
-
-        [DataNames("fname")]
-        public string AuthorFName { get; set; }
-
-        [DataNames("lname")]
-        public string AuthorLName { get; set; }
-
-        [DataNames("email")]
-        public string AuthorEmail { get; set; }
-
-        [DataNames("cdate")]
-        public DateTime CreationDate { get; set; }
-
-        [DataNames("creationage")]
-        public int CreationAge { get; set; }
-
-        [DataNames("mdate")]
-        public DateTime LastModificationDate { get; set; }
-
-        [DataNames("lastmodificationage")]
-        public int LastModificationAge { get; set; }
     }
 }
