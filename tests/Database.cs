@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -33,6 +34,22 @@ namespace Tests
             }
             if (line == null)
                 throw new InvalidOperationException("The SQL Server stand-in did not start.");
+        }
+
+        /// <summary>
+        /// Runs SQL text on the stand-in with its @p0, @p1… parameters, for the data that a test makes; gives the first
+        /// column of the first row.
+        /// </summary>
+        public static object Scalar(string sql, params object[] values)
+        {
+            using (var connection = new SqlConnection(ConfigurationManager.ConnectionStrings["JaltaRelDB"].ConnectionString))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                for (var i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                connection.Open();
+                return command.ExecuteScalar();
+            }
         }
 
         public void Dispose()
