@@ -1,0 +1,27 @@
+-- Ideas, the resources of a project; author_id is a project member (EF's Resource; the legacy EntityIdea).
+CREATE TABLE dbo.Idea (
+	idea_id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+	project_id int NOT NULL,
+	author_id int NOT NULL,
+	cdate datetime NULL DEFAULT GETDATE(),
+	mdate datetime NOT NULL DEFAULT GETDATE(),
+	title nvarchar(255) NULL,
+	descr nvarchar(max) NULL,
+	viewcount int NOT NULL DEFAULT 0,
+	favcount int NOT NULL DEFAULT 0,
+	vote int NOT NULL DEFAULT 0,
+	votecount int NOT NULL DEFAULT 0,
+	status varchar(3) NULL,
+	highlighted bit NULL DEFAULT 0,
+	highlighted_from datetime NULL,
+	highlighted_to datetime NULL,
+	Published bit NULL DEFAULT 1,
+	illustration nvarchar(255) NULL,
+	ext_id varchar(50) NULL,
+	ext_link nvarchar(2083) NULL,
+	code varchar(50) NULL,
+	MediaId int NULL,
+	Parent_IdeaId int NULL,
+	Parent_ProjectId int NULL,
+	IsSessionLibre bit NOT NULL DEFAULT 0
+)

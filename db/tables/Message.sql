@@ -1,0 +1,33 @@
+-- Messages of a project: articles (isArticle) and events (isEvent, with their dates, place and capacity); author_id is
+-- a project member, destination_type/destination_id whom it is sent to (EF's Article and Event; the legacy EntityMessage).
+CREATE TABLE dbo.Message (
+	message_id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+	project_id int NOT NULL,
+	author_id int NOT NULL,
+	title nvarchar(255) NULL,
+	content nvarchar(max) NULL,
+	cdate datetime NOT NULL DEFAULT GETDATE(),
+	mdate datetime NULL,
+	destination_type varchar(1) NOT NULL DEFAULT 'P',
+	destination_id int NULL,
+	illustration nvarchar(255) NULL,
+	ext_id varchar(50) NULL,
+	allowcomments bit NULL DEFAULT 1,
+	is_mission bit NULL,
+	type int NULL,
+	ParentId int NULL,
+	isArticle bit NOT NULL DEFAULT 0,
+	isEvent bit NOT NULL DEFAULT 0,
+	startdate datetime NULL,
+	enddate datetime NULL,
+	event_type nvarchar(10) NULL,
+	event_capacity int NULL,
+	location nvarchar(255) NULL,
+	reminder bit NULL,
+	reminder_unit nvarchar(5) NULL,
+	reminder_value int NULL,
+	highlighted bit NULL DEFAULT 0,
+	highlighted_from datetime NULL,
+	highlighted_to datetime NULL,
+	SpocSessionSectionId int NULL
+)
