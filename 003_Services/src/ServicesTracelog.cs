@@ -50,7 +50,7 @@ namespace Services
         }
 
 
-        public static void Send(int memberId, int consumerId, int projectId, string verb, string objectType, int objectId, string additionalInfo = "", string subObject = "")
+        public static void Send(int consumerId, int memberId, int projectId, string verb, string objectType, int objectId, string additionalInfo = "", string subObject = "")
         {
             DalTraceLog.SendLogDb(consumerId, memberId, projectId, verb, objectType, objectId, additionalInfo, "");
         }
