@@ -81,10 +81,13 @@ sealed record SqlType(string Name, int Length = 0, int Precision = 0, int Scale 
 		return Length > 0 && s.Length > Length ? s.Substring(0, Length) : s;
 	}
 
+	// SQL Server's unseparated date forms, which System.DateTime.Parse does not read: '20240131', '20240131 14:30'...
+	static readonly string[] UnseparatedFormats = { "yyyyMMdd", "yyyyMMdd HH:mm", "yyyyMMdd HH:mm:ss", "yyyyMMdd HH:mm:ss.fff" };
+
 	public static System.DateTime ToDateTime(object v) => v switch
 	{
 		System.DateTime d => d,
-		string s => System.DateTime.Parse(s, CultureInfo.InvariantCulture),
+		string s => System.DateTime.TryParseExact(s.Trim(), UnseparatedFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : System.DateTime.Parse(s, CultureInfo.InvariantCulture),
 		double d => new System.DateTime(1900, 1, 1).AddDays(d),
 		long l => new System.DateTime(1900, 1, 1).AddDays(l),
 		_ => throw new FormatException()
