@@ -8,7 +8,7 @@ sealed class VarRef : Expr { public string Name; }
 sealed class Unary : Expr { public string Op; public Expr E; }
 sealed class Binary : Expr { public string Op; public Expr L, R; }
 sealed class Func : Expr { public string Schema, Name, DatePart; public List<Expr> Args = new(); public bool Star, Distinct; public List<(Expr E, bool Desc)> Over; }
-sealed class CastE : Expr { public Expr E; public SqlType Type; }
+sealed class CastE : Expr { public Expr E; public SqlType Type; public bool Try; }
 sealed class CaseE : Expr { public Expr Operand, Else; public List<(Expr When, Expr Then)> Whens = new(); }
 sealed class SubQ : Expr { public Select Q; }
 sealed class Exists : Expr { public Select Q; }

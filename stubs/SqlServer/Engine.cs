@@ -69,6 +69,7 @@ sealed class Session : IDisposable
 		Db.CreateFunction("tsql_getdate", () => DateTime.Now.ToString(SqlType.DateFormat, CultureInfo.InvariantCulture));
 		Db.CreateFunction("tsql_newid", () => Guid.NewGuid().ToString());
 		Db.CreateFunction("tsql_cast", (object v, string type) => TypeOf(type).Coerce(v));
+		Db.CreateFunction("tsql_try_cast", (object v, string type) => { try { return TypeOf(type).Coerce(v); } catch (SqlError) { return null; } });
 		Db.CreateFunction("tsql_dateadd", (string part, object n, object d) => DateAdd(part, n, d), true);
 		Db.CreateFunction("tsql_datediff", (string part, object a, object b) => DateDiff(part, a, b), true);
 		Db.CreateFunction("upper", (object s) => s is string str ? str.ToUpperInvariant() : s, true);

@@ -501,16 +501,16 @@ sealed class Parser
 			ExpectKw("end");
 			return e;
 		}
-		if (c.Is("cast") && Peek().IsOp("("))
+		if (c.Is("cast", "try_cast") && Peek().IsOp("("))
 		{
 			p += 2;
 			var e = Expression();
 			ExpectKw("as");
 			var type = DataType(30);
 			Expect(")");
-			return new CastE { E = e, Type = type };
+			return new CastE { E = e, Type = type, Try = c.Is("try_cast") };
 		}
-		if (c.Is("convert") && Peek().IsOp("("))
+		if (c.Is("convert", "try_convert") && Peek().IsOp("("))
 		{
 			p += 2;
 			var type = DataType(30);
@@ -518,7 +518,7 @@ sealed class Parser
 			var e = Expression();
 			if (Skip(",")) Expression();
 			Expect(")");
-			return new CastE { E = e, Type = type };
+			return new CastE { E = e, Type = type, Try = c.Is("try_convert") };
 		}
 		if (!c.Quoted && Reserved.Contains(c.Text)) throw Syntax();
 		var parts = new List<string> { Next().Text };

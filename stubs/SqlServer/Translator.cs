@@ -58,8 +58,8 @@ sealed class Translator
 			case Func f: return Call(f, sc);
 			case CastE c:
 				{
-					if (c.E is Lit lit) return (LitSql(c.Type.Coerce(lit.Value)), c.Type);
-					return ($"tsql_cast({X(c.E, sc).Sql}, '{c.Type}')", c.Type);
+					if (c.E is Lit lit && !c.Try) return (LitSql(c.Type.Coerce(lit.Value)), c.Type);
+					return ($"{(c.Try ? "tsql_try_cast" : "tsql_cast")}({X(c.E, sc).Sql}, '{c.Type}')", c.Type);
 				}
 			case CaseE c:
 				{
