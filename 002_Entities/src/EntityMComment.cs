@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Entities
 {
@@ -89,6 +90,9 @@ namespace Entities
         }
         #endregion
 
+        // Left out of JSON answers: a message's answer holds its comments, and each would hold the
+        // message again, without end.
+        [JsonIgnore]
         public EntityMessage Message
         {
             get

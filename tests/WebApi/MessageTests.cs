@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Tests.WebApi
+{
+    [Collection("Database")]
+    public class MessageTests
+    {
+        /// <summary>A new article of project 1 by its owner (pm 1); gives its id.</summary>
+        private static int Article(string title, int? spocSessionSectionId = null)
+        {
+            return Convert.ToInt32(Database.Scalar("INSERT INTO dbo.Message (project_id, author_id, title, content, isArticle, type, SpocSessionSectionId) "
+                + "VALUES (1, 1, @p0, N'<p>Body</p>', 1, 2, @p1) SELECT SCOPE_IDENTITY()", title, (object)spocSessionSectionId ?? DBNull.Value));
+        }
+
+        private static int Tag(string label, bool isCategory = false, bool isSystem = false)
+        {
+            return Convert.ToInt32(Database.Scalar("INSERT INTO dbo.Tag (project_id, label, is_category, is_system) VALUES (1, @p0, @p1, @p2) SELECT SCOPE_IDENTITY()",
+                label, isCategory, isSystem));
+        }
+
+        private static int Comment(int messageId, string content, int parentId = 0)
+        {
+            return Convert.ToInt32(Database.Scalar("INSERT INTO dbo.MessageComment (message_id, author_id, parentcom_id, descr) VALUES (@p0, 1, @p1, @p2) SELECT SCOPE_IDENTITY()",
+                messageId, parentId, content));
+        }
+
+        private static void Attach(string objectType, int objectId, string fileName)
+        {
+            Database.Scalar("INSERT INTO dbo.Document (project_id, sender_id, originalfilename) VALUES (1, 1, @p0) "
+                + "INSERT INTO dbo.DocumentLink (document_id, object_type, object_id) VALUES (SCOPE_IDENTITY(), @p1, @p2)", fileName, objectType, objectId);
+        }
+
+        [Fact]
+        public void AnArticleIsReadWithItsTagsDestinationsDocumentsAndComments()
+        {
+            var token = Api.Token();
+            var id = Article("Onboarding", 7001);
+            var other = Article("Other", 7001);
+            Database.Scalar("INSERT INTO dbo.MessageTag (message_id, tag_id) VALUES (@p0, @p1), (@p0, @p2) "
+                + "INSERT INTO dbo.List (project_id, title, is_system) VALUES (1, N'Sales list', 1) DECLARE @l int SET @l = SCOPE_IDENTITY() "
+                + "INSERT INTO dbo.MessageDestination (message_id, list_id) VALUES (@p0, @l) "
+                + "INSERT INTO dbo.Organisation (project_id, label, ListId) VALUES (1, N'Sales', @l) "
+                + "INSERT INTO dbo.Place (ProjectId, Name, Address) VALUES (1, 'Hall', '1 Main St') INSERT INTO dbo.PlaceMessage (MessageId, PlaceId) VALUES (@p0, SCOPE_IDENTITY())", id, Tag("welcome"), Tag("Guides", isCategory: true));
+            Attach("message", id, "plan.pdf");
+            Attach("mcomment", Comment(id, "Thanks"), "photo.png");
+
+            var article = Api.Post($"api/article/Get?token={token}&articleId={id}")["Data"];
+            Assert.Equal(id, (int)article["ArticleId"]);
+            Assert.Equal("Owner", (string)article["AuthorFName"]);
+            Assert.Equal("welcome", (string)article["KeywordsJoined"]);
+            Assert.Equal("Guides", (string)article["Themes"][0]["Label"]);
+            Assert.Equal("Sales", (string)article["Organizations"][0]["Label"]);
+            Assert.Equal("plan.pdf", (string)article["Documents"][0]["OriginalFileName"]);
+            Assert.Equal("photo.png", (string)article["Comments"][0]["Documents"][0]["OriginalFileName"]);
+
+            var message = Api.Post($"api/message/Get?token={token}&messageId={id}")["Data"];
+            Assert.Equal(1, (int)message["Author"]["PMemberId"]);
+            Assert.Equal("1 Main St", (string)message["Address"]);
+            Assert.Equal("Sales list", (string)message["Destinations"][0]["Title"]);
+            Assert.Equal("Thanks", (string)message["Comments"][0]["Content"]);
+            Assert.Equal("Guides", (string)Api.Post($"api/message/GetCategories?token={token}&messageId={id}")["Data"]["Themes"][0]["Label"]);
+
+            var ids = Api.Post($"api/message/GetMessagesBySpocSessionSectionId?token={token}&projectId=1&spocSessionSectionId=7001&messageType=2")["Data"];
+            Assert.Equal(new[] { id, other }, ids.Select(x => (int)x));
+        }
+    }
+}
