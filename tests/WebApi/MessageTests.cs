@@ -65,5 +65,62 @@ namespace Tests.WebApi
             var ids = Api.Post($"api/message/GetMessagesBySpocSessionSectionId?token={token}&projectId=1&spocSessionSectionId=7001&messageType=2")["Data"];
             Assert.Equal(new[] { id, other }, ids.Select(x => (int)x));
         }
+
+        [Fact]
+        public void CategoriesDestinationsAndSystemTagsOfAMessageAreSetAndRead()
+        {
+            var token = Api.Token();
+            var id = Article("Safety");
+            int first = Tag("Health", isCategory: true), second = Tag("Security", isCategory: true);
+            var listId = Convert.ToInt32(Database.Scalar("INSERT INTO dbo.List (project_id, title) VALUES (1, N'Managers') SELECT SCOPE_IDENTITY()"));
+            Database.Scalar("INSERT INTO dbo.MessageTag (message_id, tag_id) VALUES (@p0, @p1)", id, Tag("Mandatory", isSystem: true));
+
+            Api.Post($"api/message/AddCategory?token={token}&categoryId={first}&messageId={id}");
+            Api.Post($"api/message/AddCategory?token={token}&categoryId={second}&messageId={id}");
+            Assert.Equal(first, (int)Api.Post($"api/message/GetDefaultCategory?token={token}&messageId={id}")["Data"]);
+            Api.Post($"api/message/RemoveCategory?token={token}&categoryId={first}&messageId={id}");
+            Assert.Equal(second, (int)Api.Post($"api/message/GetDefaultCategory?token={token}&messageId={id}")["Data"]);
+
+            Assert.True((bool)Api.Post($"api/message/AddDestination?token={token}&listId={listId}&messageId={id}")["Data"]);
+            Assert.Equal("Managers", (string)Api.Post($"api/message/GetDestination?token={token}&messageId={id}")["Data"][0]["Title"]);
+            Api.Post($"api/message/RemoveDestination?token={token}&listId={listId}&messageId={id}");
+            Assert.Empty(Api.Post($"api/message/GetDestination?token={token}&messageId={id}")["Data"]);
+
+            Assert.Equal("Mandatory", (string)Api.Post($"api/message/GetSystemTags?token={token}&messageId={id}")["Data"]["Table"][0]["label"]);
+            Assert.Empty(Api.Post($"api/message/GetTags?token={token}&messageId={id}")["Data"]);
+        }
+
+        [Fact]
+        public void ATagIsAddedByLabelOnceAndByIdWhenTheTextIsNumeric()
+        {
+            var token = Api.Token();
+            var id = Article("Coaching");
+            var existing = Tag("feedback");
+
+            Api.Post($"api/message/AddTag?token={token}&tag=Mentoring&messageId={id}");
+            Api.Post($"api/message/AddTag?token={token}&tag=mentoring&messageId={id}");
+            Api.Post($"api/message/AddTag?token={token}&tag={existing}&messageId={id}");
+
+            var tags = Api.Post($"api/message/GetTags?token={token}&messageId={id}")["Data"];
+            Assert.Equal(new[] { "feedback", "mentoring" }, tags.Select(t => (string)t["Label"]));
+            Assert.Equal(existing, (int)tags[0]["TagId"]);
+            Assert.Equal(1, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.Tag WHERE label = N'mentoring'")));
+        }
+
+        [Fact]
+        public void AnExtPropIsSetReplacedThenDropped()
+        {
+            var token = Api.Token();
+            var id = Article("Events");
+            var longValue = new string('x', 300);
+
+            Api.Post($"api/message/SetExtProp?token={token}&key=City&value=Lyon&messageId={id}");
+            Assert.Equal("Lyon", (string)Api.Post($"api/message/GetExtProp?token={token}&key=City&messageId={id}")["Data"]);
+            Api.Post($"api/message/SetExtProp?token={token}&key=City&value={longValue}&messageId={id}");
+            Assert.Equal(longValue, (string)Api.Post($"api/message/GetExtProp?token={token}&key=City&messageId={id}")["Data"]);
+
+            Assert.True((bool)Api.Post($"api/message/DropExtProp?token={token}&key=City&messageId={id}")["Data"]);
+            Assert.Equal("", (string)Api.Post($"api/message/GetExtProp?token={token}&key=City&messageId={id}")["Data"]);
+        }
     }
 }
