@@ -122,5 +122,54 @@ namespace Tests.WebApi
             Assert.True((bool)Api.Post($"api/message/DropExtProp?token={token}&key=City&messageId={id}")["Data"]);
             Assert.Equal("", (string)Api.Post($"api/message/GetExtProp?token={token}&key=City&messageId={id}")["Data"]);
         }
+
+        [Fact]
+        public void DocumentsAndCommentsOfAMessageAreRead()
+        {
+            var token = Api.Token();
+            var id = Article("Policies");
+            Attach("message", id, "a.pdf");
+            Attach("message", id, "b.docx");
+            Comment(id, "Clear");
+
+            Assert.Equal(2, (int)Api.Post($"api/message/GetDocumentCount?token={token}&messageId={id}")["Data"]);
+            var documents = Api.Post($"api/message/GetDocuments?token={token}&messageId={id}&pRowCount=1")["Data"];
+            Assert.Equal("a.pdf", (string)documents.Single()["OriginalFileName"]);
+            var comment = Api.Post($"api/message/GetComments?token={token}&messageId={id}")["Data"]["Table"].Single();
+            Assert.Equal("Clear", (string)comment["descr"]);
+            Assert.Equal("Owner", (string)comment["fname"]);
+        }
+
+        [Fact]
+        public void ParentCommentsLeaveOutTheAnswersThatAllCommentsHold()
+        {
+            var token = Api.Token();
+            var id = Article("Q&A");
+            var question = Comment(id, "Question");
+            Comment(id, "Answer", question);
+            Comment(id, "Another question");
+
+            var all = Api.Post($"api/message/GetComments?token={token}&messageId={id}&sortOrder=desc")["Data"]["Table"];
+            Assert.Equal(new[] { "Another question", "Answer", "Question" }, all.Select(c => (string)c["descr"]));
+            var parents = Api.Post($"api/message/GetParentComments?token={token}&sortOrder=ASC&rowCount=0&messageId={id}")["Data"]["Table"];
+            Assert.Equal(new[] { "Question", "Another question" }, parents.Select(c => (string)c["descr"]));
+            var first = Api.Post($"api/message/GetParentComments?token={token}&sortOrder=DESC&rowCount=1&messageId={id}")["Data"]["Table"];
+            Assert.Equal("Another question", (string)first.Single()["descr"]);
+        }
+
+        [Fact]
+        public void AMessageThatDoesNotExistIsNotFoundAndGetsNothing()
+        {
+            var token = Api.Token();
+            Assert.Equal(404, (int)Api.Post($"api/message/Get?token={token}&messageId=999999")["Status"]);
+            Assert.Equal(404, (int)Api.Post($"api/article/Get?token={token}&articleId=999999")["Status"]);
+
+            Api.Post($"api/message/AddTag?token={token}&tag=orphan&messageId=999999");
+            Api.Post($"api/message/AddCategory?token={token}&categoryId={Tag("Lost", isCategory: true)}&messageId=999999");
+            Assert.Equal(0, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.MessageTag WHERE message_id = 999999")));
+            Assert.Equal(0, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.Tag WHERE label = N'orphan'")));
+            Assert.Equal(0, (int)Api.Post($"api/message/GetDefaultCategory?token={token}&messageId=999999")["Data"]);
+            Assert.Equal(0, (int)Api.Post($"api/message/GetDocumentCount?token={token}&messageId=999999")["Data"]);
+        }
     }
 }
