@@ -1,9 +1,12 @@
 #!/usr/bin/env bash
 # Starts the program on 127.0.0.1: the SQL Server stand-in (stubs/SqlServer) on the port of the
-# JaltaRelDB connection string in 006_FondationWebApi/Web.config, the web application (Web API and
-# WCF services) under fastcgi-mono-server4, and nginx in front of it on HTTP_PORT (default 8080).
+# JaltaRelDB connection string in 006_FondationWebApi/Web.config, the Efficy CRM stand-in (stubs/Efficy)
+# on the port and with the key of EfficyApiUrl and EfficyApiKey there, the SMTP stand-in (stubs/Smtp)
+# on the port of MAIL_SMTP_PORT there, the web application (Web API and WCF services) under
+# fastcgi-mono-server4, and nginx in front of it on HTTP_PORT (default 8080).
 # Ctrl-C stops it all; `./start.sh stop` does the same from another terminal.
-# State (pids, nginx configuration, logs, the database file) is kept in .run/.
+# State (pids, nginx configuration, logs, the database file, the CRM's contacts, the mail received)
+# is kept in .run/.
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$PWD
@@ -11,6 +14,9 @@ RUN=$ROOT/.run
 HTTP_PORT=${HTTP_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 SQL_PORT=$(sed -n 's/.*Server=127\.0\.0\.1,\([0-9]*\);.*/\1/p' 006_FondationWebApi/Web.config)
+EFFICY_PORT=$(sed -n 's/.*key="EfficyApiUrl" value="http:\/\/127\.0\.0\.1:\([0-9]*\)\/.*/\1/p' 006_FondationWebApi/Web.config)
+EFFICY_KEY=$(sed -n 's/.*key="EfficyApiKey" value="\([^"]*\)".*/\1/p' 006_FondationWebApi/Web.config)
+SMTP_PORT=$(sed -n 's/.*key="MAIL_SMTP_PORT" value="\([0-9]*\)".*/\1/p' 006_FondationWebApi/Web.config)
 
 stop() {
   [ -f "$RUN/pids" ] && kill $(cat "$RUN/pids") 2>/dev/null || true
@@ -24,6 +30,12 @@ mkdir -p "$RUN/tmp" && chmod 1777 "$RUN/tmp"
 export MONO_IOMAP=all
 
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port "$SQL_PORT" --db "$RUN/JaltaRel.sqlite" >"$RUN/sqlserver.log" 2>&1 &
+echo $! >>"$RUN/pids"
+# The CRM's contacts start from stubs/Efficy/users.json; the stand-in writes its changes back to the copy.
+[ -f "$RUN/efficy-users.json" ] || cp stubs/Efficy/users.json "$RUN/efficy-users.json"
+dotnet stubs/Efficy/bin/Debug/net10.0/Efficy.dll --port "$EFFICY_PORT" --key "$EFFICY_KEY" --users "$RUN/efficy-users.json" >"$RUN/efficy.log" 2>&1 &
+echo $! >>"$RUN/pids"
+dotnet stubs/Smtp/bin/Debug/net10.0/Smtp.dll --port "$SMTP_PORT" --dir "$RUN/mail" >"$RUN/smtp.log" 2>&1 &
 echo $! >>"$RUN/pids"
 fastcgi-mono-server4 /applications=/:"$ROOT/006_FondationWebApi/" /socket=tcp:127.0.0.1:"$FCGI_PORT" >"$RUN/fastcgi.log" 2>&1 &
 echo $! >>"$RUN/pids"
