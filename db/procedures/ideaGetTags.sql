@@ -1,0 +1,18 @@
+-- The keywords of an idea (neither categories nor system tags), labelled in @lng where they have a translation; the
+-- first @RowCount, all for 0 (DalIdea.GetTags: EntityIdea.Keywords, api/idea/GetTags).
+CREATE PROCEDURE dbo.ideaGetTags
+	@IdeaId int,
+	@RowCount int = 0,
+	@lng varchar(10) = NULL
+AS
+BEGIN
+	SET NOCOUNT ON
+	SELECT TOP (CASE WHEN @RowCount > 0 THEN @RowCount ELSE 2147483647 END)
+		t.tag_id, t.project_id, t.weight, t.label, t.descr, t.cdate, t.is_category, t.is_system, t.parent_category, t.sortcat, t.ext_id,
+		t.illustration, ISNULL(dbo.TagGetTranslation(t.tag_id, @lng), t.label) AS translatedlabel,
+		ISNULL(dbo.TagGetDescrTranslation(t.tag_id, @lng), t.descr) AS translatedDescr, @lng AS lng, t.Undeletable, t.Type, t.Color
+	FROM dbo.IdeaTag it
+	INNER JOIN dbo.Tag t ON t.tag_id = it.tag_id
+	WHERE it.idea_id = @IdeaId AND t.is_category = 0 AND t.is_system = 0
+	ORDER BY t.label
+END
