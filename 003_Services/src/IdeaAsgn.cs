@@ -45,7 +45,7 @@ namespace Services
 
         public static EntityIdeaAsgn GetActiveSessionMine(int resourceId)
         {
-            using (DataSet ds = DalIdeaAsgn.LoadWithSessions(Common.CurrentPMember.PMemberId, resourceId))
+            using (DataSet ds = DalIdeaAsgn.LoadWithSessions(Common.CurrentPMember?.PMemberId ?? 0, resourceId))
             {
                 var mapper = new Mapper<EntityIdeaAsgn>();
                 // Keeps the first row, in data set order, whose status is not exactly "CANCELED".

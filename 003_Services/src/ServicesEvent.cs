@@ -263,8 +263,8 @@ namespace Services
 
         public static List<EntityEvent> GetProjectMemberAcceptedEventsInResource(int resourceId)
         {
-            // Depends on Common.CurrentPMember being set for the current request.
-            return GetProjectMemberEventsInResource(resourceId, Common.CurrentPMember.PMemberId, "ACCEPTED");
+            // The current project member's events; with none, the lookup runs with project member id 0.
+            return GetProjectMemberEventsInResource(resourceId, Common.CurrentPMember?.PMemberId ?? 0, "ACCEPTED");
         }
 
         public static EnumerableRowCollection<DataRow> FilterSessionsByProjectMember(int ProjectId, int ProjectMemberId, DateTime startDate, DateTime endDate)

@@ -656,16 +656,16 @@ namespace Services
         /// </summary>
         public static int GetProgression(int ideaId)
         {
-            EntityIdeaAsgn asgnSelf = IdeaAsgn.Get(Common.CurrentPMember.PMemberId, ideaId, 0);
+            EntityIdeaAsgn asgnSelf = IdeaAsgn.Get(Common.CurrentPMember?.PMemberId ?? 0, ideaId, 0);
 
             EntitySpoc spoc = ServicesSpoc.Get(ideaId);
             if (spoc != null && spoc.DesignerListId > 0)
             {
                 //if spoc, check owner
-                bool isIdeaInstructor = ServicesSpoc.IsInstructor(ideaId, Common.CurrentPMember.PMemberId);
+                bool isIdeaInstructor = ServicesSpoc.IsInstructor(ideaId, Common.CurrentPMember?.PMemberId ?? 0);
                 // The ownership check comes before the closed check, so an author or instructor
                 // always gets 0, even with a closed assignment.
-                if (spoc.AuthorId == Common.CurrentPMember.PMemberId || isIdeaInstructor)
+                if (spoc.AuthorId == (Common.CurrentPMember?.PMemberId ?? 0) || isIdeaInstructor)
                 {
                     return 0;//Designer
                 }
@@ -675,7 +675,7 @@ namespace Services
                     return 100;//Closed
                 }
 
-                return ServicesSpoc.GetPercentProgression(ideaId, Common.CurrentPMember.PMemberId, 0, spoc.ParentIdeaId, ideaId);
+                return ServicesSpoc.GetPercentProgression(ideaId, Common.CurrentPMember?.PMemberId ?? 0, 0, spoc.ParentIdeaId, ideaId);
             }
             else
             {
@@ -706,7 +706,7 @@ namespace Services
         {
             EntityIdea idea = ServicesIdea.Get(ideaId);
 
-            EntityIdeaAsgn asgnSelf = IdeaAsgn.Get(Common.CurrentPMember.PMemberId, ideaId, 0);
+            EntityIdeaAsgn asgnSelf = IdeaAsgn.Get(Common.CurrentPMember?.PMemberId ?? 0, ideaId, 0);
             string value = ServicesIdea.GetExtProp("SYS_OverwriteLaunchPlayerText", ideaId);
             if (!string.IsNullOrWhiteSpace(value))
             {
@@ -757,7 +757,7 @@ namespace Services
 
         public static bool IsMarked(int ideaId)
         {
-            return Dal.Idea.DalIdea.IsMarked(Common.CurrentPMember.PMemberId, ideaId);
+            return Dal.Idea.DalIdea.IsMarked(Common.CurrentPMember?.PMemberId ?? 0, ideaId);
         }
 
         public static bool IsNotificationOn(int pProjectMemberId, int ideaId)
@@ -782,8 +782,8 @@ namespace Services
 
         public static int GetMyVote(int ideaId)
         {
-            // Reads the vote of the current member. Calling this with no current member throws.
-            return Dal.Idea.DalIdea.GetMemberVote(Common.CurrentPMember.PMemberId, ideaId);
+            // Reads the vote of the current member; with none, the lookup runs with project member id 0.
+            return Dal.Idea.DalIdea.GetMemberVote(Common.CurrentPMember?.PMemberId ?? 0, ideaId);
         }
 
         /// <summary>
@@ -1389,7 +1389,7 @@ namespace Services
         {
             // Passes the member id, not the project-member id that other current-member helpers
             // use.
-            return IsLiked(Common.CurrentPMember.MemberId, resourceId);
+            return IsLiked(Common.CurrentPMember?.MemberId ?? 0, resourceId);
         }
 
         /// <summary>
@@ -1604,7 +1604,7 @@ namespace Services
         /// <returns></returns>
         public static int? GetMemberScore(int resourceId)
         {
-            var asgn = IdeaAsgn.Get(Common.CurrentPMember.PMemberId, resourceId, 0);
+            var asgn = IdeaAsgn.Get(Common.CurrentPMember?.PMemberId ?? 0, resourceId, 0);
             // Null when the current member has no assignment on the resource, or when the
             // assignment has no score.
             return asgn?.Score;

@@ -53,7 +53,7 @@ namespace Services
         public static List<EntityRecommendation> GetResourcesForDelegate(int resourceId)
         {
             var presenter = Common.CurrentPMember;
-            using (var db = DalRecommandation.RecommendationGet(presenter.PMemberId, resourceId, "idea"))
+            using (var db = DalRecommandation.RecommendationGet(presenter?.PMemberId ?? 0, resourceId, "idea"))
             {
                 var mapper = new Mapper<EntityRecommendation>();
                 return MapDelegates(mapper.MapList(db)).Distinct().GroupBy(x => x.FromProjectMemberId).Select(x => x.FirstOrDefault()).ToList();
