@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Entities
 {
@@ -95,6 +96,9 @@ namespace Entities
         }
         #endregion
 
+        // Left out of JSON answers: an idea's answer holds its comments, and each would hold the
+        // idea again, without end.
+        [JsonIgnore]
         public EntityIdea Idea
         {
             get
