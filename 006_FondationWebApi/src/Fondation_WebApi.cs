@@ -36,6 +36,36 @@ namespace Fondation_WebApi
             }
         }
 
+        /// <summary>
+        /// Mono's session module ignores SetSessionStateBehavior and gives a session only to a handler that
+        /// implements IRequiresSessionState: the API's handler is handed on through one that does.
+        /// </summary>
+        protected void Application_PostMapRequestHandler()
+        {
+            if (IsWebApiRequest() && HttpContext.Current.Handler is IHttpAsyncHandler handler && !(handler is System.Web.SessionState.IRequiresSessionState))
+            {
+                HttpContext.Current.Handler = new SessionHandler(handler);
+            }
+        }
+
+        private sealed class SessionHandler : IHttpAsyncHandler, System.Web.SessionState.IRequiresSessionState
+        {
+            private readonly IHttpAsyncHandler _handler;
+
+            public SessionHandler(IHttpAsyncHandler handler)
+            {
+                _handler = handler;
+            }
+
+            public bool IsReusable => false;
+
+            public void ProcessRequest(HttpContext context) => _handler.ProcessRequest(context);
+
+            public IAsyncResult BeginProcessRequest(HttpContext context, AsyncCallback cb, object extraData) => _handler.BeginProcessRequest(context, cb, extraData);
+
+            public void EndProcessRequest(IAsyncResult result) => _handler.EndProcessRequest(result);
+        }
+
         private bool IsWebApiRequest()
         {
             // The check is a plain prefix test, so any path starting with "~/api", such as
