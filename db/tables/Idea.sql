@@ -10,7 +10,7 @@ CREATE TABLE dbo.Idea (
 	viewcount int NOT NULL DEFAULT 0,
 	favcount int NOT NULL DEFAULT 0,
 	vote int NOT NULL DEFAULT 0,
-	votecount int NOT NULL DEFAULT 0,
+	votecount int NULL DEFAULT 0,
 	status varchar(3) NULL,
 	highlighted bit NULL DEFAULT 0,
 	highlighted_from datetime NULL,

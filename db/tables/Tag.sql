@@ -3,7 +3,7 @@
 CREATE TABLE dbo.Tag (
 	tag_id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
 	project_id int NOT NULL,
-	weight int NOT NULL DEFAULT 0,
+	weight int NULL DEFAULT 0,
 	label nvarchar(120) NOT NULL,
 	descr nvarchar(max) NULL,
 	cdate datetime NOT NULL DEFAULT GETDATE(),
