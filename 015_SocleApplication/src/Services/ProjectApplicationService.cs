@@ -117,6 +117,7 @@ namespace Socle.Application.Services
             project.ValidateRemoveFeature(feature).ThrowBusinessExceptionIfError();
 
             project.RemoveFeature(feature);
+            _featureRepository.RemoveFeature(feature);
             _unitOfWork.Commit();
 
         }
@@ -156,8 +157,12 @@ namespace Socle.Application.Services
             // Both the project-level rule and the new link's own rules are checked; their results
             // are combined so all errors are reported together.
             ProjectMember projectMember = _projectAdapter.CreateProjectMember(member);
+            // The project is checked before the link gets its project id, which would already
+            // count it among the project's members.
+            var validation = project.ValidateAddProjectMember(projectMember);
+            projectMember.ProjectId = project.Id;
 
-            (project.ValidateAddProjectMember(projectMember) + projectMember.Validate()).ThrowBusinessExceptionIfError();
+            (validation + projectMember.Validate()).ThrowBusinessExceptionIfError();
 
             project.AddProjectMember(projectMember);
             _unitOfWork.Commit();

@@ -10,10 +10,14 @@ namespace Socle.Contract.TagBlock
     [DataContract]
     public class CtgTagDTO : ShortCtgTagDTO
     {
-        /// <summary>
-        /// No constructor initializes this list, so it is null unless set.
-        /// </summary>
         [DataMember]
         public List<CtgTagDTO> Descendants { get; set; }
+
+        /// <summary>
+        /// Skipped on deserialize, so Descendants can arrive null.
+        /// </summary>
+        public CtgTagDTO() {
+            Descendants = new List<CtgTagDTO>();
+        }
     }
 }

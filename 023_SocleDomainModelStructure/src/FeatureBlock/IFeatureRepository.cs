@@ -30,5 +30,7 @@ namespace Socle.DomainModel.Structure.FeatureBlock
         IEnumerable<Feature> GetFeaturesByProjectId(int projectId);
 
         Feature CreateFeature();
+
+        void RemoveFeature(Feature feature);
     }
 }

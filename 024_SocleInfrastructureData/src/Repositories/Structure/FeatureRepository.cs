@@ -70,5 +70,14 @@ namespace Socle.Infrastructure.Data.Repositories.Structure
             var e = _context.Features.Create();
             return _context.Features.Add(e);
         }
+
+        /// <summary>
+        /// A feature belongs to a single project, so one removed from its project is deleted on the
+        /// next save.
+        /// </summary>
+        public void RemoveFeature(Feature feature)
+        {
+            _context.Features.Remove(feature);
+        }
     }
 }
