@@ -194,9 +194,18 @@ namespace Socle.Application.Services
 
         #region IApplicationService Members
 
+        /// <summary>
+        /// Notifie l'ajout d'un article
+        /// </summary>
+        /// <param name="messageId">Identifiant de l'article</param>
         public void Notify(int messageId)
         {
-            throw new NotImplementedException();
+            Article article = _articleRepository.GetArticleById(messageId);
+            article.ThrowBusinessExceptionIfNull("DATA_NOT_FOUND", "Article", messageId);
+
+            // The notifications are queued by the project's procedures, which write at once:
+            // nothing is left for the unit of work to commit.
+            _articleDomainService.Notify(article);
         }
         #endregion
     }

@@ -26,5 +26,14 @@ namespace Socle.DomainModel.Core.ProjectBlock
         Project CreateProject();
 
         ProjectMember CreateProjectMember();
+
+        /// <summary>
+        /// Queues a notification of the event on the object for the bot that sends the project's
+        /// e-mails (EmailNotification) or its tweets (TwitterNotification); the row is written at
+        /// once, not at the unit of work's commit.
+        /// </summary>
+        void EmailNotification(int projectId, string eventCode, int objectId);
+
+        void TwitterNotification(int projectId, string eventCode, int objectId);
     }
 }

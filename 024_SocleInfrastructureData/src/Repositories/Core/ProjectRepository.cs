@@ -96,6 +96,24 @@ namespace Socle.Infrastructure.Data.Repositories.Core
             // filled in until changes are saved.
             return this._context.ProjectMembers.Add(item);
         }
+
+        /// <summary>
+        /// Queues an e-mail notification through the procedure the legacy notifications use.
+        /// </summary>
+        public void EmailNotification(int projectId, string eventCode, int objectId)
+        {
+            this._context.Database.ExecuteSqlCommand("exec dbo.projectEmailNotification @ProjectId, @Event, @ObjectId",
+                new SqlParameter("@ProjectId", projectId), new SqlParameter("@Event", eventCode), new SqlParameter("@ObjectId", objectId));
+        }
+
+        /// <summary>
+        /// Queues a tweet through the procedure the legacy notifications use.
+        /// </summary>
+        public void TwitterNotification(int projectId, string eventCode, int objectId)
+        {
+            this._context.Database.ExecuteSqlCommand("exec dbo.projectTwitterNotification @ProjectId, @Event, @ObjectId",
+                new SqlParameter("@ProjectId", projectId), new SqlParameter("@Event", eventCode), new SqlParameter("@ObjectId", objectId));
+        }
         #endregion IProjectRepository Members
     }
 }
