@@ -82,9 +82,10 @@ namespace Socle.DomainModel.Structure.TagBlock
         /// </summary>
         public CtgTag AddDescendant(CtgTag descendant)
         {
+            // Taken before the child is linked, which may already put it among the Descendants.
+            descendant.Sort = Descendants.Max(d => d.Sort).GetValueOrDefault() + 1;
             descendant.AncestorId = Id;
             descendant.Ancestor = this;
-            descendant.Sort = Descendants.Max(d => d.Sort).GetValueOrDefault() + 1;
             // The child always takes this node's project, whatever project it carried before.
             descendant.ProjectId = ProjectId;
             Descendants.Add(descendant);
