@@ -1,5 +1,7 @@
 using System;
 using System.Security;
+using System.ServiceModel;
+using System.Transactions;
 using log4net;
 using Unity;
 using Socle.DistributedService.Exceptions;
@@ -9,8 +11,10 @@ namespace Socle.DistributedService
     /// <summary>
     /// Base of the WCF services: each instance resolves its business service from its own child
     /// container, disposed with the instance, and every call goes through InvokeService, which
-    /// turns any exception into a fault.
+    /// turns any exception into a fault. An instance serves one call, as basicHttpBinding's sessionless calls
+    /// get on .NET; Mono's WCF keeps one otherwise, with its context and what a failed call left in it.
     /// </summary>
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall)]
     public abstract class AbstractDistributedService : IDisposable
     {
         /// <summary>
@@ -66,13 +70,18 @@ namespace Socle.DistributedService
         }
 
         /// <summary>
-        /// ManagerException logs the exception and always throws the fault.
+        /// ManagerException logs the exception and always throws the fault. A call runs outside any ambient
+        /// transaction, so that the unit of work commits its own: Mono's WCF leaves one, never completed, on the
+        /// threads that open its channel listeners.
         /// </summary>
         private static TResult Invoke<TResult>(Func<TResult> service)
         {
             try
             {
-                return service();
+                using (new TransactionScope(TransactionScopeOption.Suppress))
+                {
+                    return service();
+                }
             }
             catch (SecurityException securityException)
             {

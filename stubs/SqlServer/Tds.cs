@@ -264,6 +264,8 @@ sealed class Tds
 				if (msg == null) return;
 				if ((status & 0x08) != 0) session.Reset();
 				var w = new TdsWriter();
+				// A request that resets a pooled connection is acknowledged, as SQL Server does (ENVCHANGE 18).
+				if ((status & 0x08) != 0) w.EnvChange(18, Array.Empty<byte>(), Array.Empty<byte>());
 				session.Out = w;
 				try
 				{
