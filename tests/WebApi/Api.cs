@@ -71,6 +71,12 @@ namespace Tests.WebApi
             }
         }
 
+        /// <summary>The answer of a route as it comes, for one that answers with a file.</summary>
+        public static HttpResponseMessage Send(string path)
+        {
+            return Client.Value.PostAsync(path, null).Result;
+        }
+
         public static JObject Post(string path)
         {
             var response = Client.Value.PostAsync(path, null).Result;
