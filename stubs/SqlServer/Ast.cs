@@ -55,7 +55,7 @@ sealed class CreateTable : Stmt { public string Name; public List<ColumnDef> Col
 sealed class Param { public string Name; public SqlType Type; public Expr Default; public bool Output; }
 sealed class CreateRoutine : Stmt
 {
-	public string Kind, Name;           // Kind: P (procedure), FN (scalar function), IF (inline table-valued function)
+	public string Kind, Name;           // Kind: P (procedure), FN (scalar function), IF (inline table-valued function), V (view)
 	public List<Param> Params = new();
 	public SqlType Returns;
 	public List<Stmt> Body;

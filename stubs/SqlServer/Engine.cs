@@ -6,7 +6,7 @@ using Microsoft.Data.Sqlite;
 
 namespace SqlServerStandIn;
 
-// Tables, procedures and functions, as created by T-SQL; their CREATE text is kept in the SQLite table __objects.
+// Tables, views, procedures and functions, as created by T-SQL; their CREATE text is kept in the SQLite table __objects.
 static class Catalog
 {
 	static readonly ConcurrentDictionary<string, CreateTable> tables = new(StringComparer.OrdinalIgnoreCase);
@@ -281,7 +281,7 @@ sealed class Session : IDisposable
 				case Update s: Change(new Translator(this, f), tr => tr.Update(s, Table(s.Table)), CmdUpdate); break;
 				case Delete s: Change(new Translator(this, f), tr => tr.Delete(s, Table(s.Table)), CmdDelete); break;
 				case CreateTable ct: Create(ct, f.Source.Substring(ct.Pos, ct.End - ct.Pos)); break;
-				case CreateRoutine cr: throw new SqlError(111, $"'CREATE {(cr.Kind == "P" ? "PROCEDURE" : "FUNCTION")}' must be the first statement in a query batch.");
+				case CreateRoutine cr: throw new SqlError(111, $"'CREATE {(cr.Kind == "P" ? "PROCEDURE" : cr.Kind == "V" ? "VIEW" : "FUNCTION")}' must be the first statement in a query batch.");
 				default: throw new SqlError(50000, $"The stand-in does not run the statement '{st.Text}'.");
 			}
 			return Flow.Next;

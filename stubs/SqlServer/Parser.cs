@@ -171,6 +171,7 @@ sealed class Parser
 			if (SkipKw("table")) return CreateTableBody();
 			if (SkipKw("procedure", "proc")) return RoutineBody("P");
 			if (SkipKw("function")) return RoutineBody("FN");
+			if (SkipKw("view")) { var v = new CreateRoutine { Kind = "V", Name = ObjectName() }; ExpectKw("as"); v.Query = Query(); return v; }
 			throw Syntax();
 		}
 		throw Syntax();

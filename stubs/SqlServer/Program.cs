@@ -2,8 +2,8 @@
 // and keeps the data in a SQLite file.
 //   dotnet SqlServer.dll --port 14330 --db /path/to/file.sqlite
 // A NEW database file is made from the T-SQL scripts of the repository's db/ folder, in this order: db/tables,
-// db/functions, db/procedures, db/seed, each folder's *.sql files by name, each file split into batches at GO lines.
-// An existing file is used as it is.
+// db/views, db/functions, db/procedures, db/seed, each folder's *.sql files by name, each file split into batches at
+// GO lines. An existing file is used as it is.
 using System.Net;
 using System.Net.Sockets;
 using SqlServerStandIn;
@@ -30,7 +30,7 @@ if (!File.Exists(file))
 		var db = new DirectoryInfo(AppContext.BaseDirectory);
 		while (db != null && !Directory.Exists(Path.Combine(db.FullName, "db", "tables"))) db = db.Parent;
 		if (db == null) throw new DirectoryNotFoundException("no db/tables folder above " + AppContext.BaseDirectory);
-		foreach (var folder in new[] { "tables", "functions", "procedures", "seed" })
+		foreach (var folder in new[] { "tables", "views", "functions", "procedures", "seed" })
 		{
 			var dir = Path.Combine(db.FullName, "db", folder);
 			if (!Directory.Exists(dir)) continue;

@@ -1,6 +1,6 @@
 // A stand-in for SQL Server: turns one T-SQL query or DML statement into SQLite SQL, with the SQL type of each
 // expression. Variables become SQLite parameters, scalar user functions calls of tsql_udf (run by Engine),
-// inline table-valued functions subqueries.
+// inline table-valued functions and views subqueries.
 using System.Globalization;
 
 namespace SqlServerStandIn;
@@ -243,7 +243,9 @@ sealed class Translator
 		{
 			case TableSrc t:
 				{
-					var def = Catalog.Table(t.Name) ?? throw new SqlError(208, $"Invalid object name '{t.Name}'.");
+					var def = Catalog.Table(t.Name);
+					if (def == null && Catalog.Routine(t.Name) is { Kind: "V" } view) return Inline(view, t.Alias, new(), sc);
+					if (def == null) throw new SqlError(208, $"Invalid object name '{t.Name}'.");
 					string alias = t.Alias ?? def.Name;
 					sc.Rels.Add(new Rel { Alias = alias, Cols = Catalog.Columns(def) });
 					return $"{Q(def.Name)} AS {Q(alias)}";
@@ -265,16 +267,7 @@ sealed class Translator
 						var (x, t) = X(f.Args[i], outer);
 						map[fn.Params[i].Name] = (Conv(x, t, fn.Params[i].Type), fn.Params[i].Type);
 					}
-					var saved = subst;
-					subst = map;
-					try
-					{
-						var (sql, cols) = Select(fn.Query, null);
-						string alias = f.Alias ?? fn.Name;
-						sc.Rels.Add(new Rel { Alias = alias, Cols = cols });
-						return $"({sql}) AS {Q(alias)}";
-					}
-					finally { subst = saved; }
+					return Inline(fn, f.Alias, map, sc);
 				}
 			case JoinSrc j:
 				{
@@ -283,6 +276,21 @@ sealed class Translator
 				}
 		}
 		throw new SqlError(50000, "The stand-in cannot translate " + src.GetType().Name);
+	}
+
+	// An inline table-valued function or a view: its query as a subquery, its parameters replaced by the arguments.
+	string Inline(CreateRoutine r, string alias, Dictionary<string, (string, SqlType)> args, Scope sc)
+	{
+		var saved = subst;
+		subst = args;
+		try
+		{
+			var (sql, cols) = Select(r.Query, null);
+			alias ??= r.Name;
+			sc.Rels.Add(new Rel { Alias = alias, Cols = cols });
+			return $"({sql}) AS {Q(alias)}";
+		}
+		finally { subst = saved; }
 	}
 
 	// ---- data changes ----
