@@ -1,0 +1,119 @@
+// Stand-in replacing Mono's unimplemented System.DirectoryServices.Protocols: a search request and its response as
+// LDAPConnector reads them (entries, their DN, attribute names and string values), filled from Novell.Directory.Ldap.
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Novell.Directory.Ldap;
+
+namespace System.DirectoryServices.Protocols
+{
+    public abstract class DirectoryRequest
+    {
+    }
+
+    public class SearchRequest : DirectoryRequest
+    {
+        public SearchRequest(string distinguishedName, string ldapFilter, SearchScope searchScope, params string[] attributeList)
+        {
+            DistinguishedName = distinguishedName;
+            Filter = ldapFilter;
+            Scope = searchScope;
+            if (attributeList != null)
+                Attributes.AddRange(attributeList);
+        }
+
+        public string DistinguishedName { get; set; }
+        public string Filter { get; set; }
+        public SearchScope Scope { get; set; }
+        /// <summary>
+        /// The attributes to return; none named returns them all.
+        /// </summary>
+        public StringCollection Attributes { get; } = new StringCollection();
+    }
+
+    public abstract class DirectoryResponse
+    {
+    }
+
+    public class SearchResponse : DirectoryResponse
+    {
+        internal SearchResponse()
+        {
+        }
+
+        public SearchResultEntryCollection Entries { get; } = new SearchResultEntryCollection();
+    }
+
+    public class SearchResultEntryCollection : ReadOnlyCollectionBase
+    {
+        internal SearchResultEntryCollection()
+        {
+        }
+
+        public SearchResultEntry this[int index] => (SearchResultEntry)InnerList[index];
+
+        internal void Add(SearchResultEntry entry)
+        {
+            InnerList.Add(entry);
+        }
+    }
+
+    public class SearchResultEntry
+    {
+        internal SearchResultEntry(LdapEntry entry)
+        {
+            DistinguishedName = entry.DN;
+            foreach (LdapAttribute attribute in entry.getAttributeSet())
+                Attributes.Add(new DirectoryAttribute(attribute));
+        }
+
+        public string DistinguishedName { get; }
+        public SearchResultAttributeCollection Attributes { get; } = new SearchResultAttributeCollection();
+    }
+
+    /// <summary>
+    /// Attributes by name; like the framework's, it keeps the names lower case.
+    /// </summary>
+    public class SearchResultAttributeCollection
+    {
+        private readonly Dictionary<string, DirectoryAttribute> _attributes = new Dictionary<string, DirectoryAttribute>();
+
+        internal SearchResultAttributeCollection()
+        {
+        }
+
+        public DirectoryAttribute this[string attributeName] => _attributes[attributeName.ToLowerInvariant()];
+
+        public ICollection AttributeNames => _attributes.Keys;
+
+        internal void Add(DirectoryAttribute attribute)
+        {
+            _attributes.Add(attribute.Name.ToLowerInvariant(), attribute);
+        }
+    }
+
+    public class DirectoryAttribute
+    {
+        private readonly LdapAttribute _attribute;
+
+        internal DirectoryAttribute(LdapAttribute attribute)
+        {
+            _attribute = attribute;
+        }
+
+        public string Name => _attribute.Name;
+
+        /// <summary>
+        /// The values as strings (typeof(string)) or bytes (typeof(byte[])).
+        /// </summary>
+        public object[] GetValues(Type valuesType)
+        {
+            if (valuesType == typeof(string))
+                return _attribute.StringValueArray;
+            if (valuesType == typeof(byte[]))
+                return _attribute.ByteValueArray.Select(value => (byte[])(Array)value).ToArray();
+            throw new ArgumentException("The values are read as string or byte[].", nameof(valuesType));
+        }
+    }
+}
