@@ -94,8 +94,18 @@ namespace System.DirectoryServices.Protocols
             }
         }
 
+        /// <summary>
+        /// Novell's Disconnect closes the stream under the thread that reads the answers, which then dies of an
+        /// ObjectDisposedException that ends the process under Mono. So an unbind asks the server to close the
+        /// connection, and the reader, seeing it closed, ends and closes it on its side.
+        /// </summary>
         public void Dispose()
         {
+            if (!_connection.Connected)
+                return;
+            _connection.SendRequest(new LdapUnbindRequest(null), null);
+            for (var tries = 0; _connection.Connected && tries < 100; tries++)
+                Threading.Thread.Sleep(10);
             if (_connection.Connected)
                 _connection.Disconnect();
         }
