@@ -3,7 +3,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Linq;
 using Novell.Directory.Ldap;
 
 namespace System.DirectoryServices.Protocols
@@ -50,8 +49,6 @@ namespace System.DirectoryServices.Protocols
         internal SearchResultEntryCollection()
         {
         }
-
-        public SearchResultEntry this[int index] => (SearchResultEntry)InnerList[index];
 
         internal void Add(SearchResultEntry entry)
         {
@@ -105,15 +102,13 @@ namespace System.DirectoryServices.Protocols
         public string Name => _attribute.Name;
 
         /// <summary>
-        /// The values as strings (typeof(string)) or bytes (typeof(byte[])).
+        /// The values as strings (typeof(string)), the one form LDAPConnector reads.
         /// </summary>
         public object[] GetValues(Type valuesType)
         {
-            if (valuesType == typeof(string))
-                return _attribute.StringValueArray;
-            if (valuesType == typeof(byte[]))
-                return _attribute.ByteValueArray.Select(value => (byte[])(Array)value).ToArray();
-            throw new ArgumentException("The values are read as string or byte[].", nameof(valuesType));
+            if (valuesType != typeof(string))
+                throw new NotSupportedException("The System.DirectoryServices.Protocols stand-in gives the values as strings only.");
+            return _attribute.StringValueArray;
         }
     }
 }
