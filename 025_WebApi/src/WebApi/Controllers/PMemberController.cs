@@ -343,8 +343,10 @@ namespace WebApi.Controllers
                 switch (objType)
                 {
                     case "idea":
-                    case "article":
                         ret = DalComment.DeleteComment(commentId: commentId);
+                        break;
+                    case "article":
+                        ret = DalMessageComment.DeleteComment(commentId: commentId);
                         break;
                     default:
                         break;
