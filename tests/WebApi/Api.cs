@@ -27,6 +27,8 @@ namespace Tests.WebApi
             // Loads the web application's assembly, so that its controller (api/GetToken) is routed too.
             GC.KeepAlive(typeof(global::WebApi.Controllers.ApiFondationController));
             KeepTheTestsConfiguration();
+            // The application's virtual path in the host's application domain, from which HttpRequest.MapPath maps.
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var config = new HttpConfiguration();
             WebApi2.WebApiConfig.Register(config);
             return new HttpClient(new HostContext(new HttpServer(config))) { BaseAddress = new Uri("http://localhost/") };
@@ -56,7 +58,7 @@ namespace Tests.WebApi
 
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
-                var context = new HttpContext(new SimpleWorkerRequest("/", AppDomain.CurrentDomain.BaseDirectory, request.RequestUri.AbsolutePath.TrimStart('/'), request.RequestUri.Query.TrimStart('?'), TextWriter.Null));
+                var context = new HttpContext(new HostWorkerRequest(request.RequestUri.AbsolutePath.TrimStart('/'), request.RequestUri.Query.TrimStart('?'), request.Content));
                 SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Guid.NewGuid().ToString(), new SessionStateItemCollection(),
                     new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
                 HttpContext.Current = context;
@@ -71,6 +73,35 @@ namespace Tests.WebApi
             }
         }
 
+        /// <summary>
+        /// A local request to the application at "/" in the tests' output folder, where Server.MapPath maps a path as the
+        /// web host maps it in its folder; with the body sent, if any (the files of a form, that Request.Files reads).
+        /// </summary>
+        private sealed class HostWorkerRequest : SimpleWorkerRequest
+        {
+            private readonly string contentType;
+            private readonly byte[] body;
+
+            public HostWorkerRequest(string page, string query, HttpContent content)
+                : base("/", AppDomain.CurrentDomain.BaseDirectory, page, query, TextWriter.Null)
+            {
+                contentType = content?.Headers.ContentType?.ToString();
+                body = content?.ReadAsByteArrayAsync().Result;
+            }
+
+            public override string MapPath(string path) => Path.Combine(GetAppPathTranslated(), path.TrimStart('/'));
+
+            public override string GetHttpVerbName() => body == null ? base.GetHttpVerbName() : "POST";
+
+            public override string GetKnownRequestHeader(int index) =>
+                body != null && index == HeaderContentType ? contentType
+                : body != null && index == HeaderContentLength ? body.Length.ToString() : base.GetKnownRequestHeader(index);
+
+            public override byte[] GetPreloadedEntityBody() => body;
+
+            public override bool IsEntireEntityBodyIsPreloaded() => body != null;
+        }
+
         /// <summary>The answer of a route as it comes, for one that answers with a file.</summary>
         public static HttpResponseMessage Send(string path)
         {
@@ -81,6 +112,13 @@ namespace Tests.WebApi
         {
             var response = Client.Value.PostAsync(path, null).Result;
             return JObject.Parse(response.Content.ReadAsStringAsync().Result);
+        }
+
+        /// <summary>A route called with a file sent as a form's file field.</summary>
+        public static JObject PostFile(string path, string fileName, byte[] content)
+        {
+            var form = new MultipartFormDataContent { { new ByteArrayContent(content), "file", fileName } };
+            return JObject.Parse(Client.Value.PostAsync(path, form).Result.Content.ReadAsStringAsync().Result);
         }
 
         public static JObject Get(string path)

@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.IO;
+using kernel;
 using Xunit;
 
 namespace Tests.WebApi
@@ -21,6 +24,27 @@ namespace Tests.WebApi
             Assert.Equal("Ada", (string)pmember["Member"]["FirstName"]);
             Assert.Equal("Sales", (string)pmember["Organizations"][0]["Label"]);
             Assert.Equal("Newcomers", (string)pmember["Destinations"][0]["Title"]);
+        }
+
+        [Fact]
+        public void GetMemberGivesAMemberByIdAndUpdateChangesTheProfileWithTheAvatarSent()
+        {
+            var token = Api.Token();
+            var authKey = Data.AuthKey(token);
+            Assert.Equal("Owner", (string)Api.Post($"api/pmember/GetMember?token={token}&authKey={authKey}&pMemberId=1")["Data"]["FirstName"]);
+            Directory.CreateDirectory(CfgVar.AVATAR_STORAGE_PATH);
+
+            var member = Api.PostFile($"api/pmember/Update?token={token}&authKey={authKey}&firstName=Grace&bio=Sailor&website=https%3A%2F%2Fexample.org",
+                "me.png", CommentTests.Png(400, 300))["Data"];
+            Assert.Equal("Grace Lovelace Sailor https://example.org", $"{member["FirstName"]} {member["LastName"]} {member["Bio"]} {member["Website"]}");
+            // The consumer's domain name (localhost) in place of DOMAIN in AVATAR_URL.
+            var avatar = (string)member["AvatarFileName"];
+            Assert.StartsWith("http://localhost/avatars/", avatar);
+            Assert.Equal(avatar, Database.Scalar("SELECT avatarfilename FROM dbo.Member WHERE member_id = @p0 AND fname = N'Grace' AND usecustomavatar = 1", (int)member["MemberId"]));
+            using (var image = Image.FromFile(CfgVar.AVATAR_STORAGE_PATH + avatar.Substring("http://localhost/avatars/".Length)))
+            {
+                Assert.Equal(new Size(200, 200), image.Size);
+            }
         }
     }
 }
