@@ -29,7 +29,6 @@ dotnet build LearningPlatform.sln
 mkdir -p "$RUN/tmp" && chmod 1777 "$RUN/tmp"
 # The members' avatars (AVATAR_STORAGE_PATH in Web.config): api/pmember/Update writes them there and makes no folder.
 mkdir -p "$RUN/avatars"
-export MONO_IOMAP=all
 
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port "$SQL_PORT" --db "$RUN/JaltaRel.sqlite" >"$RUN/sqlserver.log" 2>&1 &
 echo $! >>"$RUN/pids"
