@@ -26,6 +26,7 @@ sealed class Select
 	public List<Source> From = new();
 	public List<Expr> GroupBy = new();
 	public List<(Expr E, bool Desc)> OrderBy = new();
+	public List<(Select Q, bool All)> Union = new();    // the SELECTs joined to this one by UNION [ALL]
 }
 
 abstract class Source { public string Alias; }

@@ -300,9 +300,34 @@ sealed class Parser
 
 	// ---- queries ----
 
+	// A SELECT, or SELECTs joined by UNION [ALL]: the first holds the others, and the ORDER BY and OFFSET written after the
+	// last, which sort and page the whole union.
 	public Select Query()
 	{
-		if (Skip("(")) { var inner = Query(); Expect(")"); return inner; }
+		var q = Member(out bool paren);
+		if (!Cur.Is("union")) return q;
+		if (paren) q = new Select { Items = { new SelItem { Star = true } }, From = { new DerivedSrc { Q = q, Alias = "__union" } } };
+		var last = q;
+		while (SkipKw("union"))
+		{
+			if (!paren && (last.OrderBy.Count > 0 || last.Offset != null)) throw Syntax();
+			bool all = SkipKw("all");
+			last = Member(out paren);
+			q.Union.Add((last, all));
+		}
+		if (paren) OrderOffset(q);
+		else
+		{
+			(q.OrderBy, q.Offset, q.Fetch) = (last.OrderBy, last.Offset, last.Fetch);
+			(last.OrderBy, last.Offset, last.Fetch) = (new(), null, null);
+		}
+		return q;
+	}
+
+	Select Member(out bool paren)
+	{
+		paren = Skip("(");
+		if (paren) { var inner = Query(); Expect(")"); return inner; }
 		ExpectKw("select");
 		var q = new Select { Distinct = SkipKw("distinct") };
 		SkipKw("all");
@@ -316,25 +341,28 @@ sealed class Parser
 		if (SkipKw("where")) q.Where = Expression();
 		if (SkipKw("group")) { ExpectKw("by"); do q.GroupBy.Add(Expression()); while (Skip(",")); }
 		if (SkipKw("having")) q.Having = Expression();
-		if (SkipKw("order"))
+		OrderOffset(q);
+		if (Cur.Is("intersect", "except", "for", "option")) throw Syntax();
+		return q;
+	}
+
+	void OrderOffset(Select q)
+	{
+		if (!SkipKw("order")) return;
+		ExpectKw("by");
+		q.OrderBy = OrderItems();
+		if (SkipKw("offset"))
 		{
-			ExpectKw("by");
-			q.OrderBy = OrderItems();
-			if (SkipKw("offset"))
+			q.Offset = Expression();
+			if (!SkipKw("rows", "row")) throw Syntax();
+			if (SkipKw("fetch"))
 			{
-				q.Offset = Expression();
+				if (!SkipKw("next", "first")) throw Syntax();
+				q.Fetch = Expression();
 				if (!SkipKw("rows", "row")) throw Syntax();
-				if (SkipKw("fetch"))
-				{
-					if (!SkipKw("next", "first")) throw Syntax();
-					q.Fetch = Expression();
-					if (!SkipKw("rows", "row")) throw Syntax();
-					ExpectKw("only");
-				}
+				ExpectKw("only");
 			}
 		}
-		if (Cur.Is("union", "intersect", "except", "for", "option")) throw Syntax();
-		return q;
 	}
 
 	List<(Expr, bool)> OrderItems()

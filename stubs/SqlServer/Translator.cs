@@ -199,6 +199,28 @@ sealed class Translator
 
 	public (string Sql, List<Column> Cols) Select(Select q, Scope parent)
 	{
+		if (q.Union.Count == 0) return Single(q, parent, true);
+		// A union: its columns are named by the first SELECT and typed by the higher type of each; SQLite takes no
+		// ORDER BY or LIMIT in a member, so a member with TOP or its own ORDER BY is a subquery.
+		var (sql, cols) = Single(q, parent, false);
+		if (q.Top != null) sql = $"SELECT * FROM ({sql})";
+		var sb = new System.Text.StringBuilder(sql);
+		foreach (var (m, all) in q.Union)
+		{
+			var (ms, mc) = Select(m, parent);
+			if (mc.Count != cols.Count) throw new SqlError(205, "All queries combined using a UNION, INTERSECT or EXCEPT operator must have an equal number of expressions in their target lists.");
+			cols = cols.Select((c, i) => c with { Type = SqlType.Higher(c.Type, mc[i].Type) }).ToList();
+			if (m.Union.Count > 0 || m.Top != null || m.OrderBy.Count > 0) ms = $"SELECT * FROM ({ms})";
+			sb.Append(all ? " UNION ALL " : " UNION ").Append(ms);
+		}
+		if (q.OrderBy.Count > 0) sb.Append(" ORDER BY ").Append(OrderBy(q.OrderBy, new Scope { Parent = parent }, cols));
+		if (q.Offset != null) sb.Append($" LIMIT {(q.Fetch != null ? X(q.Fetch, null).Sql : "-1")} OFFSET {X(q.Offset, null).Sql}");
+		return (sb.ToString(), cols);
+	}
+
+	// One SELECT; its ORDER BY and OFFSET when they are its own (not a union's).
+	(string Sql, List<Column> Cols) Single(Select q, Scope parent, bool ordered)
+	{
 		var sc = new Scope { Parent = parent };
 		var from = q.From.Select(s => Source(s, sc, parent)).ToList();
 		var parts = new List<string>();
@@ -225,9 +247,9 @@ sealed class Translator
 		if (q.Where != null) sb.Append(" WHERE ").Append(X(q.Where, sc).Sql);
 		if (q.GroupBy.Count > 0) sb.Append(" GROUP BY ").Append(string.Join(", ", q.GroupBy.Select(g => X(g, sc).Sql)));
 		if (q.Having != null) sb.Append(" HAVING ").Append(X(q.Having, sc).Sql);
-		if (q.OrderBy.Count > 0)
+		if (ordered && q.OrderBy.Count > 0)
 			sb.Append(" ORDER BY ").Append(OrderBy(q.OrderBy, sc, cols));
-		if (q.Offset != null) sb.Append($" LIMIT {(q.Fetch != null ? X(q.Fetch, sc).Sql : "-1")} OFFSET {X(q.Offset, sc).Sql}");
+		if (ordered && q.Offset != null) sb.Append($" LIMIT {(q.Fetch != null ? X(q.Fetch, sc).Sql : "-1")} OFFSET {X(q.Offset, sc).Sql}");
 		else if (q.Top != null) sb.Append($" LIMIT {X(q.Top, sc).Sql}");
 		return (sb.ToString(), cols);
 	}
