@@ -1,4 +1,5 @@
-// A stand-in for SQL Server: the TDS 7.4 protocol, as SqlClient speaks it (no encryption), one thread per connection.
+// A stand-in for SQL Server: the TDS 7.4 protocol, as SqlClient speaks it (no encryption), one thread per connection,
+// with MARS (the SMP sessions of one connection share its database session and are served in turn).
 using System.Buffers.Binary;
 using System.Globalization;
 using System.Net.Sockets;
@@ -245,13 +246,18 @@ sealed class Tds
 	public static readonly Encoding Ansi;
 	static Tds() { Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); Ansi = Encoding.GetEncoding(1252); }
 
-	// PRELOGIN answer: version 11.0.2100, ENCRYPT_NOT_SUP, no instance, no MARS.
+	// PRELOGIN answer: version 11.0.2100, ENCRYPT_NOT_SUP, no instance, MARS (its last byte) as the client asks.
 	static readonly byte[] PreLoginReply = Convert.FromHexString("00001A000601002000010200210001030022000004002200" + "01FF" + "0B000834000002" + "00" + "00");
+
+	// A MARS session: the SMP DATA packets received and sent, and the message being received.
+	sealed class Smp { public uint Received, Sent; public MemoryStream Msg; public byte Type, Status; }
+	readonly Dictionary<ushort, Smp> smp = new();
 
 	readonly Stream net;
 	readonly Session session;
 	int packetSize = 4096;
 	long tranId;
+	ushort? sid;
 
 	public Tds(TcpClient client, string dbFile) { net = client.GetStream(); session = new Session(dbFile); }
 
@@ -260,7 +266,7 @@ sealed class Tds
 		using (session)
 			while (true)
 			{
-				var msg = Read(out byte type, out byte status);
+				var msg = Read(out byte type, out byte status, out sid);
 				if (msg == null) return;
 				if ((status & 0x08) != 0) session.Reset();
 				var w = new TdsWriter();
@@ -271,7 +277,7 @@ sealed class Tds
 				{
 					switch (type)
 					{
-						case 0x12: Send(PreLoginReply); continue;
+						case 0x12: Send(PreLogin(msg)); continue;
 						case 0x10: Login(msg, w); break;
 						case 0x01: Batch(msg, w); break;
 						case 0x03: Rpc(msg, w); break;
@@ -289,21 +295,71 @@ sealed class Tds
 			}
 	}
 
-	// One message: packets up to the one whose status has EOM (0x01). The status of the first packet is given back.
-	byte[] Read(out byte type, out byte status)
+	static byte[] PreLogin(byte[] msg)
+	{
+		var reply = (byte[])PreLoginReply.Clone();
+		for (int at = 0; msg[at] != 0xFF; at += 5)
+			if (msg[at] == 0x04) reply[^1] = msg[BinaryPrimitives.ReadUInt16BigEndian(msg.AsSpan(at + 1))];
+		return reply;
+	}
+
+	// One message: packets up to the one whose status has EOM (0x01), on the connection or, under MARS, on the SMP
+	// session given back in sid. The status of the first packet is given back.
+	byte[] Read(out byte type, out byte status, out ushort? sid)
 	{
 		type = status = 0;
+		sid = null;
 		var ms = new MemoryStream();
 		var head = new byte[8];
-		for (bool first = true; ; first = false)
+		while (true)
 		{
 			try { net.ReadExactly(head); } catch (EndOfStreamException) { return null; } catch (IOException) { return null; }
-			if (first) { type = head[0]; status = head[1]; }
+			if (head[0] == 0x53) { var m = Frame(head, out sid, out type, out status); if (m != null) return m; continue; }
+			if (ms.Length == 0) { type = head[0]; status = head[1]; }
 			var body = new byte[BinaryPrimitives.ReadUInt16BigEndian(head.AsSpan(2)) - 8];
 			net.ReadExactly(body);
 			ms.Write(body);
 			if ((head[1] & 0x01) != 0) return ms.ToArray();
 		}
+	}
+
+	// An SMP frame (its first 8 bytes read): SYN opens a session, FIN closes it, DATA carries one TDS packet of it, and
+	// is acknowledged while a message goes on (the client sends up to the window: the packets received, plus 4).
+	// Gives back a message that the packet ends.
+	byte[] Frame(byte[] head, out ushort? sid, out byte type, out byte status)
+	{
+		type = status = 0;
+		var rest = new byte[8];
+		net.ReadExactly(rest);
+		byte flags = head[1];
+		ushort id = BinaryPrimitives.ReadUInt16LittleEndian(head.AsSpan(2));
+		sid = id;
+		var body = new byte[BinaryPrimitives.ReadInt32LittleEndian(head.AsSpan(4)) - 16];
+		net.ReadExactly(body);
+		if ((flags & 0x01) != 0) smp[id] = new Smp();
+		if ((flags & 0x04) != 0) smp.Remove(id);
+		if ((flags & 0x08) == 0 || !smp.TryGetValue(id, out var s)) return null;
+		s.Received++;
+		if (s.Msg == null) { s.Msg = new MemoryStream(); s.Type = body[0]; s.Status = body[1]; }
+		s.Msg.Write(body, 8, body.Length - 8);
+		if ((body[1] & 0x01) == 0) { SmpWrite(id, s, 0x02, Array.Empty<byte>()); return null; }
+		(type, status) = (s.Type, s.Status);
+		var msg = s.Msg.ToArray();
+		s.Msg = null;
+		return msg;
+	}
+
+	void SmpWrite(ushort id, Smp s, byte flags, byte[] packet)
+	{
+		var frame = new byte[16 + packet.Length];
+		frame[0] = 0x53;
+		frame[1] = flags;
+		BinaryPrimitives.WriteUInt16LittleEndian(frame.AsSpan(2), id);
+		BinaryPrimitives.WriteInt32LittleEndian(frame.AsSpan(4), frame.Length);
+		BinaryPrimitives.WriteUInt32LittleEndian(frame.AsSpan(8), flags == 0x08 ? ++s.Sent : s.Sent);
+		BinaryPrimitives.WriteUInt32LittleEndian(frame.AsSpan(12), s.Received + 4);
+		packet.CopyTo(frame, 16);
+		net.Write(frame);
 	}
 
 	void Send(byte[] data)
@@ -318,7 +374,7 @@ sealed class Tds
 			BinaryPrimitives.WriteUInt16BigEndian(packet.AsSpan(2), (ushort)(n + 8));
 			packet[6] = (byte)id++;
 			Array.Copy(data, at, packet, 8, n);
-			net.Write(packet);
+			if (sid is ushort mars && smp.TryGetValue(mars, out var s)) SmpWrite(mars, s, 0x08, packet); else net.Write(packet);
 		}
 	}
 
