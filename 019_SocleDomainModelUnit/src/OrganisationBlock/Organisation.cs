@@ -222,6 +222,9 @@ namespace Socle.DomainModel.Unit.OrganisationBlock
             // The node is detached from its old parent first, so it is never listed under two
             // parents. Ancestor must not be null, so a root cannot be moved this way.
             descendant.Ancestor.Descendants.Remove(descendant);
+            // The sort is computed before the node is linked to this parent (EF's proxies then
+            // already count it among the Descendants), so its own old sort does not count.
+            descendant.Sort = Descendants.Max(d => d.Sort).GetValueOrDefault() + 1;
             descendant.Ancestor = this;
             // Every node in the moved subtree takes the new tree's root, not only the subtree's
             // top node.
@@ -230,9 +233,6 @@ namespace Socle.DomainModel.Unit.OrganisationBlock
                 d.RootId = RootId;
                 d.Root = Root;
             });
-            // The sort is computed before the node is added to this parent, so its own old sort
-            // does not count.
-            descendant.Sort = Descendants.Max(d => d.Sort).GetValueOrDefault() + 1;
             descendant.ProjectId = ProjectId;
 
             Descendants.Add(descendant);
