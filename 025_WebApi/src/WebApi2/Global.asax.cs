@@ -28,7 +28,9 @@ namespace WebApi2
 			var url = ((HttpApplication)sender).Request.RawUrl;
 			_log.Debug($"Call {url}");
 			var contentType = HttpContext.Current.Request.ContentType;
-			if (!string.IsNullOrEmpty(contentType) && contentType.StartsWith("application/json"))
+			// A request's headers can be changed in IIS's integrated pipeline only: elsewhere (Mono) Set throws
+			// PlatformNotSupportedException, which failed every JSON request.
+			if (HttpRuntime.UsingIntegratedPipeline && !string.IsNullOrEmpty(contentType) && contentType.StartsWith("application/json"))
 			{
 				HttpContext.Current.Request.Headers.Set("Content-Type", "application/json");
 			}
