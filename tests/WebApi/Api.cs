@@ -121,6 +121,14 @@ namespace Tests.WebApi
             return JObject.Parse(Client.Value.PostAsync(path, form).Result.Content.ReadAsStringAsync().Result);
         }
 
+        /// <summary>A route called with a JSON body and a request header.</summary>
+        public static JObject PostJson(string path, JToken body, string header, string value)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, path) { Content = new StringContent(body.ToString(), System.Text.Encoding.UTF8, "application/json") };
+            request.Headers.Add(header, value);
+            return JObject.Parse(Client.Value.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+        }
+
         public static JObject Get(string path)
         {
             return JObject.Parse(Client.Value.GetAsync(path).Result.Content.ReadAsStringAsync().Result);
