@@ -21,6 +21,12 @@ namespace WebApi2
 			_log.Debug("WebApi start");
 			GlobalConfiguration.Configure(WebApiConfig.Register);
 			FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
+			// The search index of a project that has none yet is built (kernel's Project builds it when its folder is
+			// missing); ServicesIdea.UpdateLucene then keeps it as ideas change.
+			if (kernel.CfgVar.LuceneResourceEnabled)
+				foreach (var project in Services.ServicesProject.GetAll())
+					if (!System.IO.Directory.Exists(kernel.CfgVar.LUCENE_INDEX_PATH + "tipi_" + project.ProjectId + "\\"))
+						Services.ServicesProject.CreateLuceneIndex(project.ProjectId, kernel.CfgVar.LUCENE_INDEX_PATH + "tipi_" + project.ProjectId + "\\");
 		}
 
 		protected void Application_BeginRequest(object sender, EventArgs e)
