@@ -13,11 +13,7 @@ CREATE PROCEDURE dbo.ideaGetRelatedIdeas
 AS
 BEGIN
 	SET NOCOUNT ON
-	SELECT TOP (CASE WHEN @RowCount > 0 THEN @RowCount ELSE 2147483647 END)
-		i.idea_id, i.project_id, i.author_id, m.fname, m.lname, m.email, i.title, i.descr, i.illustration, i.ext_id, i.ext_link,
-		i.Published AS published, i.Parent_ProjectId, i.Parent_IdeaId, i.MediaId AS mediaId, i.cdate, DATEDIFF(day, i.cdate, GETDATE()) AS creationage,
-		i.mdate, i.highlighted_from, i.highlighted_to, i.status, i.highlighted, i.viewcount, i.favcount, i.vote, i.votecount, i.IsSessionLibre,
-		i.code AS Code
+	SELECT TOP (CASE WHEN @RowCount > 0 THEN @RowCount ELSE 2147483647 END) i.*
 	FROM (SELECT other.idea_id, COUNT(*) AS shared
 		FROM dbo.IdeaTag it
 		INNER JOIN dbo.Tag t ON t.tag_id = it.tag_id AND t.is_system = 0
@@ -25,10 +21,8 @@ BEGIN
 		WHERE it.idea_id = @IdeaId
 		GROUP BY other.idea_id) r
 	INNER JOIN dbo.GetIdeaForPMember(@PMId) v ON v.idea_id = r.idea_id
-	INNER JOIN dbo.Idea i ON i.idea_id = r.idea_id
+	INNER JOIN dbo.IdeaInfo i ON i.idea_id = r.idea_id
 	LEFT JOIN dbo.IdeaExtProp eplng ON eplng.idea_id = i.idea_id AND eplng.ep_key = 'lng'
-	LEFT JOIN dbo.ProjectMember pm ON pm.pm_id = i.author_id
-	LEFT JOIN dbo.Member m ON m.member_id = pm.member_id
 	WHERE (@SysTagId IS NULL OR EXISTS (SELECT 1 FROM dbo.IdeaTag s WHERE s.idea_id = i.idea_id AND s.tag_id = @SysTagId))
 		AND (@ExcludeSysTagId IS NULL OR NOT EXISTS (SELECT 1 FROM dbo.IdeaTag s WHERE s.idea_id = i.idea_id AND s.tag_id = @ExcludeSysTagId))
 		AND (@Lng IS NULL OR eplng.ep_value = @Lng OR (@NullLng = 1 AND eplng.ep_value IS NULL))

@@ -8,15 +8,10 @@ CREATE PROCEDURE dbo.pmemberGetAllIdeasForWS
 AS
 BEGIN
 	SET NOCOUNT ON
-	SELECT i.idea_id, i.project_id, i.author_id, m.fname, m.lname, m.email, i.title, i.descr, i.illustration, i.ext_id, i.ext_link,
-		i.Published AS published, i.Parent_ProjectId, i.Parent_IdeaId, i.MediaId AS mediaId, i.cdate, DATEDIFF(day, i.cdate, GETDATE()) AS creationage,
-		i.mdate, i.highlighted_from, i.highlighted_to, i.status, i.highlighted, i.viewcount, i.favcount, i.vote, i.votecount, i.IsSessionLibre,
-		i.code AS Code
+	SELECT i.*
 	FROM dbo.GetIdeaForPMember(@PMId) v
-	INNER JOIN dbo.Idea i ON i.idea_id = v.idea_id
+	INNER JOIN dbo.IdeaInfo i ON i.idea_id = v.idea_id
 	LEFT JOIN dbo.IdeaExtProp eplng ON eplng.idea_id = i.idea_id AND eplng.ep_key = 'lng'
-	LEFT JOIN dbo.ProjectMember pm ON pm.pm_id = i.author_id
-	LEFT JOIN dbo.Member m ON m.member_id = pm.member_id
 	WHERE @Lng IS NULL OR eplng.ep_value = @Lng OR (@NullLng = 1 AND eplng.ep_value IS NULL)
 	ORDER BY i.cdate DESC, i.idea_id DESC
 END

@@ -6,14 +6,9 @@ CREATE PROCEDURE dbo.pmemberGetDownloadedIdeas
 AS
 BEGIN
 	SET NOCOUNT ON
-	SELECT i.idea_id, i.project_id, i.author_id, m.fname, m.lname, m.email, i.title, i.descr, i.illustration, i.ext_id, i.ext_link,
-		i.Published AS published, i.Parent_ProjectId, i.Parent_IdeaId, i.MediaId AS mediaId, i.cdate, DATEDIFF(day, i.cdate, GETDATE()) AS creationage,
-		i.mdate, i.highlighted_from, i.highlighted_to, i.status, i.highlighted, i.viewcount, i.favcount, i.vote, i.votecount, i.IsSessionLibre,
-		i.code AS Code
+	SELECT i.*
 	FROM dbo.IdeaDownload d
-	INNER JOIN dbo.Idea i ON i.idea_id = d.idea_id
-	LEFT JOIN dbo.ProjectMember pm ON pm.pm_id = i.author_id
-	LEFT JOIN dbo.Member m ON m.member_id = pm.member_id
+	INNER JOIN dbo.IdeaInfo i ON i.idea_id = d.idea_id
 	WHERE d.pm_id = @pmId AND i.project_id = @projectId
 	ORDER BY d.cdate DESC, d.download_id DESC
 END

@@ -10,16 +10,10 @@ CREATE PROCEDURE dbo.pmemberGetHighlightedIdeas
 AS
 BEGIN
 	SET NOCOUNT ON
-	SELECT TOP (CASE WHEN @RowCount > 0 THEN @RowCount ELSE 2147483647 END)
-		i.idea_id, i.project_id, i.author_id, m.fname, m.lname, m.email, i.title, i.descr, i.illustration, i.ext_id, i.ext_link,
-		i.Published AS published, i.Parent_ProjectId, i.Parent_IdeaId, i.MediaId AS mediaId, i.cdate, DATEDIFF(day, i.cdate, GETDATE()) AS creationage,
-		i.mdate, i.highlighted_from, i.highlighted_to, i.status, i.highlighted, i.viewcount, i.favcount, i.vote, i.votecount, i.IsSessionLibre,
-		i.code AS Code
+	SELECT TOP (CASE WHEN @RowCount > 0 THEN @RowCount ELSE 2147483647 END) i.*
 	FROM dbo.GetIdeaForPMember(@PMId) v
-	INNER JOIN dbo.Idea i ON i.idea_id = v.idea_id
+	INNER JOIN dbo.IdeaInfo i ON i.idea_id = v.idea_id
 	LEFT JOIN dbo.IdeaExtProp eplng ON eplng.idea_id = i.idea_id AND eplng.ep_key = 'lng'
-	LEFT JOIN dbo.ProjectMember pm ON pm.pm_id = i.author_id
-	LEFT JOIN dbo.Member m ON m.member_id = pm.member_id
 	WHERE i.highlighted = 1
 		AND (i.highlighted_from IS NULL OR i.highlighted_from <= GETDATE())
 		AND (i.highlighted_to IS NULL OR i.highlighted_to >= GETDATE())
