@@ -25,8 +25,11 @@ namespace WebApi2
 			// missing); ServicesIdea.UpdateLucene then keeps it as ideas change.
 			if (kernel.CfgVar.LuceneResourceEnabled)
 				foreach (var project in Services.ServicesProject.GetAll())
-					if (!System.IO.Directory.Exists(kernel.CfgVar.LUCENE_INDEX_PATH + "tipi_" + project.ProjectId + "\\"))
-						Services.ServicesProject.CreateLuceneIndex(project.ProjectId, kernel.CfgVar.LUCENE_INDEX_PATH + "tipi_" + project.ProjectId + "\\");
+				{
+					string indexPath = kernel.CfgVar.LUCENE_INDEX_PATH + "tipi_" + project.ProjectId + "\\";
+					if (!System.IO.Directory.Exists(indexPath))
+						Services.ServicesProject.CreateLuceneIndex(project.ProjectId, indexPath);
+				}
 		}
 
 		protected void Application_BeginRequest(object sender, EventArgs e)
