@@ -17,23 +17,40 @@ namespace Tests
         private readonly Process _server;
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
 
-        public Database()
+        /// <summary>The root of the repository, which holds the stand-ins and the tests' data.</summary>
+        public static readonly string Root = FindRoot();
+
+        private static string FindRoot()
         {
             var root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "LearningPlatform.sln")))
                 root = Path.GetDirectoryName(root);
+            return root;
+        }
+
+        public Database()
+        {
             var port = Regex.Match(ConfigurationManager.ConnectionStrings["JaltaRelDB"].ConnectionString, @"127\.0\.0\.1,(\d+)").Groups[1].Value;
-            _server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(root, "stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")}\" --port {port} --db \"{_file}\"")
+            _server = StartStandIn("SqlServer", $"--port {port} --db \"{_file}\"");
+        }
+
+        /// <summary>
+        /// Starts the stand-in stubs/{name} with these arguments, once it says it is listening.
+        /// </summary>
+        public static Process StartStandIn(string name, string arguments)
+        {
+            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(Root, $"stubs/{name}/bin/Debug/net10.0/{name}.dll")}\" {arguments}")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
             string line;
-            while ((line = _server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
             {
             }
             if (line == null)
-                throw new InvalidOperationException("The SQL Server stand-in did not start.");
+                throw new InvalidOperationException($"The {name} stand-in did not start.");
+            return process;
         }
 
         /// <summary>

@@ -21,9 +21,7 @@ namespace Tests
 
         public Ldap()
         {
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "LearningPlatform.sln")))
-                root = Path.GetDirectoryName(root);
+            var root = Database.Root;
             Directory.CreateDirectory(Path.Combine(_folder, "data"));
             var configuration = Path.Combine(_folder, "slapd.conf");
             File.WriteAllText(configuration, File.ReadAllText(Path.Combine(root, "tests/Ldap/slapd.conf")).Replace("{folder}", _folder));

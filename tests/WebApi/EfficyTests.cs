@@ -23,26 +23,11 @@ namespace Tests.WebApi
 
         public CrmAndMail()
         {
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "LearningPlatform.sln")))
-                root = Path.GetDirectoryName(root);
             Directory.CreateDirectory(_folder);
-            File.Copy(Path.Combine(root, "stubs/Efficy/users.json"), Path.Combine(_folder, "users.json"));
+            File.Copy(Path.Combine(Database.Root, "stubs/Efficy/users.json"), Path.Combine(_folder, "users.json"));
             var settings = ConfigurationManager.AppSettings;
-            _crm = Start(root, "Efficy", $"--port {new Uri(settings["EfficyApiUrl"]).Port} --key {settings["EfficyApiKey"]} --users \"{Path.Combine(_folder, "users.json")}\"");
-            _smtp = Start(root, "Smtp", $"--port {settings["MAIL_SMTP_PORT"]} --dir \"{Path.Combine(_folder, "mail")}\"");
-        }
-
-        private static Process Start(string root, string name, string arguments)
-        {
-            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(root, $"stubs/{name}/bin/Debug/net10.0/{name}.dll")}\" {arguments}")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            if (process.StandardOutput.ReadLine()?.Contains("listening") != true)
-                throw new InvalidOperationException($"The {name} stand-in did not start.");
-            return process;
+            _crm = Database.StartStandIn("Efficy", $"--port {new Uri(settings["EfficyApiUrl"]).Port} --key {settings["EfficyApiKey"]} --users \"{Path.Combine(_folder, "users.json")}\"");
+            _smtp = Database.StartStandIn("Smtp", $"--port {settings["MAIL_SMTP_PORT"]} --dir \"{Path.Combine(_folder, "mail")}\"");
         }
 
         /// <summary>The CRM's contact of this key, as the CRM has it now.</summary>
