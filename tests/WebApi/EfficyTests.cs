@@ -72,10 +72,10 @@ namespace Tests.WebApi
             _crm = crm;
         }
 
-        /// <summary>POST api/Efficy with one record, as the CRM posts it; gives the answer's lines.</summary>
-        private static string Efficy(string token, string key, string operation)
+        /// <summary>POST api/Efficy with the records (key, operation), as the CRM posts them; gives the answer's lines.</summary>
+        private static string Efficy(string token, params (string Key, string Operation)[] posted)
         {
-            var records = new JObject { ["records"] = new JArray(new JObject { ["key"] = key, ["operation"] = operation }) };
+            var records = new JObject { ["records"] = new JArray(posted.Select(r => new JObject { ["key"] = r.Key, ["operation"] = r.Operation })) };
             return ((string)Api.PostJson("api/Efficy", records, "Token", token)["result"]).Trim();
         }
 
@@ -93,7 +93,8 @@ namespace Tests.WebApi
         [Fact]
         public void CreateMakesTheContactADisabledBackOfficeAccountLinkedBothWaysAndMailsItsActivationCode()
         {
-            var answer = Efficy(Api.Token(), "1001", "Create");
+            // A Delete of a key that was never linked is skipped, and the records after it are made.
+            var answer = Efficy(Api.Token(), ("9999", "Delete"), ("1001", "Create"));
 
             var pmId = int.Parse(Regex.Match(answer, @"^Account with ProjectMemberId :(\d+) Created$").Groups[1].Value);
             Assert.Equal(0, PMember(pmId, "p.Kind"));
@@ -113,12 +114,12 @@ namespace Tests.WebApi
         public void AnUpdateEnablesTheDisabledAccountAgainAndDeleteDisablesItWithTheMarker()
         {
             var token = Api.Token();
-            var pmId = int.Parse(Regex.Match(Efficy(token, "1002", "Create"), @"ProjectMemberId :(\d+)").Groups[1].Value);
+            var pmId = int.Parse(Regex.Match(Efficy(token, ("1002", "Create")), @"ProjectMemberId :(\d+)").Groups[1].Value);
 
-            Assert.Equal("Account with Email :paul.durand@example.org Already Exists", Efficy(token, "1002", "Update"));
+            Assert.Equal("Account with Email :paul.durand@example.org Already Exists", Efficy(token, ("1002", "Update")));
             Assert.Equal(false, PMember(pmId, "pm.disabled"));
 
-            Assert.Equal($"Account with ProjectMemberId :{pmId} Disabled", Efficy(token, "1002", "Delete"));
+            Assert.Equal($"Account with ProjectMemberId :{pmId} Disabled", Efficy(token, ("1002", "Delete")));
             Assert.Equal(true, PMember(pmId, "pm.disabled"));
             Assert.Equal("true", ExtProp(pmId, "SYS_DisabledByEfficy"));
         }
@@ -126,8 +127,8 @@ namespace Tests.WebApi
         [Fact]
         public void ABadTokenIsRefusedAndAContactWithoutEmailIsReported()
         {
-            Assert.Equal("Bad token", Efficy(Guid.NewGuid().ToString(), "1001", "Create"));
-            Assert.Equal("User with key :1003 has empty email", Efficy(Api.Token(), "1003", "Create"));
+            Assert.Equal("Bad token", Efficy(Guid.NewGuid().ToString(), ("1001", "Create")));
+            Assert.Equal("User with key :1003 has empty email", Efficy(Api.Token(), ("1003", "Create")));
         }
     }
 }

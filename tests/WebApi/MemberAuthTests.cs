@@ -20,10 +20,11 @@ namespace Tests.WebApi
         }
 
         [Fact]
-        public void SsoGivesNoKeyInAProjectTheMemberIsNotIn()
+        public void SsoGivesNoKeyInAProjectTheMemberIsNotInNorForAnUnknownExtId()
         {
             var answer = Api.Post($"api/authenticate/SSO?token={Api.Token()}&memberExtId={Data.MemberWithExtId()}&projectId=2");
             Assert.Equal(404, (int)answer["Status"]);
+            Assert.Equal(404, (int)Api.Post($"api/authenticate/SSO?token={Api.Token()}&memberExtId=unknown&projectId=1")["Status"]);
         }
 
         [Fact]

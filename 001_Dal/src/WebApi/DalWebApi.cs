@@ -271,8 +271,8 @@ namespace Dal.WebApi
                     myCmd.Parameters["@ConsumerId"].Value = consumerId;
                     myCmd.Parameters["@ExtId"].Value = extId;
 
-                    // A DB NULL output gives an empty string, and Int32.Parse on it throws. An
-                    // unknown extId therefore surfaces as an exception, not as -11.
+                    // A DB NULL output gives an empty string, and Int32.Parse on it throws. The
+                    // procedure gives 0 for an unknown extId.
                     return myConn.ExecuteNonQuery(myCmd) > -1 ? Int32.Parse(myCmd.Parameters["@MemberId"].Value.ToString()) : -11;
                 }
             }
