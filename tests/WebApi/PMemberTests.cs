@@ -37,11 +37,12 @@ namespace Tests.WebApi
             var member = Api.PostFile($"api/pmember/Update?token={token}&authKey={authKey}&firstName=Grace&bio=Sailor&website=https%3A%2F%2Fexample.org",
                 "me.png", CommentTests.Png(400, 300))["Data"];
             Assert.Equal("Grace Lovelace Sailor https://example.org", $"{member["FirstName"]} {member["LastName"]} {member["Bio"]} {member["Website"]}");
-            // The consumer's domain name (localhost) in place of DOMAIN in AVATAR_URL.
+            // The consumer's domain name in place of DOMAIN in AVATAR_URL: the web host's address; pmember/Get answers it.
             var avatar = (string)member["AvatarFileName"];
-            Assert.StartsWith("http://localhost/avatars/", avatar);
+            Assert.StartsWith("http://127.0.0.1:8080/avatars/", avatar);
             Assert.Equal(avatar, Database.Scalar("SELECT avatarfilename FROM dbo.Member WHERE member_id = @p0 AND fname = N'Grace' AND usecustomavatar = 1", (int)member["MemberId"]));
-            using (var image = Image.FromFile(CfgVar.AVATAR_STORAGE_PATH + avatar.Substring("http://localhost/avatars/".Length)))
+            Assert.StartsWith(avatar + "?v=", (string)Api.Post($"api/pmember/Get?token={token}&authKey={authKey}")["Data"]["AvatarUrl"]);
+            using (var image = Image.FromFile(CfgVar.AVATAR_STORAGE_PATH + avatar.Substring("http://127.0.0.1:8080/avatars/".Length)))
             {
                 Assert.Equal(new Size(200, 200), image.Size);
             }
