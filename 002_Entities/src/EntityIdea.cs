@@ -912,6 +912,7 @@ namespace Entities
             }
         }
 
+        [DataNames("commentcount")]
         public int CommentCount { get; set; }
 
         public string KeywordsJoined

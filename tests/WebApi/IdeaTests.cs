@@ -47,6 +47,9 @@ namespace Tests.WebApi
             Assert.Equal("Clear, thanks", (string)comment["Content"]);
             Assert.Equal(1, (int)comment["Author"]["PMemberId"]);
             Assert.Equal("notes.txt", (string)comment["Documents"][0]["OriginalFileName"]);
+            Assert.Equal(1, (int)idea["CommentCount"]);
+            // The label of the strings resources, for a member with no assignment.
+            Assert.Equal("Lancer", (string)idea["LaunchText"]);
             // No member is signed in for an API request: what is the current member's reads as none.
             Assert.False((bool)idea["IsBookmarked"]);
             Assert.Equal(0, (int)idea["Progression"]);
