@@ -46,11 +46,18 @@ pid $RUN/nginx.pid;
 error_log $RUN/nginx-error.log;
 events { worker_connections 64; }
 http {
+  include /etc/nginx/mime.types;
   access_log $RUN/nginx-access.log;
   client_body_temp_path $RUN/tmp; fastcgi_temp_path $RUN/tmp; proxy_temp_path $RUN/tmp; uwsgi_temp_path $RUN/tmp; scgi_temp_path $RUN/tmp;
   server {
     listen 127.0.0.1:$HTTP_PORT;
     root $ROOT/006_FondationWebApi;
+    # The application's images (/content/ too, as IIS, case-insensitive, serves it), and the folders of the files it
+    # stores, as a web host serves them: avatars, and thumbnails, whose names on this system start with their project's
+    # folder (the services' path tipi_<id>\tb_… is one file name here).
+    location ~* ^/content/(.+)\$ { alias $ROOT/006_FondationWebApi/Content/\$1; }
+    location /avatars/ { alias $RUN/avatars/; }
+    location ~ ^/thumbnails/([^/]+)/(.+)\$ { alias $RUN/thumbnails/\$1\\\\\$2; }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param PATH_INFO "";
