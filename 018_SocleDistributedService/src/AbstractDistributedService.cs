@@ -72,9 +72,10 @@ namespace Socle.DistributedService
         /// <summary>
         /// ManagerException logs the exception and always throws the fault. A call runs outside any ambient
         /// transaction, so that the unit of work commits its own: Mono's WCF leaves one, never completed, on the
-        /// threads that open its channel listeners.
+        /// threads that open its channel listeners. The instance is disposed after its call, as .NET's host disposes
+        /// it (Mono's does not), so that its context, with a transaction that a refused call left open, ends there.
         /// </summary>
-        private static TResult Invoke<TResult>(Func<TResult> service)
+        private TResult Invoke<TResult>(Func<TResult> service)
         {
             try
             {
@@ -92,6 +93,10 @@ namespace Socle.DistributedService
             {
                 ManagerException.ThrowException(Logger, exception);
                 throw;
+            }
+            finally
+            {
+                Dispose();
             }
         }
     }

@@ -59,6 +59,7 @@ sealed class Session : IDisposable
 	public readonly SqliteConnection Db;
 	public IOutput Out;
 	public bool NoCount, InTran;
+	bool begun;
 	public long RowCount;
 	public object Identity;
 
@@ -87,10 +88,20 @@ sealed class Session : IDisposable
 		NoCount = false; RowCount = 0; Identity = null;
 	}
 
+	// BEGIN, COMMIT or ROLLBACK of the client's transaction. SQL Server locks only what a transaction changes: its SQLite
+	// transaction, which locks the whole file for writing, begins at its first change (Changing), and one that has only
+	// read holds nothing.
 	public void Transaction(string verb)
 	{
-		using (var cmd = new SqliteCommand(verb, Db)) cmd.ExecuteNonQuery();
-		InTran = verb.StartsWith("BEGIN");
+		if (begun) using (var cmd = new SqliteCommand(verb, Db)) cmd.ExecuteNonQuery();
+		InTran = verb == "BEGIN";
+		begun = false;
+	}
+
+	void Changing()
+	{
+		if (InTran && !begun) using (var cmd = new SqliteCommand("BEGIN IMMEDIATE", Db)) cmd.ExecuteNonQuery();
+		begun = InTran;
 	}
 
 	static readonly ConcurrentDictionary<string, SqlType> typeCache = new();
@@ -327,6 +338,7 @@ sealed class Session : IDisposable
 
 	long Change(Translator tr, Func<Translator, string> translate, byte curCmd)
 	{
+		Changing();
 		using var cmd = Command(translate(tr), tr);
 		long n = cmd.ExecuteNonQuery();
 		RowCount = n;
@@ -390,6 +402,7 @@ sealed class Session : IDisposable
 	{
 		string name = s is CreateTable t ? t.Name : ((CreateRoutine)s).Name;
 		if (Catalog.Exists(name)) throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
+		Changing();
 		if (s is CreateTable ct)
 		{
 			var tr = new Translator(this, new Frame());

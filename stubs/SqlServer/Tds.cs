@@ -466,7 +466,7 @@ sealed class Tds
 		switch (request)
 		{
 			case 5:
-				session.Transaction("BEGIN IMMEDIATE");
+				session.Transaction("BEGIN");
 				w.EnvChange(8, BitConverter.GetBytes(++tranId), Array.Empty<byte>());
 				break;
 			case 7: session.Transaction("COMMIT"); w.EnvChange(9, Array.Empty<byte>(), descriptor); break;

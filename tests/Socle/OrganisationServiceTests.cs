@@ -41,6 +41,21 @@ namespace Tests.Socle
             Assert.Equal("Acme Corp", Assert.Single(new OrganisationService().SearchOrganisationResource(new OrganisationResourceSearchDTO { ResourceId = resourceId })).Label);
         }
 
+        /// <summary>
+        /// The refused create ends its transaction with the call: the next write of another connection goes through.
+        /// </summary>
+        [Fact]
+        public void ACreateRefusedForATakenExternalIdHoldsNothingAfterIt()
+        {
+            var externalId = Guid.NewGuid().ToString("N");
+            var id = NewRoot("Acme", externalId);
+            var fault = Assert.Throws<FaultException<Dictionary<string, string[]>>>(() => NewRoot("Acme again", externalId));
+            Assert.Contains("ExternalId duplicate", fault.Detail.Keys);
+
+            new OrganisationService().UpdateOrganisation(new ShortOrganisationDTO { Id = id, Label = "Acme Corp", ExternalId = externalId, Disabled = false });
+            Assert.Equal("Acme Corp", new OrganisationService().GetOrganisationById(id).Label);
+        }
+
         [Fact]
         public void ASubOrganisationIsAddedAndRebasedUnderItsRoot()
         {
