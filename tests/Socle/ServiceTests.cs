@@ -112,6 +112,18 @@ namespace Tests.Socle
         }
 
         [Fact]
+        public void ArticleSearchByAnExternalIdKeepsOnlyItsArticle()
+        {
+            var projectId = NewProject();
+            var authorId = new ProjectService().AddMember(projectId, 1).Id;
+            var ids = new[] { "Welcome", "Sales" }.Select(title => new ArticleService().CreateArticle(
+                new ShortArticleDTO { ProjectId = projectId, AuthorId = authorId, Title = title, AllowComments = true }).Id.Value).ToList();
+            Database.Scalar("UPDATE dbo.Message SET ext_id = 'ART-2' WHERE message_id = @p0", ids[1]);
+
+            Assert.Equal(ids[1], Assert.Single(new ArticleService().SearchArticle(new ArticleSearchDTO { ProjectId = projectId, ExternalId = "ART-2" })).Id);
+        }
+
+        [Fact]
         public void AMemberSearchIsFilteredSortedAndPaged()
         {
             var culture = Guid.NewGuid().ToString("N").Substring(0, 10);

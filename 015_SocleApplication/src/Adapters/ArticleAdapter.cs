@@ -30,6 +30,7 @@ namespace Socle.Application.Adapters
             return new ArticleSearch
             {
                 ProjectId = dto.ProjectId,
+                ExternalId = dto.ExternalId.TrimOrNull(),
                 NotificationDestinationId = dto.NotificationDestinationId,
                 NotificationProjectMemberId = dto.NotificationProjectMemberId,
                 Match = dto.Match,
