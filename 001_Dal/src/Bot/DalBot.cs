@@ -106,12 +106,13 @@ namespace Dal.Bot
             {
                 sqlCom.ExecuteNonQuery();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                sconn.CloseConnection();
+                return ex.Message + "\n";
             }
-            // Always runs because the catch swallows the error, so the connection is not left
-            // open.
+            // Runs after a successful backup; the catch closes it on error, so the connection is
+            // not left open.
             sconn.CloseConnection();
 
             return "-1\n";
