@@ -42,7 +42,7 @@ namespace Dal.Competencies
             return ds;
         }
 
-        public static int Update(string label, string descriptif, int competenciesId, string extId, int? type = null , bool? disabled = false)
+        public static int Update(string label, string descriptif, int competenciesId, string extId, int? type = null , bool? disabled = null)
         {
             string typeSect = String.Empty;
             string disabledSect = String.Empty;
