@@ -141,12 +141,15 @@ namespace Dal
 
             try
             {
-                // Failures are swallowed silently, so the caller cannot tell whether the value was
-                // saved.
+                // Failures are logged, the connection closed and the error passed on, so the caller
+                // can tell that the value was not saved.
                 cmd.ExecuteNonQuery();
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                _log.Error(ex);
+                conn.CloseConnection();
+                throw;
             }
 
             //Other treatments
