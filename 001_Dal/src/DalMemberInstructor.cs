@@ -37,7 +37,7 @@ namespace Dal
 			cmd.Parameters.Add(new SqlParameter("@Pm_id", pm_id));
             // An id of 0 asks the procedure to insert and any other id to update; the procedure is
             // expected to write the resulting id back through this parameter.
-            cmd.Parameters.Add(new SqlParameter("@Id", id));
+            cmd.Parameters.Add(new SqlParameter("@Id", id)).Direction = ParameterDirection.InputOutput;
             // Dates go as "yyyyMMdd HH:mm" strings, so seconds are dropped and 14 March 2024
             // 09:05:42 is sent as "20240314 09:05".
             cmd.Parameters.Add(new SqlParameter("@StartDate", startDate.ToString("yyyyMMdd HH:mm")));
@@ -47,7 +47,7 @@ namespace Dal
 			{
 				cmd.ExecuteNonQuery();
 
-				// The parameter is added without an Output direction, so if no new value is
+				// The parameter is added with an InputOutput direction, so if no new value is
 				// written back this yields the id passed in.
 				retval = Int32.Parse(cmd.Parameters["@Id"].Value.ToString());
 			}
