@@ -485,7 +485,7 @@ namespace Dal
       {
         // The target table is named here in the SQL text; changing the column list means changing
         // this text and the parameters below together.
-        string strSQL = "UPDATE dbo.EvaluationQuestionLongText SET   " +
+        string strSQL = "UPDATE dbo.EvaluationQuestion SET   " +
                                 "EvaluationId = @EvaluationId" +
                             " , Title = @Title" +
                             " , [Description] = @Description" +
