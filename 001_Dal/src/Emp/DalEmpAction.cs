@@ -222,14 +222,13 @@ public static class DalEmpAction {
         + " , descr = @Descr"
         + " , varRef = @VarRef";
         // The condition date is stored only when its year is after 1900. A null, or a placeholder
-        // such as DateTime.MinValue, clears condref. The text is "dd/MM/yyyy", for example
-        // 05/03/2024, so the server's date-format setting decides whether that reads as the 5th of
-        // March or the 3rd of May.
+        // such as DateTime.MinValue, clears condref. The text is "yyyyMMdd", for example
+        // 20240305, which the server reads the same way under any date-format setting.
         if (condRef != null && !string.IsNullOrEmpty(condRef.ToString()))
         {
             if (condRef.Value.Year > 1900)
             {
-                condRefText = condRef.Value.ToString("dd/MM/yyyy");
+                condRefText = condRef.Value.ToString("yyyyMMdd");
                 q += " , condref = @CondRef";
             }
             else
