@@ -25,10 +25,10 @@ public static class DalEmpActionDestinationExtra {
 
         var conn = new SQLConn();
         conn.OpenConnection();
-        // The same procedure name as DalEmpActionDestination.Create is called here with @PmemberId
+        // The extra-destination create procedure is called here with @PmemberId
         // and @Cdate, and the new id is read from @DestinationExtraId. A procedure that rejects
         // these parameters yields -11.
-        SqlCommand c = new SqlCommand("EMP_ActionDestinationCreate", conn.Connection);
+        SqlCommand c = new SqlCommand("EMP_ActionDestinationExtraCreate", conn.Connection);
         c.CommandType = CommandType.StoredProcedure;
         c.Parameters.Add(new SqlParameter("@PmemberId", SqlDbType.Int));
         c.Parameters.Add(new SqlParameter("@Cdate", SqlDbType.DateTime));
@@ -50,9 +50,9 @@ public static class DalEmpActionDestinationExtra {
     /// Modification du membre destinataire
     /// </summary>
     public static int Update(int pMemberId, int destinationExtraId) {
-        // This updates dbo.EMP_ActionDestination by destinationExtra_id and returns 1 whatever the
+        // This updates dbo.EMP_ActionDestinationExtra by destinationExtra_id and returns 1 whatever the
         // number of rows affected.
-        string trow = "UPDATE dbo.EMP_ActionDestination SET "
+        string trow = "UPDATE dbo.EMP_ActionDestinationExtra SET "
         + "pmemberId = " + pMemberId.ToString() + " "
         + "WHERE destinationExtra_id = " + destinationExtraId.ToString();
         var conn = new SQLConn();
