@@ -84,8 +84,8 @@ namespace Dal.Emp {
         /// Liste les mail envoyés à l'utilisateur dans la config
         /// </summary>
         public static DataSet GetMailsSended(string pUsermail, int pActionId, int pPlannificationId, int pProjectId, int? pSessionId = null) {
-            // On any error the exception is swallowed and an empty or partly filled DataSet is
-            // returned. Callers cannot tell a failure from "no mail sent".
+            // On any error the exception is passed on to the caller, so a failure is not
+            // mistaken for "no mail sent".
             DataSet ds = new DataSet();
 
             using (var conn = new SQLConn()) {
@@ -106,7 +106,7 @@ namespace Dal.Emp {
                     adap.SelectCommand = c;
                     adap.Fill(ds);
                 } catch (Exception) {
-
+                    throw;
                 }
                 conn.CloseConnection();
                 return ds;
