@@ -93,6 +93,7 @@ namespace Dal.Emp
 
         public static bool Update( string label , string descr , string extId, int plannificationId)
         {
+            descr = descr ?? "";
             string sql = "UPDATE dbo.EMP_Plannification SET  uDate= GETDATE(), label = " + Utils.txt2sql(label.Substring(0 , Math.Min(120 , label.Length)) , true) + ", descr = " + Utils.txt2sql(descr.Substring(0, Math.Min(255, descr.Length)) ) + ", ext_id = " + Utils.txt2sql(extId) + " WHERE plannification_id = " + plannificationId;
 
             SQLConn sqlConn = new SQLConn();
