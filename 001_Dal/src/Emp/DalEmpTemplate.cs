@@ -101,6 +101,7 @@ namespace Dal.Emp
             }
             else
             {
+                description = description ?? "";
                 pSql = "UPDATE dbo.EMP_Template SET  label = " + Utils.txt2sql(label.Substring(0 , Math.Min(120 , label.Length)) , true) + ", descr = " + Utils.txt2sql(description.Substring(0, Math.Min(255, description.Length))) + ", subject = " + Utils.txt2sql(subject.Substring(0, Math.Min(255, subject.Length))) + ", body = " + Utils.txt2sql(body) + ", ext_id = " + Utils.txt2sql(extId) + ", uDate= GETDATE() WHERE template_id = " + templateId;
             }
 
