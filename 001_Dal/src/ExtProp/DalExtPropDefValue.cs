@@ -112,12 +112,14 @@ namespace Dal.ExtProp
         /// </summary>
         public static bool Drop(int extPropDefValueId)
         {
-            var conn = new galrovex.SQLConn();
-            conn.OpenConnection();
-            string request = "EXEC dbo.extPropDefDropValue @ExtPropDefValueId=" + extPropDefValueId;
-            var iRet = conn.ExecuteNonQuery(request);
-            conn.CloseConnection();
-            return iRet >= 0;
+            using (var conn = new galrovex.SQLConn())
+            {
+                conn.OpenConnection();
+                string request = "EXEC dbo.extPropDefDropValue @ExtPropDefValueId=" + extPropDefValueId;
+                var iRet = conn.ExecuteNonQuery(request);
+                conn.CloseConnection();
+                return iRet >= 0;
+            }
         }
 
         /// <summary>
@@ -125,14 +127,16 @@ namespace Dal.ExtProp
         /// </summary>
         public static DataSet GetTranslatedLabel(string pLng, int extPropDefValueId)
         {
-            var conn = new galrovex.SQLConn();
-            conn.OpenConnection();
-            SqlCommand command = new SqlCommand("SELECT dbo.extPropDefValueGetTranslation(@ExtPropDefValueId, @Lng)", conn.Connection);
-            command.Parameters.Add(new SqlParameter("@ExtPropDefValueId", extPropDefValueId));
-            command.Parameters.Add(new SqlParameter("@Lng", DbValue(pLng)));
-            var ds = FillDataSet(command);
-            conn.CloseConnection();
-            return ds;
+            using (var conn = new galrovex.SQLConn())
+            {
+                conn.OpenConnection();
+                SqlCommand command = new SqlCommand("SELECT dbo.extPropDefValueGetTranslation(@ExtPropDefValueId, @Lng)", conn.Connection);
+                command.Parameters.Add(new SqlParameter("@ExtPropDefValueId", extPropDefValueId));
+                command.Parameters.Add(new SqlParameter("@Lng", DbValue(pLng)));
+                var ds = FillDataSet(command);
+                conn.CloseConnection();
+                return ds;
+            }
         }
 
         /// <summary>
@@ -140,18 +144,20 @@ namespace Dal.ExtProp
         /// </summary>
         public static int AddTranslation(string pLng, string pTranslation, int extPropDefValueId)
         {
-            var conn = new galrovex.SQLConn();
-            conn.OpenConnection();
-            SqlCommand command = new SqlCommand("extPropDefValueAddTranslation", conn.Connection);
-            command.CommandType = CommandType.StoredProcedure;
-            command.Parameters.Add(new SqlParameter("@ExtPropDefValueId", extPropDefValueId));
-            command.Parameters.Add(new SqlParameter("@Lng", pLng));
-            if(!string.IsNullOrEmpty(pTranslation))
+            using (var conn = new galrovex.SQLConn())
             {
-                command.Parameters.Add(new SqlParameter("@Translation", pTranslation));
+                conn.OpenConnection();
+                SqlCommand command = new SqlCommand("extPropDefValueAddTranslation", conn.Connection);
+                command.CommandType = CommandType.StoredProcedure;
+                command.Parameters.Add(new SqlParameter("@ExtPropDefValueId", extPropDefValueId));
+                command.Parameters.Add(new SqlParameter("@Lng", pLng));
+                if(!string.IsNullOrEmpty(pTranslation))
+                {
+                    command.Parameters.Add(new SqlParameter("@Translation", pTranslation));
+                }
+                command.ExecuteScalar();
+                conn.CloseConnection();
             }
-            command.ExecuteScalar();
-            conn.CloseConnection();
             return 1;
         }
 
