@@ -28,9 +28,14 @@ namespace Dal.Media
                 SelectCommand = cmd
             };
 
-            adapter.Fill(result);
-
-            connWrapper.CloseConnection();
+            try
+            {
+                adapter.Fill(result);
+            }
+            finally
+            {
+                connWrapper.CloseConnection();
+            }
 
             return result;
         }
@@ -55,9 +60,14 @@ namespace Dal.Media
                 SelectCommand = cmd
             };
 
-            adapter.Fill(result);
-
-            connWrapper.CloseConnection();
+            try
+            {
+                adapter.Fill(result);
+            }
+            finally
+            {
+                connWrapper.CloseConnection();
+            }
 
             return result;
         }
@@ -81,10 +91,14 @@ namespace Dal.Media
                 SelectCommand = cmd
             };
 
-            adapter.Fill(result);
-
-
-            connWrapper.CloseConnection();
+            try
+            {
+                adapter.Fill(result);
+            }
+            finally
+            {
+                connWrapper.CloseConnection();
+            }
 
             return result;
         }
@@ -114,9 +128,14 @@ namespace Dal.Media
 
             // TryParse leaves mediaId at 0 on failure, not -1; the earlier -1 is overwritten by
             // the out argument.
-            int.TryParse(cmd.ExecuteScalar().ToString(), out mediaId);
-
-            connWrapper.CloseConnection();
+            try
+            {
+                int.TryParse(cmd.ExecuteScalar().ToString(), out mediaId);
+            }
+            finally
+            {
+                connWrapper.CloseConnection();
+            }
 
             return mediaId;
         }
@@ -131,8 +150,14 @@ namespace Dal.Media
                 Parameters = { new SqlParameter("@Id", mediaId) }
             };
 
-            cmd.ExecuteNonQuery();
-            connWrapper.CloseConnection();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                connWrapper.CloseConnection();
+            }
         }
     }
 }
