@@ -201,7 +201,7 @@ namespace Dal.Member
             }
 
             lSQL += " INNER JOIN dbo.GetIdeaForPMember(" + resourceSearch.ProjectMemberId + ") pmi ON fi.idea_id = pmi.idea_id ";
-            if (resourceSearch.Status != "" || resourceSearch.Highlighted || resourceSearch.IgnoreUnpublished)
+            if (resourceSearch.Status != "" || resourceSearch.Highlighted || resourceSearch.IgnoreUnpublished || resourceSearch.Organization > 0 || resourceSearch.LearnProjectId > 0)
                 lSQL += " INNER JOIN dbo.Idea i ON fi.idea_id = i.idea_id";
             if (resourceSearch.Bookmarked)
                 lSQL += " LEFT JOIN dbo.IdeaMark im ON im.idea_id = fi.idea_id";
