@@ -25,9 +25,15 @@ namespace Dal.Member
                                             ", @RowCount=" + pRowCount +
                                             ", @AscDate=" + ascOrder;
 
-            DataSet lDS = lSQLConn.FillDataSet(lSQL, 0, pRowCount);
-
-            lSQLConn.CloseConnection();
+            DataSet lDS;
+            try
+            {
+                lDS = lSQLConn.FillDataSet(lSQL, 0, pRowCount);
+            }
+            finally
+            {
+                lSQLConn.CloseConnection();
+            }
             return lDS;
         }
     }
