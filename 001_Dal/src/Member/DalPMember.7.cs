@@ -14,6 +14,8 @@ namespace Dal.Member
         {
             SQLConn lSQLConn = new SQLConn();
             lSQLConn.OpenConnection();
+            try
+            {
 
             // @EventPeriod is left out when pYyyyMM is empty. pRowCount limits both the procedure
             // and the fill.
@@ -28,8 +30,12 @@ namespace Dal.Member
 
             DataSet lDS = lSQLConn.FillDataSet(lSQL, 0, pRowCount);
 
-            lSQLConn.CloseConnection();
             return lDS;
+            }
+            finally
+            {
+                lSQLConn.CloseConnection();
+            }
         }
     }
 }
