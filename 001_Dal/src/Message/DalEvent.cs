@@ -117,6 +117,8 @@ namespace Dal.Message
             }
             catch (Exception)
             {
+                laSqlConn.CloseConnection();
+                throw;
             }
 
             laSqlConn.CloseConnection();
