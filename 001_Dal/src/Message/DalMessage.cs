@@ -73,7 +73,7 @@ namespace Dal.Message
             myCommand.Parameters.Add(TextParameter("@Title", title));
             // The begin date is sent as text in "yyyyMMdd HH:mm" form, so seconds are dropped.
             myCommand.Parameters.Add(TextParameter("@BeginDate", startDate.ToString("yyyyMMdd HH:mm")));
-            myCommand.Parameters.Add(TextParameter("@EndDate", startDate.AddHours(8).ToString("yyyyMMdd HH:mm")));
+            myCommand.Parameters.Add(TextParameter("@EndDate", endDate.ToString("yyyyMMdd HH:mm")));
             var ds = FillDataSet(myCommand);
             conn.CloseConnection();
             return ds;
