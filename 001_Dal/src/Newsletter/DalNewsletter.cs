@@ -57,7 +57,7 @@ namespace Dal.Newsletter
             cmd.Parameters["@ActionId"].Value = pActionId;
             cmd.Parameters["@PeriodValue"].Value = pPeriodValue;
             cmd.Parameters["@Periodicity"].Value = pPeriodicity;
-            cmd.Parameters["@IsNewsLetter"].Value = 1;
+            cmd.Parameters["@IsNewsLetter"].Value = pIsNewsLetter ? 1 : 0;
             cmd.Parameters["@PeriodDate"].Value = pPeriodDate;
             cmd.Parameters["@IsActive"].Value = pIsActive ? 1 : 0;
             // Must match the check above, because setting a value on a parameter that was never
