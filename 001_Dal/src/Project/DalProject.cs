@@ -1471,7 +1471,7 @@ namespace Dal.Project
             string sql = "SET ROWCOUNT " + resourceSearch.RowCount +
                          " \nSELECT fi.idea_id FROM dbo.GetFilteredByTagIdsIdeas(" + resourceSearch.ProjectId + ", " + Utils.txt2sql(resourceSearch.TagList) + ", " + numberOfTags + ") fi";
 
-            if ((resourceSearch.Status != "") || (resourceSearch.Highlighted))
+            if ((resourceSearch.Status != "") || (resourceSearch.Highlighted) || (resourceSearch.projectKind == ProjectKind.Learn) || (resourceSearch.LearnProjectId > 0))
             {
                 sql = sql + " INNER JOIN dbo.Idea i ON fi.idea_id = i.idea_id";
             }
@@ -2794,7 +2794,7 @@ namespace Dal.Project
             var db = new SQLConn();
             db.OpenConnection();
             string sql = "EXEC dbo.projectGetOrganisationTree @ProjectId=" + projectId + ", @OnlyUsedOrg=1";
-            sql = sql + ", @CategoryId=" + pParentOrganisationId;
+            sql = sql + ", @OrgId=" + pParentOrganisationId;
 
             if (!string.IsNullOrEmpty(pLng))
             {
