@@ -69,7 +69,8 @@ namespace Dal.Scorm
 		public static int Save(EntityIframePackage entity)
 		{
 			int res = -1;
-			SQLConn conn = new SQLConn();
+			using (SQLConn conn = new SQLConn())
+			{
 			conn.OpenConnection();
 
 			var cmd = new SqlCommand("IframePackageSave", conn.Connection);
@@ -85,10 +86,11 @@ namespace Dal.Scorm
 			cmd.Parameters.Add(new SqlParameter("@AuthorId", entity.AuthorId));
 			
 			// ExecuteScalar returns null when there is no row, and ToString on null then throws.
-			// The connection is not closed on that path.
+			// The connection is still disposed on that path.
 			Int32.TryParse(cmd.ExecuteScalar().ToString(), out res);
 
 			conn.CloseConnection();
+			}
 			return res;
 		}
 		#endregion ScormPackage
