@@ -283,8 +283,8 @@ namespace Dal.Scorm
         }
 
         /// <summary>
-        /// Disables every lesson linked to the package. SQL errors are logged and swallowed, so
-        /// callers get no signal that it failed.
+        /// Disables every lesson linked to the package. SQL errors are logged and rethrown to the
+        /// caller.
         /// </summary>
         public static void DisableExistingLesson(int scormCorseParamId)
         {
@@ -300,9 +300,9 @@ namespace Dal.Scorm
             }
             catch(SqlException e)
             {
-                // Only InnerException is logged. For a SqlException this is often null, so the
-                // logged entry can be empty.
-                _log.Error(e.InnerException);
+                // The whole exception is logged, then passed on to the caller.
+                _log.Error(e);
+                throw;
             }
             finally
             {
@@ -311,8 +311,7 @@ namespace Dal.Scorm
         }
 
         /// <summary>
-        /// Re-enables one lesson. Any exception is caught and logged, and the caller cannot tell
-        /// whether the update happened.
+        /// Re-enables one lesson. Any exception is logged and rethrown to the caller.
         /// </summary>
         public static void ReactivateLesson(int id)
         {
@@ -327,7 +326,8 @@ namespace Dal.Scorm
             }
             catch(Exception exp)
             {
-                _log.Error(exp.InnerException);
+                _log.Error(exp);
+                throw;
             }
             finally {conn.CloseConnection();}
         }
