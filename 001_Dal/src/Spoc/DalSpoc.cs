@@ -7,8 +7,8 @@ using galrovex;
 namespace Dal.Spoc
 {
     /// <summary>
-    /// Learning-path (SPOC) data access. Methods built on SqlCommand with an adapter return an
-    /// empty DataSet when the query fails, because the exception is swallowed.
+    /// Learning-path (SPOC) data access. Methods built on SqlCommand with an adapter close the
+    /// connection and rethrow the exception when the query fails.
     /// </summary>
     public static class DalSpoc
     {    
@@ -25,7 +25,7 @@ namespace Dal.Spoc
 
 
             DataSet ds = new DataSet();
-            // An exception leaves ds empty, so callers cannot tell a failure apart from no rows.
+            // An exception closes the connection and is rethrown to the caller.
             try
             {
                 SqlDataAdapter adapter = new SqlDataAdapter();
@@ -35,6 +35,8 @@ namespace Dal.Spoc
             catch (Exception)
             {
 
+                Conn.CloseConnection();
+                throw;
             }
             Conn.CloseConnection();
             return ds;
@@ -91,6 +93,8 @@ namespace Dal.Spoc
             catch (Exception)
             {
 
+                Conn.CloseConnection();
+                throw;
             }
             Conn.CloseConnection();
             return ds;
@@ -141,6 +145,8 @@ namespace Dal.Spoc
             catch (Exception)
             {
 
+                Conn.CloseConnection();
+                throw;
             }
             Conn.CloseConnection();
             return ds;
@@ -166,6 +172,8 @@ namespace Dal.Spoc
             catch (Exception)
             {
 
+                Conn.CloseConnection();
+                throw;
             }
             Conn.CloseConnection();
             return ds;
