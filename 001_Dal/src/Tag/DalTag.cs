@@ -314,6 +314,8 @@ namespace Dal.Tag
             }
             catch (Exception)
             {
+                conn.CloseConnection();
+                throw;
             }
             conn.CloseConnection();
             return dataSet;
