@@ -454,9 +454,9 @@ namespace Entities
                     // list instance receives the extra organizations too.
                     _organizations = GetOrganizations(IdeaId);
                     //members banches
-                    foreach (EntityList list in Destinations.Where(x => x.IsSystem))
+                    foreach (EntityList list in (Destinations ?? new List<EntityList>()).Where(x => x.IsSystem))
                     {
-                        var org = GetOrganizationByListId(list.ListId);
+                        var org = GetOrganizationByListId?.Invoke(list.ListId);
                         if (org != null && org.OrganizationId > 0)
                         {
                             _organizations.Add(org);
