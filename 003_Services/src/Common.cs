@@ -309,9 +309,14 @@ namespace Services
         {
             get
             {
-                // Dereferences CurrentPMember without a check, so it throws when that property
-                // returns null.
-                return (ServicesPMember.GetExtProp("admin", CurrentPMember.PMemberId) == "true" ? true : false);
+                // Returns false when there is no current project member.
+                EntityPMember pmember = CurrentPMember;
+                if (pmember == null)
+                {
+                    return false;
+                }
+
+                return (ServicesPMember.GetExtProp("admin", pmember.PMemberId) == "true" ? true : false);
             }
         }
         /// <summary>
@@ -564,8 +569,7 @@ namespace Services
         {
             get
             {
-                // The getter compares "on" case-insensitively; the setter stores a bool, whose
-                // ToString gives "True" or "False", so reading it back after a set gives false.
+                // The getter compares "on" case-insensitively; the setter stores "On" or "Off".
                 if (Session["GuestMode"] == null)
                 {
                     return false;
@@ -575,7 +579,7 @@ namespace Services
             }
             set
             {
-                Session["GuestMode"] = value;
+                Session["GuestMode"] = value ? "On" : "Off";
             }
         }
 
@@ -730,6 +734,11 @@ namespace Services
         {
             // Permissions are cached per project member and project id; a change is not seen until
             // that cache entry is replaced.
+            if (CurrentPMember == null)
+            {
+                return false;
+            }
+
             List<EntityProjectMemberPermission> permList =
                 CacheManager<List<EntityProjectMemberPermission>>.Get(
                     string.Format("ProjectMemberPermissions_{0}_{1}", CurrentPMember.PMemberId, CurrentProjectId),
