@@ -194,10 +194,9 @@ namespace Services
                             mailMessage.Attachments.Add(att);
                         }
 
-                        // These settings replace the UTF-8 encodings chosen above, so the subject
-                        // and body go out in code page 1252.
-                        mailMessage.SubjectEncoding = Encoding.GetEncoding(1252);
-                        mailMessage.BodyEncoding = Encoding.GetEncoding(1252);
+                        // These settings keep the subject and body in UTF-8.
+                        mailMessage.SubjectEncoding = Encoding.UTF8;
+                        mailMessage.BodyEncoding = Encoding.UTF8;
 
                         //Send email and release SmtpClient instance
                         try

@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -37,8 +38,8 @@ namespace Tests.WebApi
         }
 
         /// <summary>
-        /// The message received for this address, its quoted-printable lines joined; waits for it up to 10 s (it is sent
-        /// off the request).
+        /// The message received for this address, its base64 body decoded; waits for it up to 10 s (it is sent off the
+        /// request).
         /// </summary>
         public string Mail(string to)
         {
@@ -46,7 +47,10 @@ namespace Tests.WebApi
             {
                 var mail = Directory.GetFiles(Path.Combine(_folder, "mail"), "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("To: " + to));
                 if (mail != null)
-                    return mail.Replace("=\r\n", "");
+                {
+                    var headersAndBody = mail.Split(new[] { "\r\n\r\n" }, 2, StringSplitOptions.None);
+                    return headersAndBody[0] + "\r\n\r\n" + Encoding.UTF8.GetString(Convert.FromBase64String(headersAndBody[1]));
+                }
             }
             return null;
         }
