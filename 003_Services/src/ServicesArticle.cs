@@ -85,10 +85,6 @@ namespace Services
             string file3 = destinationPath + "PR" + randomName;
             string file4 = destinationPath + "DET" + randomName;
 
-            // The old variants are deleted before the new ones are written; the caller must store
-            // the returned name, or the article will point at deleted files.
-            DeleteIllusFiles(article);
-
             if (File.Exists(file1)) File.Delete(file1);
 
             File.Copy(srcImage, file1);
@@ -114,13 +110,23 @@ namespace Services
 
             if (File.Exists(file3)) File.Delete(file3);
 
-            // Unlike the other sizes, a failure resizing the preview is not caught and propagates
-            // to the caller, after BIG and SMALL have already been written.
+            // Unlike the other sizes, a failure resizing the preview propagates to the caller,
+            // after the new BIG, SMALL and PR files are removed; the old variants are kept.
             File.Copy(srcImage, file3);
 
-            // Do not strictly match sizes for preview images, always preserve proportions
-            Utils.ResizeImage(file3, file3
-                , CfgVar.PREVIEW_MAX_WIDTH, CfgVar.PREVIEW_MAX_HEIGHT);
+            try
+            {
+                // Do not strictly match sizes for preview images, always preserve proportions
+                Utils.ResizeImage(file3, file3
+                    , CfgVar.PREVIEW_MAX_WIDTH, CfgVar.PREVIEW_MAX_HEIGHT);
+            }
+            catch (Exception)
+            {
+                if (File.Exists(file1)) File.Delete(file1);
+                if (File.Exists(file2)) File.Delete(file2);
+                if (File.Exists(file3)) File.Delete(file3);
+                throw;
+            }
 
             if (File.Exists(file4)) File.Delete(file4);
 
@@ -134,6 +140,10 @@ namespace Services
             {
             }
             
+            // The old variants are deleted only after the new ones are written; the caller must
+            // store the returned name, or the article will point at deleted files.
+            DeleteIllusFiles(article);
+
             // Only the bare name is returned; each variant is found by putting its size prefix in
             // front of this name.
             return randomName;
