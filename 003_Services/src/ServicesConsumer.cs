@@ -84,7 +84,7 @@ namespace Services
         public static int AutoRegisterMember(string pExtId, string pEmail, string pFirstName, string pLastName, string pPassword, int consumerId)
         {
             int memberId = 0;
-            var extId = pExtId.Trim();
+            var extId = pExtId != null ? pExtId.Trim() : pExtId;
             var email = pEmail.Trim();
             var firstname = pFirstName!=null ? pFirstName.Trim() : pFirstName;
             var lastname = pLastName != null ? pLastName.Trim() : pLastName;
