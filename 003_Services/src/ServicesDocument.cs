@@ -56,6 +56,12 @@ namespace Services
                 else
                     AssignToUser(targetPMID, doc.DocumentId, code + "_" + traineePmId);
             }
+            else if (regenerate)
+            {
+                doc = Get(doc.DocumentId);
+                doc.StorageLocation = ServicesProject.Get(doc.ProjectId).StorageLocation;
+                ConvertHtml2PDF(pagesAndKeys, doc.StorageLocation, doc.StorageFileName.Split('.')[0], landScape, widthFooter, footerString);
+            }
 
             return MapDelegate(doc);
         }
@@ -704,7 +710,7 @@ namespace Services
 
             table += "</table>";
 
-            int cellWidthInstructor = 100 / (dayCount * 2);
+            int cellWidthInstructor = 100 / Math.Max(1, dayCount * 2);
             var widthInstructor = "width:" + cellWidthInstructor.ToString() + "%";
             var tableInstructor = "<table style=\"border-collapse:collapse; width:100%\" border=\"1\"><tr border=\"1\">";
             tableInstructor += "<td  style='" + widthInstructor + ";text-align:center' ; border=\"1\">Instructeurs</td>";
