@@ -107,9 +107,8 @@ namespace Services
                                 
                                 }
                             }
-                            // A trad_ block without a body element throws here and makes the whole
-                            // load return null, discarding the default texts already read.
-                            Node = localNode.SelectSingleNode("body").ChildNodes[0];
+                            // A trad_ block without a body element leaves the default body in place.
+                            Node = localNode.SelectSingleNode("body")?.ChildNodes[0];
 
 
                             if (Node != null)
