@@ -165,9 +165,8 @@ namespace Services
             int ProjectId
            )
         {
-            // This overload calls itself with the same arguments, so any call recurses until the
-            // stack overflows.
-            return CreateForNewsLetter(PlannificationId, Label, Descr, AuthorId, ProjectId);
+            // This overload passes the same arguments on to the data layer and returns its result.
+            return DalEmpAction.CreateForNewsLetter(PlannificationId, Label, Descr, AuthorId, ProjectId);
         }
 
       /// <summary>
