@@ -290,6 +290,7 @@ namespace Services
             // The argument order here must match the data-layer signature exactly. The null passed
             // in the third-to-last position is fixed for every save.
             Dal.Idea.DalIdea.Update(idea.Title, idea.Content, idea.Status, idea.Highlighted, idea.Illustration, idea.ExtId, idea.ExtLink, idea.CreationDate, idea.AuthorId, idea.IdeaId, idea.Published, idea.ParentIdeaId, idea.MediaId, idea.HighlightedFrom, idea.HighlightedTo, idea.IsSessionLibre, null, idea.Code);
+            CacheManager<string>.Remove(string.Format("CachedProjectResources_{0}", idea.ProjectId));
 
             if (updateLucene)
             {
@@ -1169,7 +1170,12 @@ namespace Services
                         // Verify first parent to speedup check before loop
                         if (ctg?.ParentCategoryId > 0)
                         {
-                            return "/thumbnails/tipi_" + projectId.ToString() + "/" + fileNameToPathCheck + "?v=" + Common.Version;
+                            ctg = ServicesCategory.Get(ctg.ParentCategoryId, "");
+                            fileNameToPathCheck = pPrefix + ctg?.Illustration;
+                            if (File.Exists(projectIllustrationFolder + fileNameToPathCheck))
+                            {
+                                return "/thumbnails/tipi_" + projectId.ToString() + "/" + fileNameToPathCheck + "?v=" + Common.Version;
+                            }
                         }
 
                         // Check recursively into the category parents until it found one or no parents are found
