@@ -435,17 +435,24 @@ namespace Services
         public static List<EntityMessage> GetLinkedMessages(int messageId)
         {
             // Flattens the link graph depth first. For example, if A links to B and B links to C,
-            // the result is [B, C]. Direct self-links are skipped. A message reached through two
-            // paths appears twice.
+            // the result is [B, C]. Direct self-links and links back to a message already on the
+            // current path are skipped. A message reached through two paths appears twice.
+            return CollectLinkedMessages(messageId, new HashSet<int>());
+        }
+
+        private static List<EntityMessage> CollectLinkedMessages(int messageId, HashSet<int> path)
+        {
             List<EntityMessage> links = new List<EntityMessage>();
+            path.Add(messageId);
             List<EntityMessage> linkedmessages = GetLinkedMessage(messageId);
             List<EntityMessage> linkedmessages2 = new List<EntityMessage>();
-            foreach (var linkedmessage in linkedmessages.Where(x => x.MessageId != messageId).ToList())
+            foreach (var linkedmessage in linkedmessages.Where(x => x.MessageId != messageId && !path.Contains(x.MessageId)).ToList())
             {
                 links.Add(linkedmessage);
-                linkedmessages2 = GetLinkedMessages(linkedmessage.MessageId);
+                linkedmessages2 = CollectLinkedMessages(linkedmessage.MessageId, path);
                 links.AddRange(linkedmessages2);
             }
+            path.Remove(messageId);
 
             return links;
         }
