@@ -643,14 +643,20 @@ namespace Services
                 // The linked task is found from the member, the event's linked idea and the event
                 // id, and gets the same status string as the registration, so both records report
                 // the same state after a cancellation.
-                IdeaAsgn.UpdateStatus(IdeaAsgn.Get(pMemberId, entEvent.IdeaId, eventId).IdeaAsgnId, status);
+                // An event with no linked idea, or a member with no task for it, has no task to update.
+                EntityIdeaAsgn task = entEvent != null ? IdeaAsgn.Get(pMemberId, entEvent.IdeaId, eventId) : null;
+                if (task != null)
+                {
+                    IdeaAsgn.UpdateStatus(task.IdeaAsgnId, status);
+                }
 
                 var member = ServicesPMember.Get(pMemberId);
                 var m_event = ServicesMessage.Get(eventId);
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _log.Error(String.Format("CancelEventRegistration failed for event {0} and member {1}", eventId, pMemberId), ex);
                 return false;
             }
         }
@@ -768,7 +774,8 @@ namespace Services
         {
             var mapper = new Mapper<EntityComment>();
             DataSet ds = DalPMember.GetAllComments(pMemberId);
-            return mapper.MapList(ds);
+            var comments = mapper.MapList(ds);
+            return pRowCount > 0 ? comments.Take(pRowCount).ToList() : comments;
         }
         #endregion
 

@@ -79,5 +79,19 @@ namespace Tests.WebApi
             Assert.Equal(2, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.TraceLog WHERE verb IN ('registered', 'unregistered') AND object_type = 'event' "
                 + "AND object_id = @p0", eventId)));
         }
+
+        [Fact]
+        public void AnUnregistrationFromAnEventLinkedToNoIdeaSucceeds()
+        {
+            var token = Api.Token();
+            var authKey = Data.AuthKey(token);
+            var pmId = Data.PMemberId(authKey);
+            var eventId = Event("Open day");
+            var query = $"?token={token}&authKey={authKey}&eventId={eventId}";
+
+            Assert.True((bool)Api.Post("api/pmember/RegisterEvent" + query)["Data"]);
+            Assert.True((bool)Api.Post("api/pmember/UnregisterEvent" + query)["Data"]);
+            Assert.Equal("CANCELED", (string)Database.Scalar("SELECT status FROM dbo.EventRegistration WHERE message_id = @p0 AND pm_id = @p1", eventId, pmId));
+        }
     }
 }
