@@ -946,9 +946,9 @@ namespace Services
         {
             // This DataSet is always replaced by one of the branches below.
             DataSet ds = new DataSet();
-            // The member-specific query runs only when both flags are true. If either is false,
-            // pPmId is ignored and the project-wide SPOC list is returned.
-            if (pDesigner & pInstructor)
+            // The member-specific query runs when a member id is given or when both flags are
+            // true. Otherwise the project-wide SPOC list is returned.
+            if (pPmId > 0 || (pDesigner & pInstructor))
             {
                 ds = DalProject.GetSpoc(pPmId, pDesigner, pInstructor, projectId);
             }
