@@ -187,12 +187,11 @@ namespace Services
                 if (ses.CommunityId > 0)
                 {
                     EntityProject project = ServicesProject.Get(ses.CommunityId);
-                    // The check is made against the current member's membership, not the
-                    // instructor's, and only when the current member is not in the community is
-                    // the instructor added.
-                    if (ServicesMember.GetProjectMemberId(project.ProjectId, Common.CurrentMemberId) < 1)
+                    // The check is made against the instructor's membership, and only when the
+                    // instructor is not in the community is the instructor added.
+                    EntityPMember pMember = ServicesPMember.Get(projectMemberId);
+                    if (ServicesMember.GetProjectMemberId(project.ProjectId, pMember.MemberId) < 1)
                     {
-                        EntityPMember pMember = ServicesPMember.Get(projectMemberId);
                         ServicesProject.AddMember(project.ProjectId, pMember.MemberId, "");
                         // The cached project-member lookup for this project and member is cleared,
                         // so the new membership shows up right away.
@@ -221,10 +220,10 @@ namespace Services
                 {
                     EntityProject project = ServicesProject.Get(ses.CommunityId);
                     // This mirrors AddInstructor: the instructor's community membership is revoked
-                    // only when the current member does not belong to the community.
-                    if (ServicesMember.GetProjectMemberId(project.ProjectId, Common.CurrentMemberId) < 1)
+                    // only when the instructor belongs to the community.
+                    EntityPMember pMember = ServicesPMember.Get(projectMemberId);
+                    if (ServicesMember.GetProjectMemberId(project.ProjectId, pMember.MemberId) > 0)
                     {
-                        EntityPMember pMember = ServicesPMember.Get(projectMemberId);
                         ServicesPMember.Revoke(ServicesMember.GetProjectMemberId(project.ProjectId, pMember.MemberId));
                         galrovex.CacheManager<int>.Remove(string.Format("CachedProjectMember_{0}_{1}", project.ProjectId, pMember.MemberId));
                     }
