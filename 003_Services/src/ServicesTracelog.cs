@@ -194,7 +194,7 @@ namespace Services
                             DateTime.Now, DateTime.Now);
 
                         var mb = ServicesMemberBadge.Get(MemberBadgeId);
-                        iBadgeScaleId = CheckIsNewBadge(1, _aBadge, memberId, projectId, consumerId);
+                        iBadgeScaleId = CheckIsNewBadge(0, _aBadge, memberId, projectId, consumerId);
 
                         if (iBadgeScaleId != -1)
                         {
