@@ -102,9 +102,9 @@ namespace Models.Areas.BackOffice.EditorFor
         public VMRadio Format { get; set; }
 
         /// <summary>
-        /// Unlike Content and LocationAccuracy, this editor has no AllowHtml, so a post containing
-        /// markup here fails request validation.
+        /// Like Content and LocationAccuracy, this editor posts HTML, which needs AllowHtml to bind.
         /// </summary>
+        [AllowHtml]
         public VMCkeditor Precision { get; set; }
 
         public VMTextBox ToolUsed { get; set; }
