@@ -43,7 +43,7 @@ namespace Models.Areas.Shared
         public List<VMEntityListItemLink> DynamicLinks {
             // A create link, when set, is inserted at index 0 so it comes before the links added
             // with AddDynamicLink.
-            get { if (!string.IsNullOrWhiteSpace(CreateLink))
+            get { if (!string.IsNullOrWhiteSpace(CreateLink) && !_dynamicLinks.Any(l => l.LinkUrl == "LoadBackOfficeMVCComponent('" + CreateLink + "', $('#backofficeMVCContainer'))"))
                 {
                     _dynamicLinks.Insert(0,new VMEntityListItemLink
                     {
