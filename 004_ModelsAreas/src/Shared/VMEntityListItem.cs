@@ -24,9 +24,10 @@ namespace Models.Areas.Shared
         /// </summary>
         public List<VMEntityListItemLink> DynamicLinks {
             get {
+                var links = new List<VMEntityListItemLink>(_dynamicLinks);
                 if (!string.IsNullOrEmpty(DisplayLink))
                 {
-                    _dynamicLinks.Add(new VMEntityListItemLink
+                    links.Add(new VMEntityListItemLink
                     {
                         LinkUrl = DisplayLink,
                         LinkIcon = "fas fa-eye",
@@ -36,7 +37,7 @@ namespace Models.Areas.Shared
 
                 if (!string.IsNullOrEmpty(ThematicPageLinkCreate))
                 {
-                    _dynamicLinks.Add(new VMEntityListItemLink
+                    links.Add(new VMEntityListItemLink
                     {
                         LinkUrl = "RedirectToUrl('"+ThematicPageLinkCreate+"',true)",
                         LinkIcon = "fa-plus",
@@ -44,7 +45,7 @@ namespace Models.Areas.Shared
                 }
                 if (!string.IsNullOrEmpty(ThematicPageLinkEdit))
                 {
-                    _dynamicLinks.Add(new VMEntityListItemLink
+                    links.Add(new VMEntityListItemLink
                     {
                         LinkUrl = "RedirectToUrl('" + ThematicPageLinkEdit + "',true)",
                         LinkIcon = "fa-th",
@@ -54,7 +55,7 @@ namespace Models.Areas.Shared
                 // URLs as given.
                 if (!string.IsNullOrEmpty(EditLink))
                 {
-                    _dynamicLinks.Add(new VMEntityListItemLink
+                    links.Add(new VMEntityListItemLink
                     {
                         LinkUrl = "LoadBackOfficeMVCComponent('" + EditLink + "', $('#backofficeMVCContainer'))",
                         LinkIcon = "fa-edit",
@@ -63,7 +64,7 @@ namespace Models.Areas.Shared
                 }
                 if (!string.IsNullOrEmpty(DuplicateLink))
                 {
-                    _dynamicLinks.Add(new VMEntityListItemLink
+                    links.Add(new VMEntityListItemLink
                     {
                         LinkUrl = DuplicateLink,
                         LinkIcon = "fa-copy",
@@ -72,14 +73,14 @@ namespace Models.Areas.Shared
                 }
                 if (!string.IsNullOrEmpty(DeleteLink))
                 {
-                    _dynamicLinks.Add(new VMEntityListItemLink
+                    links.Add(new VMEntityListItemLink
                     {
                         LinkUrl = DeleteLink,
                         LinkIcon = "fa-trash-alt",
                         Tooltip = "tDelete"
                     });
                 }
-                return _dynamicLinks;
+                return links;
             }
         }
         public int Level { get; set; }
