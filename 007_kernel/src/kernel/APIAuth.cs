@@ -287,9 +287,9 @@ namespace kernel
             if (!isDisable)
             {
                 var apiAuth = new kernel.APIAuth();
-                // Checks for a load error, not for a matching row, because Load returns 1 whenever
-                // it does not throw.
-                if (apiAuth.LoadFromKey(sessionKey) <= 0)
+                // Checks for a load error and for a matching row, because Load returns 1 whenever
+                // it does not throw; ConsumerId is only set when a row matches.
+                if (apiAuth.LoadFromKey(sessionKey) <= 0 || apiAuth.ConsumerId <= 0)
                 {
                     isTokenValid = false;
                 }
