@@ -37,15 +37,14 @@ namespace kernel
                     // Session["Member"] is written only the first time and never refreshed here,
                     // so a stale copy can survive profile changes made later in the session.
                     if (Session["Member"] == null)
-                        Session["Member"] = Member;
+                        Session["Member"] = _oMember;
                 }
-                else if (Session["GuestMode"] != null && Session["GuestMode"].ToString() == "On")
+                else if (_oMember == null && Session["GuestMode"] != null && Session["GuestMode"].ToString() == "On")
                 {
-                    // With guest mode on, every read builds a fresh empty Member, because _oMember
-                    // stays null when _nMemberId is 0.
+                    // With guest mode on and no member loaded, the read builds an empty Member.
                     _oMember = new Member();
                 }
-                else if (Session["GuestMode"] == null)
+                else if (_oMember == null && Session["GuestMode"] == null)
                 {
                     // The first anonymous read switches guest mode on but still returns null for
                     // this one call; only later reads get the empty guest Member.
