@@ -20,6 +20,9 @@ namespace kernel
 
         protected APage oPage;
 
+        // Localization code kept until the page is available.
+        private string _sPendingTcode;
+
         public AWidget()
         {
             // Page is usually not yet assigned while the control is being constructed.
@@ -32,9 +35,20 @@ namespace kernel
             LoadInfo(pWidgetId);
         }
 
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (!string.IsNullOrEmpty(_sPendingTcode) && this.Page != null)
+            {
+                Title = ((galrovex.SPage)this.Page).GetLocString(_sPendingTcode, false);
+                _sPendingTcode = null;
+            }
+        }
+
         private void LoadInfo(string pWidgetId)
         {
             _sWidgetId = pWidgetId;
+            _sPendingTcode = null;
 
             DataSet ds = Dal.DalCommon.widgetGetInfo(pWidgetId);
             if (ds.Tables["Result"].Rows.Count>0)
@@ -46,6 +60,11 @@ namespace kernel
                 // the stored title is used.
                 if (tcode == "")
                     Title = title;
+                else if (this.Page == null)
+                {
+                    Title = title;
+                    _sPendingTcode = tcode;
+                }
                 else
                     Title = ((galrovex.SPage)this.Page).GetLocString(tcode, false);
             }
