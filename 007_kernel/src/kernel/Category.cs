@@ -107,10 +107,9 @@ namespace kernel
                 // Load just read.
                 Update();
 
-                // When a parent is requested, the returned value becomes the SetParent result
-                // rather than the new category id.
+                // When a parent is requested, it is set; the returned value stays the new category id.
                 if (pParentId > 0)
-                    categoryId = SetParent(pParentId);
+                    SetParent(pParentId);
             }
 
             return categoryId;
