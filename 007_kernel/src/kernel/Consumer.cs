@@ -139,10 +139,10 @@ namespace kernel
             int returnValue = 0; //pas défini
 
             // trim les paramètres (consumer_id et rien d autre passe)
-            pExtId = pExtId.Trim();
-            pEmail = pEmail.Trim();
-            pFirstName = pFirstName.Trim();
-            pLastName = pLastName.Trim();
+            pExtId = (Utils.Nvl(pExtId, "")).Trim();
+            pEmail = (Utils.Nvl(pEmail, "")).Trim();
+            pFirstName = (Utils.Nvl(pFirstName, "")).Trim();
+            pLastName = (Utils.Nvl(pLastName, "")).Trim();
 
             //on vérifie qu'un extId est fourni:
             if (String.IsNullOrEmpty(pExtId)) returnValue = -4;
