@@ -312,8 +312,16 @@ namespace kernel
             }
             if (!string.IsNullOrEmpty(sLng))
             {
-                sSubject = GetTranslatedSubject(sLng);
-                sBody = GetTranslatedBody(sLng);
+                string sTranslatedSubject = GetTranslatedSubject(sLng);
+                string sTranslatedBody = GetTranslatedBody(sLng);
+                if (!string.IsNullOrEmpty(sTranslatedSubject))
+                {
+                    sSubject = sTranslatedSubject;
+                }
+                if (!string.IsNullOrEmpty(sTranslatedBody))
+                {
+                    sBody = sTranslatedBody;
+                }
             }
 
             // Both strings go through SetVar after translation, so tags in translated texts are
