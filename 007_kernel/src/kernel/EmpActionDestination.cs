@@ -15,7 +15,7 @@ namespace kernel
     public class EmpActionDestination
     {
         /// <summary>
-        /// _nAction is set from both DestinationId and ListId setters, because both call Load with
+        /// _nAction is set from the DestinationId setter, because it calls Load with
         /// the given value.
         /// </summary>
         protected int _nAction = 0;
@@ -47,9 +47,8 @@ namespace kernel
         public int ListId
         {
             get { return _nList; }
-            // The value is used as an action id by Load, so ListId is then replaced by the stored
-            // list id, not the value that was assigned.
-            set { Load(value); }
+            // The value is stored as the list id.
+            set { _nList = value; }
         }
 
         /// <summary>
