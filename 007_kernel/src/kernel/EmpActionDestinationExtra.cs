@@ -36,9 +36,8 @@ namespace kernel
         public int ActionId
         {
             get {return _nActionId; }
-            // Setting ActionId reloads by DestinationExtra id instead of storing it, so _nActionId
-            // is never set by the code shown and stays 0.
-            set { Load( value ) ; }
+            // Setting ActionId stores the given action id.
+            set { _nActionId = value ; }
         }
 
         /// <summary>
@@ -47,9 +46,8 @@ namespace kernel
         public int PmemberId
         {
             get {return _nPmemberId; }
-            // Setting PmemberId also runs Load with the given number as a DestinationExtra id,
-            // replacing the current state.
-            set { Load( value ) ; }
+            // Setting PmemberId stores the given member id.
+            set { _nPmemberId = value ; }
         }
 
         /// <summary>
@@ -118,14 +116,12 @@ namespace kernel
             }
             if ( nRes > 0 )
             {
-                // The stored member is this.PmemberId, not pPmemberId, so the argument is used
-                // only in the check above.
-                nRes = Dal.Emp.DalEmpActionDestinationExtra.Create( this.PmemberId, pCdate ) ;
+                // The stored member is the given pPmemberId.
+                nRes = Dal.Emp.DalEmpActionDestinationExtra.Create( pPmemberId, pCdate ) ;
                 if ( nRes > 0 )
                 {
-                    // Reloads by the current DestinationExtraId, not by the id Create returned,
-                    // then writes PmemberId back through Update.
-                    this.Load( this.DestinationExtraId ) ;
+                    // Reloads by the id Create returned, then writes PmemberId back through Update.
+                    this.Load( nRes ) ;
                     this.Update();
                 }
             }
