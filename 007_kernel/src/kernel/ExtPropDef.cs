@@ -141,8 +141,8 @@ namespace kernel
         #region traduction
         public string GetTranslatedLabel( string pLng )
         {
-            // The label is read through the value-level data class, using the definition id.
-            DataSet ds = Dal.ExtProp.DalExtPropDefValue.GetTranslatedLabel( pLng, this.ExtPropDefId ) ;
+            // The label is read through the definition data class, using the definition id.
+            DataSet ds = Dal.ExtProp.DalExtPropDef.GetTranslatedLabel( pLng, this.ExtPropDefId ) ;
             string sLabel = "";
             if( Utils.IsDataSetValid( ds ) )
             {
