@@ -29,8 +29,11 @@ namespace kernel
                     this.ExtPropDefId = Int32.Parse( ds.Tables["Result"].Rows[0]["epd_id"].ToString() ) ;
                 }
 
-                // epd_value is cast directly, so a DBNull throws InvalidCastException.
-                this.Value = (string)ds.Tables["Result"].Rows[0]["epd_value"];
+                // epd_value is only cast when it is not DBNull.
+                if( ds.Tables["Result"].Rows[0]["epd_value"] != System.DBNull.Value )
+                {
+                    this.Value = (string)ds.Tables["Result"].Rows[0]["epd_value"];
+                }
                 
                 if( ds.Tables["Result"].Rows[0]["cdate"] != System.DBNull.Value )
                 {
