@@ -668,7 +668,7 @@ namespace kernel {
 					ExtPropDef oExtPropDef = new ExtPropDef(int.Parse(ds.Rows[i]["epd_id"].ToString()));
 					if (oExtPropDef.IsIdeaPublic) {
 						string extPropValue = this.GetExtProp(oExtPropDef.Key);
-						if (!string.IsNullOrEmpty(extPropValue)) sText += "<li><div class=\"info\"><strong>" + Utils.Nvl2(oExtPropDef.Label, oExtPropDef.Key) + "</strong>: " + extPropValue + "</div></li>";
+						if (!string.IsNullOrEmpty(extPropValue)) sText += "<li><div class=\"info\"><strong>" + Utils.Nvl2(oExtPropDef.Label, oExtPropDef.Key) + "</strong>: " + HttpUtility.HtmlEncode(extPropValue) + "</div></li>";
 					}
 				}
 
@@ -1005,8 +1005,8 @@ namespace kernel {
 					if (!string.IsNullOrEmpty(sLng)) oNewIdea.SetExtProp("lng", sLng);
 				}
 
-				//Pas de duplication des documents, juste des liens
-				foreach (DataRow row in this.GetDocuments().Tables["result"].Rows) {
+				//Sans duplication des documents, juste des liens (avec duplication, les copies sont liées plus bas)
+				if (!duplicateAttachment) foreach (DataRow row in this.GetDocuments().Tables["result"].Rows) {
 					Document oDoc = new Document(int.Parse(row["document_id"].ToString()));
 					oDoc.LinkTo("idea", newId);
 				}
@@ -1056,6 +1056,7 @@ namespace kernel {
 								destDoc.VideoId = srcDoc.VideoId;
 								
 								destDoc.Update();
+								destDoc.LinkTo("idea", newId);
 							}
 						}
 					}
