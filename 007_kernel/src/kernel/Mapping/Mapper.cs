@@ -111,10 +111,9 @@ namespace kernel.Mapping
             try
             {
                 PropertyInfo fi = mytype.GetProperty(propertyName);
-                // A property is written only when its current value is non-null. Properties that
-                // start out null on a new T, such as uninitialised strings or objects, are never
-                // filled from the row.
-                if (fi != null && fi.GetValue(objectTest, null) != null)
+                // A property is written only when it exists and has a setter, whatever its
+                // current value.
+                if (fi != null && fi.CanWrite)
                 { 
                     // Enum properties accept only an exact member name. Any other value, such as a
                     // numeric code, falls through to Utils.ChangeType instead.
