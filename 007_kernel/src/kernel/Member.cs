@@ -171,7 +171,10 @@ namespace kernel
                     result = -3;
 
                 if (result > 0)
+                {
                     result = DalMember.AutoRegister(sExternalId, sEmail, sFirstName, sLastName);
+                    memId = SQLUtils.GetMemberIdFromExtId(sExternalId);
+                }
             }
 
             //Cargar la entidad
