@@ -330,7 +330,7 @@ namespace kernel
 
         public DataSet GetArticles(string pLng, bool pAllowNullLng)
         {
-            return GetArticles(pLng, pAllowNullLng, 0, pAllowNullLng);
+            return GetArticles(pLng, pAllowNullLng, 0, false);
         }
 
         public DataSet GetArticles(int pRowCount = 0)
