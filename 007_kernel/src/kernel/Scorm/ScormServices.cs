@@ -161,10 +161,10 @@ namespace kernel.Scorm
 
         public static bool HasAcces()
         {
-            var url = HttpContext.Current?.Request?.Url?.AbsoluteUri.ToLower();
+            var url = HttpContext.Current?.Request?.Url?.AbsolutePath.ToLower();
             var urls = new List<string>() { "scorm/index", "spoc/content", "spoc_quiz", "_setElapsedTime", "alertMessage", "_setscore", "idea/modalitypreview", "idea/modality" };
             // With the restriction disabled every URL passes. Otherwise a substring match on the
-            // lower-cased URL is needed; a null URL makes Contains throw.
+            // lower-cased URL path is needed; a null URL makes Contains throw.
             var result = CfgVar.ENABLE_SCORM_PLAYER_PAGE_RESTRICTION == false || urls.Any(x => url.Contains(x.ToString().ToLower()));
             if (result == true)
             {
@@ -199,8 +199,8 @@ namespace kernel.Scorm
                 {
                     scormUserStats = scormUserStats.Where(x => x.SessionId == userstat.Id.Value).ToList();
                     // "P" or "C", matched case-insensitively, counts as success. A null Status
-                    // throws here.
-                    if (scormUserStats.Where(x => x.Status.ToUpper() == "P" || x.Status.ToUpper() == "C").Count() > 0)
+                    // does not count.
+                    if (scormUserStats.Where(x => x.Status?.ToUpper() == "P" || x.Status?.ToUpper() == "C").Count() > 0)
                     {
                         result = true;
                     }
