@@ -268,8 +268,12 @@ namespace kernel
                 sViewUrl = CfgVar.DIRECT_URL + "?S" + pActivityId.ToString("X");
             }
 
-            // An activity type not listed above leaves sViewUrl empty, and new Uri("") at 598
-            // throws UriFormatException.
+            // An activity type not listed above leaves sViewUrl empty, and no statement is sent
+            // for it.
+            if (String.IsNullOrEmpty(sViewUrl))
+            {
+                return;
+            }
             TinCan.Activity createdActivity = new TinCan.Activity();
 
             ActivityDefinition definitionActivity = new ActivityDefinition()
@@ -589,7 +593,7 @@ namespace kernel
                         iMemberBadge = ThisMemberBadge.Create(pMemberId, pProjectId, iBadgeId, iValue, iBadgeScaleID, DateTime.Now, DateTime.Now);
 
                         //Check if exists a new Time (Badge scale)
-                        iBadgeScaleID = CheckIsNewBadge(pMemberId, iValue, iBadgeId, pConsumerId, pProjectId);
+                        iBadgeScaleID = CheckIsNewBadge(pMemberId, iValue - 1, iBadgeId, pConsumerId, pProjectId);
 
                         if (iBadgeScaleID != -1)
                         {
