@@ -582,9 +582,8 @@ namespace kernel
             {
                 Idea Idea = new Idea(ListCompo1.ElementAt(m));
                 sIllus = Idea.GetIllustration("T1_");
-                // Every "/" in the illustration path is replaced by the base address, not only the
-                // leading one.
-                sIllus = sIllus.Replace("/", adresse_base);
+                // Only the leading "/" of the illustration path is replaced by the base address.
+                sIllus = sIllus.StartsWith("/") ? adresse_base + sIllus.Substring(1) : sIllus;
                 // The idea id is written in hexadecimal after "?I"; for example, id 255 gives
                 // "?IFF".
                 string sUrlIdea = CfgVar.DIRECT_URL + "?I" + Idea.IdeaId.ToString("X");
@@ -602,7 +601,7 @@ namespace kernel
             {
                 Idea Idea = new Idea(ListCompo2.ElementAt(m));
                 sIllus = Idea.GetIllustration("T1_");
-                sIllus = sIllus.Replace("/", adresse_base);
+                sIllus = sIllus.StartsWith("/") ? adresse_base + sIllus.Substring(1) : sIllus;
                 string sUrlIdea = CfgVar.DIRECT_URL + "?I" + Idea.IdeaId.ToString("X");
 
                 sEmail = sEmail + "<TABLE WIDTH=\"550px\"><TBODY><TR><TD WIDTH=\"20%\"><CENTER><A HREF=\"" + sUrlIdea + "\"><IMG WIDTH=\"120\" SRC=\"" + sIllus + "\" /></A></CENTER></TD><TD WIDTH=\"80%\"><A CLASS=\"cTitle\" HREF=\"" + sUrlIdea + "\">" + System.Net.WebUtility.HtmlEncode(Idea.Title) + "</A></TD></TR></TBODY></TABLE><br />";
@@ -617,7 +616,7 @@ namespace kernel
             {
                 Idea Idea = new Idea(ListCompo3.ElementAt(m));
                 sIllus = Idea.GetIllustration("T1_");
-                sIllus = sIllus.Replace("/", adresse_base);
+                sIllus = sIllus.StartsWith("/") ? adresse_base + sIllus.Substring(1) : sIllus;
                 string sUrlIdea = CfgVar.DIRECT_URL + "?I" + Idea.IdeaId.ToString("X");
 
                 sEmail = sEmail + "<TABLE WIDTH=\"550px\"><TBODY><TR><TD WIDTH=\"20%\"><CENTER><A HREF=\"" + sUrlIdea + "\"><IMG WIDTH=\"120\" SRC=\"" + sIllus + "\" /></A></CENTER></TD><TD WIDTH=\"80%\"><A CLASS=\"cTitle\" HREF=\"" + sUrlIdea + "\">" + System.Net.WebUtility.HtmlEncode(Idea.Title) + "</A></TD></TR></TBODY></TABLE><br />";
