@@ -64,8 +64,12 @@ namespace spoc
             if (res > 0)
             {
                 // Load runs before Update so that Update writes back the values the database
-                // assigned, plus any Label or Correct set beforehand are overwritten by the load.
+                // assigned, while any Label or Correct set beforehand are kept.
+                var label = Label;
+                var correct = Correct;
                 Load(res);
+                Label = label ?? Label;
+                Correct = correct;
                 Update();
             }
             return res;
