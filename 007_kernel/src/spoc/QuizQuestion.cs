@@ -26,7 +26,7 @@ namespace spoc
             }
             catch (Exception)
             {
-
+                QuestionId = 0;
             }
         }
 
