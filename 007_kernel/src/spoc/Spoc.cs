@@ -335,9 +335,8 @@ namespace spoc {
             if (!string.IsNullOrEmpty(Illustration) && Illustration.ToLower().Contains("/media/"))
                 return Illustration.Trim();
 
-            // Throws when Illustration is null, since the empty check above covers only the
-            // "/media/" case.
-            if (Illustration.Contains("http://") || Illustration.Contains("https://")) {
+            // An empty Illustration skips this check and falls through to the default path.
+            if (!string.IsNullOrEmpty(Illustration) && (Illustration.Contains("http://") || Illustration.Contains("https://"))) {
                 return Illustration.Trim();
             }
 
