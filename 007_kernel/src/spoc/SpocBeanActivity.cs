@@ -22,13 +22,14 @@ namespace spoc
 		/// <param name="pActivityId">The unique ID of the activity</param>
 		public SpocBeanActivity(int pActivityId)
 		{
-			// Load failures are swallowed, leaving defaults except ActivityId.
+			// Load failures are passed on to the caller.
 			try
 			{
 				Load(pActivityId);
 			}
 			catch (Exception ex)
 			{
+				throw;
 			}
 		}
 		/// <summary>Load an activity</summary>
