@@ -312,7 +312,7 @@ namespace spoc
 
         public void DropAvailability(int pSessionId)
         {
-            Dal.Spoc.DalSpocSection.DropAvailability(pSessionId, pSessionId);
+            Dal.Spoc.DalSpocSection.DropAvailability(pSessionId, SectionId);
         }
 
         /// <summary>
