@@ -90,6 +90,7 @@ namespace spoc
             this.Type = pType;
             this.Capacity = pCapacity;
             this.LinkToIdea(pSpoc.SpocId);
+            this.SpocId = pSpoc.SpocId;
             this.StartDate = pStartDate;
             this.EndDate = pEndDate;
             base.Update();
@@ -99,8 +100,9 @@ namespace spoc
             AddMemberList();
             AddStreamTheme();
             // AddCommunity returns -1 when the project has no API consumer, and that -1 is stored
-            // in the link as is. CommunityId itself is not assigned here.
+            // in the link as is. CommunityId takes the same value.
             int community_id = AddCommunity();
+            CommunityId = community_id;
 
             Dal.Spoc.DalSpocSession.SpocSessionLinkToEvent(iSessionId, InstructorListId, MemberListId, community_id, StreamThemeId);
 
