@@ -58,9 +58,9 @@ namespace Seedwork.Infrastructure.Api
 
         public void AddToken(string type, string token)
         {
-            // Adds a second Authorization value rather than replacing one already set by
+            // Replaces any Authorization value already set, including one set by
             // Authorization.
-            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(type, token);
         }
 
         public void AddHeader(string key, string value)
