@@ -157,6 +157,10 @@ namespace Seedwork.Infrastructure.Email
                     AlerteWebMasters(ex, "Erreur lors d'une tentaive d'envoie de mail");
                 }
             }
+            finally
+            {
+                mes.Dispose();
+            }
         }
 
         /// <summary>
