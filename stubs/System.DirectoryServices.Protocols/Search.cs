@@ -1,5 +1,5 @@
 // Stand-in replacing Mono's unimplemented System.DirectoryServices.Protocols: a search request and its response as
-// LDAPConnector reads them (entries, their DN, attribute names and string values), filled from Novell.Directory.Ldap.
+// LDAPConnector reads them (entries, their DN, attribute names and values), filled from Novell.Directory.Ldap.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -92,6 +92,8 @@ namespace System.DirectoryServices.Protocols
 
     public class DirectoryAttribute
     {
+        private static readonly Text.UTF8Encoding StrictUtf8 = new Text.UTF8Encoding(false, true);
+
         private readonly LdapAttribute _attribute;
 
         internal DirectoryAttribute(LdapAttribute attribute)
@@ -101,14 +103,25 @@ namespace System.DirectoryServices.Protocols
 
         public string Name => _attribute.Name;
 
+        public int Count => _attribute.size();
+
         /// <summary>
-        /// The values as strings (typeof(string)), the one form LDAPConnector reads.
+        /// A value as LDAPConnector reads it: a string where its bytes are UTF-8, else the bytes.
         /// </summary>
-        public object[] GetValues(Type valuesType)
+        public object this[int index]
         {
-            if (valuesType != typeof(string))
-                throw new NotSupportedException("The System.DirectoryServices.Protocols stand-in gives the values as strings only.");
-            return _attribute.StringValueArray;
+            get
+            {
+                var value = (byte[])(Array)_attribute.ByteValueArray[index];
+                try
+                {
+                    return StrictUtf8.GetString(value);
+                }
+                catch (ArgumentException)
+                {
+                    return value;
+                }
+            }
         }
     }
 }

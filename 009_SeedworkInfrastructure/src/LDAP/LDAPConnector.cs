@@ -34,8 +34,53 @@ namespace Seedwork.Infrastructure.LDAP
 			this._ldapConnection.SessionOptions.ProtocolVersion = _ldapConnectorParameter.ProtocolVersion;
 			this._ldapConnection.SessionOptions.SecureSocketLayer = _ldapConnectorParameter.IsSslACtive;
 			// The server certificate is accepted only if it passes chain verification on this
-			// machine.
-			this._ldapConnection.SessionOptions.VerifyServerCertificate = (con, cert) => new X509Certificate2(cert).Verify();
+			// machine and names the configured host.
+			this._ldapConnection.SessionOptions.VerifyServerCertificate = this.IsTrustedServerCertificate;
+		}
+
+		private Boolean IsTrustedServerCertificate(LdapConnection connection, X509Certificate certificate)
+		{
+			X509Certificate2 serverCertificate = new X509Certificate2(certificate);
+
+			if (!serverCertificate.Verify())
+			{
+				return false;
+			}
+
+			String host = this._ldapConnectorParameter.Path;
+
+			if (String.IsNullOrEmpty(host))
+			{
+				return false;
+			}
+
+			List<String> names = new List<String> { serverCertificate.GetNameInfo(X509NameType.DnsName, false) };
+
+			X509Extension alternativeNames = serverCertificate.Extensions["2.5.29.17"];
+
+			if (alternativeNames != null)
+			{
+				names.AddRange(alternativeNames.Format(false).Split(',').Select(n => n.Substring(n.IndexOf('=') + 1).Trim()));
+			}
+
+			int dot = host.IndexOf('.');
+
+			return names.Any(n => n != null
+				&& (String.Equals(n, host, StringComparison.OrdinalIgnoreCase)
+					|| (n.StartsWith("*.") && dot > 0 && String.Equals(n.Substring(1), host.Substring(dot), StringComparison.OrdinalIgnoreCase))));
+		}
+
+		private static String JoinValues(DirectoryAttribute attribute)
+		{
+			List<String> values = new List<String>();
+
+			for (int i = 0; i < attribute.Count; i++)
+			{
+				Object value = attribute[i];
+				values.Add(value as String ?? Convert.ToBase64String((Byte[])value));
+			}
+
+			return string.Join(",", values);
 		}
 
 		public void Dispose()
@@ -128,7 +173,7 @@ namespace Seedwork.Infrastructure.LDAP
 				{
 					// Multi-valued attributes are joined with commas, so a single value that
 					// contains a comma cannot be told apart from several values.
-					ldapProperties[attributeName] = string.Join(",", entry.Attributes[attributeName].GetValues(typeof(String)));
+					ldapProperties[attributeName] = JoinValues(entry.Attributes[attributeName]);
 				}
 
 				result.Add(ldapProperties);
@@ -189,7 +234,7 @@ namespace Seedwork.Infrastructure.LDAP
 					ldapConnection.AuthType = _ldapConnectorParameter.AuthType;
 					ldapConnection.SessionOptions.ProtocolVersion = _ldapConnectorParameter.ProtocolVersion;
 					ldapConnection.SessionOptions.SecureSocketLayer = _ldapConnectorParameter.IsSslACtive;
-					ldapConnection.SessionOptions.VerifyServerCertificate = (con, cert) => new X509Certificate2(cert).Verify();
+					ldapConnection.SessionOptions.VerifyServerCertificate = this.IsTrustedServerCertificate;
 
 					NetworkCredential networkCredential = new NetworkCredential(user.Dn, password);
 
