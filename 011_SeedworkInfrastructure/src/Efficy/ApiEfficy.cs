@@ -263,9 +263,8 @@ var user = await _Api.PostJsonAsync<List<Users>>(BaseUrl, content);
                     // Drops the comma after the last field written; safe because the check above
                     // ensures one field exists.
                     sb.Length--;
-                    // This block always ends with a comma, so if ExtProps is null the @func array
-                    // ends in a trailing comma.
-                    sb.Append("}},");
+                    // This block ends with a comma only when the marketing block follows it.
+                    sb.Append(request.ExtProps != null ? "}}," : "}}");
                 }
                 if (request.ExtProps != null)
                 {
