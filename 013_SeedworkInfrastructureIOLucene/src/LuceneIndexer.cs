@@ -158,8 +158,8 @@ namespace Seedwork.Infrastructure.IO.Lucene
                         if (hit != null)
                         {
                             Document doc = searcher.Doc(hit.Doc);
-                            // Index 0 is the first line added during indexing.
-                            return doc.GetValues(LineTextField)[0];
+                            // Get returns the first line added during indexing, or null when none was stored.
+                            return doc.Get(LineTextField);
                         }
                     }
                 }
