@@ -125,6 +125,7 @@ namespace Socle.Application.Adapters
             if (entity.NotificationType == "L")
             {
                 dto.NotificationDestinationId = entity.NotificationId; //on peut l'envoyer qu'à une liste
+                dto.NotificationProjectMemberId = null;
             }
             else if (entity.NotificationType == "M" || entity.NotificationType == "P")
             {
