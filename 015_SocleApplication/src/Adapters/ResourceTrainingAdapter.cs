@@ -81,10 +81,10 @@ namespace Socle.Application.Adapters
             var resourceTrainingDTO = new ResourceTrainingDTO();
             resourceTrainingDTO.Resource = _resourceAdapter.CreateShortResourceDTO(entity.Resource);
             resourceTrainingDTO.ProjectMember = _projectAdapter.CreateShortProjectMemberDTO(entity.ProjectMember);
-            resourceTrainingDTO.Assigner = _projectAdapter.CreateShortProjectMemberDTO(entity.Assigner);
+            resourceTrainingDTO.Assigner = entity.Assigner != null ? _projectAdapter.CreateShortProjectMemberDTO(entity.Assigner) : null;
 
-            // The event is optional and maps to null when missing, while the resource, member and
-            // assigner objects are passed to their adapters as they are.
+            // The event and assigner are optional and map to null when missing, while the resource
+            // and member objects are passed to their adapters as they are.
             resourceTrainingDTO.Event = entity.Event != null ? _eventAdapter.CreateShortEventDTO(entity.Event) : null;
 
             // The cast is safe because the object passed in is a ResourceTrainingDTO, and the
