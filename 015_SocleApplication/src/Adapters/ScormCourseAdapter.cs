@@ -62,8 +62,8 @@ namespace Socle.Application.Adapters
             {
                 var lessonToLinks = lessons.FirstOrDefault(p => p.Identifier == scormResource.Identifier);
                 var lesson = _scormCourseRepository.CreateScormLesson();
-                lesson.Name = lessonToLinks.Title ?? (scormCourse.Name + " no lesson name");
-                lesson.Link = scormResource.Href + lessonToLinks.Parameter;
+                lesson.Name = lessonToLinks?.Title ?? (scormCourse.Name + " no lesson name");
+                lesson.Link = scormResource.Href + lessonToLinks?.Parameter;
                 scormCourse.Lessons.Add(lesson);
             }
             return scormCourse;
