@@ -38,7 +38,11 @@ namespace Socle.Application.Services
             var resource = _resourceRepository.GetResourceById(resourceId);
             resource.ThrowBusinessExceptionIfNull("DATA_NOT_FOUND", "Resource", resourceId);
 
-            _organisationResourceRepository.Get(organisationId, resourceId);
+            var organisationResource = _organisationResourceRepository.Get(organisationId, resourceId);
+            if (organisationResource != null)
+            {
+                return;
+            }
 
             orga.ThrowBusinessExceptionIfNull("DATA_NOT_FOUND", "OrganisationResource", resourceId, organisationId);
 
