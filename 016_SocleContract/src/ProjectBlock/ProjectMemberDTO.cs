@@ -11,18 +11,21 @@ namespace Socle.Contract.ProjectBlock
     public class ProjectMemberDTO : ShortProjectMemberDTO
     {
         /// <summary>
-        /// Member, Managers and Managed lack DataMember, so a DataContractSerializer does not send
+        /// Member, Managers and Managed carry DataMember, so a DataContractSerializer sends
         /// them.
         /// </summary>
+        [DataMember]
         public ShortMemberDTO Member { get; set; }
 
+        [DataMember]
         public List<ShortProjectMemberDTO> Managers { get; set; }
 
+        [DataMember]
         public List<ShortProjectMemberDTO> Managed { get; set; }
 
 
         /// <summary>
-        /// Fills lists that stay local; deserialized instances get them null.
+        /// Fills the lists; deserialized instances get them from the sent data.
         /// </summary>
         public ProjectMemberDTO() {
             this.Managers = new List<ShortProjectMemberDTO>();
