@@ -9,6 +9,7 @@ namespace Socle.Contract.ResourceTrainingBlock
     /// same fault detail type, so a caller can handle failures from any of them with one handler;
     /// any operation added here should declare it too.
     /// </summary>
+    [ServiceContract]
     public interface IResourceTrainingService
     {
         #region Get
