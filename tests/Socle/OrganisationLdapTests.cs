@@ -69,10 +69,10 @@ namespace Tests.Socle
         public void AWrongDirectoryPasswordIsRefused()
         {
             // LDAPConnector logs the refused bind and throws its own exception, which reaches the caller as an
-            // unexpected-error fault, not as a business one.
+            // unexpected-error fault, not as a business one; its text stays in the server's log.
             var fault = Assert.Throws<FaultException>(() => Get(password: "wrong"));
-            Assert.StartsWith("Unexpected error", fault.Code.Name);
-            Assert.Contains("Le compte de service n'a pû s'authentifier.", fault.Message);
+            Assert.Equal("Unexpected", fault.Code.Name);
+            Assert.StartsWith("Unexpected error", fault.Message);
         }
     }
 }

@@ -62,16 +62,15 @@ namespace Socle.DistributedService.Exceptions
             FaultException faultException = null;
             String logMessage = null;
 
-            // Entries in exception.Data mark a business error; an exception without Data entries,
-            // or with Data null, takes the unexpected-error path.
-            if (exception.Data?.Count > 0)
+            // Data entries that all map string keys to string arrays mark a business error; any
+            // other exception takes the unexpected-error path.
+            if (IsBusinessError(exception))
             {
                 var errorDictionary = new Dictionary<string, string[]>();
                 var sb = new StringBuilder();
                 foreach (Object key in exception.Data.Keys)
                 {
-                    // Keys are cast with "as", so a non-string key becomes null and makes Add
-                    // throw; values that are not string arrays are stored as null.
+                    // Keys and values are known here to be strings and string arrays.
                     errorDictionary.Add(key as String, exception.Data[key] as string[]);
                     sb.AppendLine(key as String);
                 }
@@ -86,14 +85,26 @@ namespace Socle.DistributedService.Exceptions
             else
             {
                 logMessage = exception.ToString();
-                // The fault's text is the full exception.ToString() including the stack trace, and
-                // its fault code holds the generic unexpected-error message.
-                faultException = new FaultException(exception.ToString(), new FaultCode(_unexpectedError));
+                // The client only gets the generic unexpected-error message; the details stay in
+                // the server log.
+                faultException = new FaultException(_unexpectedError, new FaultCode("Unexpected"));
             }
 
             log.Error(logMessage);
 
             throw faultException;
+        }
+
+        private static bool IsBusinessError(Exception exception)
+        {
+            if (exception.Data == null || exception.Data.Count == 0)
+                return false;
+            foreach (System.Collections.DictionaryEntry entry in exception.Data)
+            {
+                if (!(entry.Key is string) || !(entry.Value is string[]))
+                    return false;
+            }
+            return true;
         }
 
         #endregion
