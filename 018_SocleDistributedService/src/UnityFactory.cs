@@ -49,6 +49,8 @@ namespace Socle.DistributedService
 
         private static IUnityContainer ParentContainer = null;
 
+        private static volatile bool ParentContainerReady = false;
+
         #endregion
 
         #region Methods
@@ -60,9 +62,9 @@ namespace Socle.DistributedService
         public static IUnityContainer CreateChildContainer()
         {
             //Instantiate parent container if it is null
-            if (ParentContainer == null)
+            if (!ParentContainerReady)
             {
-                // Double-checked locking: the unlocked null test keeps the common path lock-free,
+                // Double-checked locking: the unlocked ready-flag test keeps the common path lock-free,
                 // and this lock makes sure only one thread builds and registers the parent
                 // container.
                 lock (SyncRoot)
@@ -72,9 +74,8 @@ namespace Socle.DistributedService
                     // twice on two containers.
                     if (ParentContainer == null)
                     {
-                        // The container is assigned before its registrations run, so a thread
-                        // passing the unlocked check at that moment can get a child of a container
-                        // that is not yet fully registered.
+                        // The container is assigned before its registrations run, so the ready
+                        // flag is only set once all of them have completed.
                         ParentContainer = new UnityContainer();
 
                         #region Dal
@@ -223,6 +224,8 @@ namespace Socle.DistributedService
                         ParentContainer.RegisterType<AppConfigurationAdapter>();
                         ParentContainer.RegisterType<IAppConfigurationService, AppConfigurationApplicationService>();
                         #endregion
+
+                        ParentContainerReady = true;
                     }
                 }
             }
