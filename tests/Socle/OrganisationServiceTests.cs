@@ -69,6 +69,8 @@ namespace Tests.Socle
             var tree = new OrganisationService().GetOrganisationByRootId(root);
             Assert.Equal(new[] { "Sales", "1020" }, tree.Descendants.OrderBy(d => d.Sort).Select(d => d.Label));
             Assert.Equal("1010", Assert.Single(tree.Descendants.Single(d => d.Id == sales).Descendants).Label);
+            var fault = Assert.Throws<FaultException<Dictionary<string, string[]>>>(() => new OrganisationService().RebaseOrganisation(sales, sales));
+            Assert.Contains("Descendant cannot be moved under itself", fault.Detail.Keys);
         }
 
         [Fact]

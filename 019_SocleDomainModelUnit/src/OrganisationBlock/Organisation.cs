@@ -95,6 +95,14 @@ namespace Socle.DomainModel.Unit.OrganisationBlock
                 validationResult.AddError("Descendant ProjectId inconsistency");
             if (RootId != descendant.RootId)
                 validationResult.AddError("Descendant RootId inconsistency");
+            for (var node = this; node != null; node = node.Ancestor)
+            {
+                if (ReferenceEquals(node, descendant))
+                {
+                    validationResult.AddError("Descendant cannot be moved under itself");
+                    break;
+                }
+            }
 
             return validationResult;
         }
