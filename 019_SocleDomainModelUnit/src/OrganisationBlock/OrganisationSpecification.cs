@@ -108,9 +108,8 @@ namespace Socle.DomainModel.Unit.OrganisationBlock
 
             if (search.ResourceId != null)
             {
-                // This also filters on the owning unit's resources, so it returns every resource
-                // link of any unit that holds this resource.
-                specification &= new DirectSpecification<OrganisationResource>(m => m.Organisation.Resources.Any(pm => pm.ResourceId == search.ResourceId.Value));
+                // This keeps only the resource links to this resource.
+                specification &= new DirectSpecification<OrganisationResource>(m => m.ResourceId == search.ResourceId.Value);
             }
 
             return specification;
