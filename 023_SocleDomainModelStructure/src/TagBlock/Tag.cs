@@ -41,7 +41,7 @@ namespace Socle.DomainModel.Structure.TagBlock
         {
             string folderIllustration = $"tipi_{ProjectId}";
             string fileIllustration = $"{typeThumbnail}_{Illustration}";
-            return Path.Combine(DomainName, "thumbnails", folderIllustration, fileIllustration);
+            return $"{DomainName}/thumbnails/{folderIllustration}/{fileIllustration}";
         }
 
         public Tag() : base() { }
