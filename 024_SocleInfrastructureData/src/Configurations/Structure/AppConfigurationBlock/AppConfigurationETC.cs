@@ -6,8 +6,8 @@ namespace Socle.Infrastructure.Data.Configurations.Structure.AppConfigurationBlo
     using System.Data.Entity.ModelConfiguration;
 
     /// <summary>
-    /// Maps application settings; both Code and ProjectId carry a unique index, so each project can
-    /// hold at most one settings row and no two rows may share a Code.
+    /// Maps application settings; Code carries a unique index, so no two rows may share a Code,
+    /// while a project can hold many settings rows.
     /// </summary>
     public class AppConfigurationETC : EntityTypeConfiguration<AppConfiguration>
 	{
@@ -31,9 +31,8 @@ namespace Socle.Infrastructure.Data.Configurations.Structure.AppConfigurationBlo
 
 			Property(c => c.Value).IsRequired();
 
-            // Being unique as well as required, a second row for the same project fails on insert
-            // at the database.
-            Property(c=>c.ProjectId).IsRequired().IsUnique();
+            // Required; a project may hold several settings rows.
+            Property(c=>c.ProjectId).IsRequired();
 		}
 	}
 }
