@@ -24,7 +24,7 @@ namespace Socle.Infrastructure.Data.Configurations.Unit.DestinationBlock
             this.Ignore(e => e.DesiredEndDate);
             this.Ignore(e => e.ClosingDate);
             this.Ignore(e => e.OpeningDate);
-            this.HasRequired(c => c.Assigner).WithMany().HasForeignKey(c => c.AssignerId).WillCascadeOnDelete(false);
+            this.HasOptional(c => c.Assigner).WithMany().HasForeignKey(c => c.AssignerId).WillCascadeOnDelete(false);
         }
     }
 }
