@@ -27,7 +27,7 @@ namespace Socle.Infrastructure.Data.Configurations.Unit.OrganisationBlock
             Property(c => c.DesiredEndDate).HasColumnName("DesiredEndDate").IsRequired();
             Property(c => c.AssignerId).HasColumnName("AssignerId").IsOptional();
 
-            this.HasRequired(c => c.Assigner).WithMany().HasForeignKey(c => c.AssignerId).WillCascadeOnDelete(false);
+            this.HasOptional(c => c.Assigner).WithMany().HasForeignKey(c => c.AssignerId).WillCascadeOnDelete(false);
             // Deleting a resource does not cascade to its organisation links.
             this.HasRequired(c => c.Resource).WithMany().HasForeignKey(c => c.ResourceId).WillCascadeOnDelete(false);
         }
