@@ -281,7 +281,7 @@ namespace WebApi.Controllers
 					//invalid AuthKey header
 					return ServicesJsonWebApi.FormatJsonApiResponse(HttpStatusCode.Unauthorized, "Invalid Key");
 				}
-				return ApiCall.CallApi(token, authKey, (pm) => FoundList);
+				response = ApiCall.CallApi(token, authKey, (pm) => FoundList);
 			}
 			try
 			{
