@@ -60,7 +60,7 @@ namespace Tests.WebApi
             Assert.Equal("1 Main St", (string)message["Address"]);
             Assert.Equal("Sales list", (string)message["Destinations"][0]["Title"]);
             Assert.Equal("Thanks", (string)message["Comments"][0]["Content"]);
-            Assert.Equal("Guides", (string)Api.Post($"api/message/GetCategories?token={token}&messageId={id}")["Data"]["Themes"][0]["Label"]);
+            Assert.Equal("Guides", (string)Api.Post($"api/message/GetCategories?token={token}&messageId={id}")["Data"][0]["Label"]);
 
             var ids = Api.Post($"api/message/GetMessagesBySpocSessionSectionId?token={token}&projectId=1&spocSessionSectionId=7001&messageType=2")["Data"];
             Assert.Equal(new[] { id, other }, ids.Select(x => (int)x));

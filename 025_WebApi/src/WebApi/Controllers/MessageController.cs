@@ -79,7 +79,7 @@ namespace WebApi.Controllers
         [Route("GetCategories")]
         public HttpResponseMessage GetCategories(string token, int messageId)
         {
-            return ApiCall.CallApi(token, () => ServicesMessage.Get(messageId: messageId));
+            return ApiCall.CallApi(token, () => ServicesMessage.GetCategories(messageId));
         }
 
         /// <summary>
