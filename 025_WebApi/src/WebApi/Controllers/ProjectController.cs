@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Http;
 
@@ -45,12 +46,16 @@ namespace WebApi.Controllers
             {
                 return null;
             }
-            sql = sql.Replace("@ProjectId", projectId.ToString());
-            sql = sql.Replace("@Reseau", string.Format("'{0}'", EscapeSqlLiteral(pReseau)));
-            sql = sql.Replace("@Entreprise", string.Format("'{0}'", EscapeSqlLiteral(pEntreprise)));
-            sql = sql.Replace("@input", string.Format("'{0}'", EscapeSqlLiteral(pInput)));
-            sql = sql.Replace("@LeadersOnly", pLeadersOnly ? "1" : "0");
-            sql = sql.Replace("@RowCount", pRowCount.ToString());
+            Dictionary<string, string> values = new Dictionary<string, string>
+            {
+                { "@ProjectId", projectId.ToString() },
+                { "@Reseau", string.Format("'{0}'", EscapeSqlLiteral(pReseau)) },
+                { "@Entreprise", string.Format("'{0}'", EscapeSqlLiteral(pEntreprise)) },
+                { "@input", string.Format("'{0}'", EscapeSqlLiteral(pInput)) },
+                { "@LeadersOnly", pLeadersOnly ? "1" : "0" },
+                { "@RowCount", pRowCount.ToString() }
+            };
+            sql = Regex.Replace(sql, "@ProjectId|@Reseau|@Entreprise|@input|@LeadersOnly|@RowCount", m => values[m.Value]);
 
             DataSet ds = Common.ExecuteDataSet(sqlRequest: sql);
 
