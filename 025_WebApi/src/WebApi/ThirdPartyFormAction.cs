@@ -12,7 +12,7 @@ namespace WebApi
         public static ApiResponse<string> PostNotifier(string type, string id, Consumer consumer, int projectId, ApiResponse<string> response, APIAuth aPIAuth)
         {
             return Business.BusinessCommonClient.Instance.InvokeClientPostProcess<ApiResponse<string>>(MethodBase.GetCurrentMethod(), response,
-                new List<object>() { aPIAuth, consumer, 1, id, type });
+                new List<object>() { aPIAuth, consumer, projectId, id, type });
         }
 
         public static void WriteLog(string url, bool isError, Exception ex = null, string status = "", string wsLogs = "")
