@@ -58,8 +58,8 @@ namespace Services
         public static int Update(Entities.EntityCompetency competency)
         {
             // Every listed field is overwritten, so load the competency before editing to keep the
-            // others. The trailing flag is always false here.
-            return Dal.Competencies.DalCompetencies.Update(competency.Label, competency.Descriptif, competency.CompetenciesId, competency.ExtId, competency.Type, false);
+            // others. A null Disabled leaves the stored flag unchanged.
+            return Dal.Competencies.DalCompetencies.Update(competency.Label, competency.Descriptif, competency.CompetenciesId, competency.ExtId, competency.Type, competency.Disabled);
             
         }
         /**
