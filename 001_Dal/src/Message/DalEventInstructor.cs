@@ -151,6 +151,8 @@ namespace Dal.Message
             }
             catch (System.Exception)
             {
+                sqlConn.CloseConnection();
+                throw;
             }
 
             sqlConn.CloseConnection();
