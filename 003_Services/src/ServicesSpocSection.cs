@@ -107,10 +107,9 @@ namespace Services
             return DalSpocSection.IsAvailable(pSectionId, pSessionId);
         }
 
-        public static void DropAvailability(int pSessionId)
+        public static void DropAvailability(int pSessionId, int sectionId)
         {
-            // The session id is passed for both arguments.
-            DalSpocSection.DropAvailability(pSessionId, pSessionId);
+            DalSpocSection.DropAvailability(pSessionId, sectionId);
         }
 
         public static EntitySpocSectionStat GetStatistics(int projectMemberId, int sessionId, int sectionId)
