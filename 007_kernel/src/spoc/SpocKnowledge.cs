@@ -281,7 +281,7 @@ namespace spoc
             {
                 return Illustration.Trim();
             }
-            else if(Illustration.Contains("http://") || Illustration.Contains("https://"))
+            else if(!String.IsNullOrEmpty(Illustration) && (Illustration.Contains("http://") || Illustration.Contains("https://")))
             {
                 return Illustration.Trim();
             }
