@@ -8,6 +8,7 @@ namespace Socle.Contract.OrganisationBlock
     /// Variant of the organisation resource operations that records an assigner id instead of
     /// opening, closing and desired end dates.
     /// </summary>
+    [ServiceContract]
     public interface IOrganizationResourceService
     {
         /// <summary>
