@@ -219,7 +219,7 @@ namespace Services
                 return "/images/thumbnails/" + defaultIllustration;
             }
 
-            return "/thumbnails/tipi_" + projectId + "\\" + filename;
+            return "/thumbnails/tipi_" + projectId + "/" + filename;
         }
 
         /// <summary>
