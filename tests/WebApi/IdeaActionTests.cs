@@ -80,6 +80,16 @@ namespace Tests.WebApi
         }
 
         [Fact]
+        public void GetAfterUpdateGivesTheUpdatedIdea()
+        {
+            var ideaId = Idea();
+
+            var token = Api.Token();
+            Assert.Equal(1, (int)Api.Post($"api/idea/Update?token={token}&ideaId={ideaId}&content=Step%20by%20step&status=PUB&highlighted=true&extId=ext-8")["Data"]);
+            Assert.Equal("Step by step", (string)Api.Post($"api/idea/Get?token={token}&ideaId={ideaId}")["Data"]["Content"]);
+        }
+
+        [Fact]
         public async Task DownloadDocumentGivesTheFileStoredForTheDocument()
         {
             // Where the program stores a document of project 1: DOC_STORAGE_PATH, then the project's folder.

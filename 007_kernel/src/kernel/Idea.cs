@@ -249,6 +249,7 @@ namespace kernel {
 
 		public int Update() {
 			CacheManager<string>.Remove("CachedIdea_" + this.IdeaId.ToString());
+			CacheManager<string>.Remove("CachedProjectResources_" + this.ProjectId.ToString());
             Dal.Idea.DalIdea.Update(this.Title, this.Content, this.Status, this.Highlighted, this.Illustration, this.ExtId, this.ExtLink, this.CreationDate, this.AuthorId, this.IdeaId, this.Published, this.ParentIdeaId, this.MediaId, this.HighlightedFrom, this.HighlightedTo, this.IsSessionLibre, this.ParentProjectId, this.Code);
             UpdateLucene();
 			return 1;

@@ -61,7 +61,10 @@ namespace WebApi.Controllers
 					idea.Status = status;
 					idea.Highlighted = highlighted;
 					idea.ExtId = extId;
-					return Dal.Idea.DalIdea.Update(idea.Title, idea.Content, idea.Status, idea.Highlighted, idea.Illustration, idea.ExtId, idea.ExtLink, idea.CreationDate, idea.AuthorId, idea.IdeaId, idea.Published, idea.ParentIdeaId, idea.MediaId);
+					var updated = Dal.Idea.DalIdea.Update(idea.Title, idea.Content, idea.Status, idea.Highlighted, idea.Illustration, idea.ExtId, idea.ExtLink, idea.CreationDate, idea.AuthorId, idea.IdeaId, idea.Published, idea.ParentIdeaId, idea.MediaId);
+					galrovex.CacheManager<string>.Remove(string.Format("CachedIdea_{0}", idea.IdeaId));
+					galrovex.CacheManager<string>.Remove(string.Format("CachedProjectResources_{0}", idea.ProjectId));
+					return updated;
 				}
 				return 0;
 			});
