@@ -90,7 +90,7 @@ namespace Services
         public static int AutoRegisterMember(string pExtId, string pEmail, string pFirstName, string pLastName, string pPassword, int consumerId)
         {
             var memberId = 0;
-            var extId = pExtId.Trim();
+            var extId = pExtId != null ? pExtId.Trim() : pExtId;
             var email = pEmail.Trim();
             var firstname = pFirstName.Trim();
             var lastname = pLastName.Trim();

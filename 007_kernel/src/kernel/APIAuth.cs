@@ -153,10 +153,10 @@ namespace kernel
         public int AutoRegisterMember(string pExtId, string pEmail, string pFirstName, string pLastName, string pPassword)
         {
             // Validation order matters: later checks overwrite earlier codes, so a missing last
-            // name (-3) is reported over a missing first name (-2) or ext id (-4). The Trim calls
-            // throw on null arguments.
+            // name (-3) is reported over a missing first name (-2) or ext id (-4). A null ext id
+            // counts as missing; the other Trim calls throw on null arguments.
             int ret = 0;
-            string extId = pExtId.Trim();
+            string extId = pExtId != null ? pExtId.Trim() : pExtId;
             string email = pEmail.Trim();
             string firstName = pFirstName.Trim();
             string lastName = pLastName.Trim();
