@@ -84,9 +84,6 @@ namespace kernel
             string FinalDestinationPathPreview = IllusDir + "PR" + FinalFileName;
             string FinalDestinationPathDetail = IllusDir + "DET" + FinalFileName;
 
-            //erase old files if necessary
-            DeleteIllusFiles();
-
             //COPY ALL COPY
             //copy source file to BIG 
             if (System.IO.File.Exists(FinalDestinationPathBig))
@@ -122,6 +119,9 @@ namespace kernel
             }
             System.IO.File.Move(pSrcImage, FinalDestinationPathDetail);
             galrovex.Utils.PrepareImage(FinalDestinationPathDetail, FinalDestinationPathDetail, CfgVar.ILLUSTRATION_WIDTH_DETAILS, CfgVar.ILLUSTRATION_HEIGHT_DETAILS);
+
+            //erase old files once the new ones are written
+            DeleteIllusFiles();
 
             //put the magic path into DB
             Illustration = FinalFileName;
