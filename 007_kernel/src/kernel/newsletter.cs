@@ -381,12 +381,12 @@ namespace kernel
             {
                 sLng = sCulture;
             }
-            // Once a language is set, the translated texts replace the base ones even if the
+            // Once a language is set, the translated texts replace the base ones unless the
             // lookup returns an empty string.
             if (!string.IsNullOrEmpty(sLng))
             {
-                sSubject = GetTranslatedSubject(sLng);
-                sBody = GetTranslatedBody(sLng);
+                sSubject = Utils.Nvl2(GetTranslatedSubject(sLng), sSubject);
+                sBody = Utils.Nvl2(GetTranslatedBody(sLng), sBody);
             }
 
             string Var = String.Empty;
