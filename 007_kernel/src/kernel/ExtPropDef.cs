@@ -37,8 +37,7 @@ namespace kernel
                 }
 
                 this.Key = (string)ds.Tables["Result"].Rows[0]["epd_key"];
-                // A null, DBNull or blank type becomes an empty string here; the key-based Load
-                // casts it directly instead.
+                // A null, DBNull or blank type becomes an empty string here.
                 this.Type = (ds.Tables["Result"].Rows[0]["epd_type"] != null && !string.IsNullOrWhiteSpace(ds.Tables["Result"].Rows[0]["epd_type"].ToString())) 
                     ? ds.Tables["Result"].Rows[0]["epd_type"].ToString()
                     : "";
@@ -91,8 +90,8 @@ namespace kernel
                 }
 
                 this.Key = (string)ds.Tables["Result"].Rows[0]["epd_key"];
-                // Casts directly, so a DBNull epd_type throws here, unlike the id-based Load.
-                this.Type = (string)ds.Tables["Result"].Rows[0]["epd_type"];
+                // A DBNull epd_type becomes an empty string, as in the id-based Load.
+                this.Type = (string)Utils.Nvl(ds.Tables["Result"].Rows[0]["epd_type"], "");
                 
                 if( ds.Tables["Result"].Rows[0]["epd_label"] != System.DBNull.Value )
                 {
