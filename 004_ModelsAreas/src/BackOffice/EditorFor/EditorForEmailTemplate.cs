@@ -1,5 +1,6 @@
 using Entities;
 using Models.Areas.Shared;
+using System.Web.Mvc;
 
 namespace Models.Areas.BackOffice.EditorFor
 {
@@ -18,9 +19,9 @@ namespace Models.Areas.BackOffice.EditorFor
         public VMTextArea Description { get; set; }
         public VMTextBox Subject { get; set; }
         /// <summary>
-        /// Body comes from a rich text editor but has no AllowHtml, so posted markup is rejected
-        /// during binding.
+        /// Body comes from a rich text editor, which posts HTML and needs AllowHtml to bind.
         /// </summary>
+        [AllowHtml]
         public VMCkeditor Body { get; set; }
         public VMTranslation Translations { get; set; }
 
