@@ -734,15 +734,16 @@ namespace Services
         {
             // Permissions are cached per project member and project id; a change is not seen until
             // that cache entry is replaced.
-            if (CurrentPMember == null)
+            EntityPMember pmember = CurrentPMember;
+            if (pmember == null)
             {
                 return false;
             }
 
             List<EntityProjectMemberPermission> permList =
                 CacheManager<List<EntityProjectMemberPermission>>.Get(
-                    string.Format("ProjectMemberPermissions_{0}_{1}", CurrentPMember.PMemberId, CurrentProjectId),
-                    () => PermissionsService.GetAllPermissionsByProjectMemberId(CurrentPMember.PMemberId,
+                    string.Format("ProjectMemberPermissions_{0}_{1}", pmember.PMemberId, CurrentProjectId),
+                    () => PermissionsService.GetAllPermissionsByProjectMemberId(pmember.PMemberId,
                         CurrentProjectId).ToList());
 
             // Always false without a current project, even if a cached list holds a match.
