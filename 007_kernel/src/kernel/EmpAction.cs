@@ -312,16 +312,8 @@ namespace kernel
             }
             if (!string.IsNullOrEmpty(sLng))
             {
-                string sTranslatedSubject = GetTranslatedSubject(sLng);
-                string sTranslatedBody = GetTranslatedBody(sLng);
-                if (!string.IsNullOrEmpty(sTranslatedSubject))
-                {
-                    sSubject = sTranslatedSubject;
-                }
-                if (!string.IsNullOrEmpty(sTranslatedBody))
-                {
-                    sBody = sTranslatedBody;
-                }
+                sSubject = Utils.Nvl2(GetTranslatedSubject(sLng), sSubject);
+                sBody = Utils.Nvl2(GetTranslatedBody(sLng), sBody);
             }
 
             // Both strings go through SetVar after translation, so tags in translated texts are
