@@ -173,7 +173,7 @@ namespace kernel
                 if (result > 0)
                 {
                     result = DalMember.AutoRegister(sExternalId, sEmail, sFirstName, sLastName);
-                    memId = SQLUtils.GetMemberIdFromExtId(sExternalId);
+                    memId = result;
                 }
             }
 
