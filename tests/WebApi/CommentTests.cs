@@ -23,7 +23,7 @@ namespace Tests.WebApi
         }
 
         [Fact]
-        public void ACommentOnAnIdeaIsRefusedWithoutThePermissionThenAddedAndDeleted()
+        public void ACommentOnAnIdeaIsRefusedWithoutThePermissionThenAddedAndDeletedByItsAuthorAlone()
         {
             var token = Api.Token();
             var authKey = Data.AuthKey(token);
@@ -35,12 +35,17 @@ namespace Tests.WebApi
             var commentId = (int)Api.Post("api/pmember/AddComment" + query)["Data"];
             Assert.Equal("Nice one", Database.Scalar("SELECT descr FROM dbo.IdeaComment WHERE comment_id = @p0 AND idea_id = @p1 AND author_id = @p2", commentId, ideaId, Data.PMemberId(authKey)));
 
+            // Another member who may comment may not delete it.
+            var otherAuthKey = Data.AuthKey(token);
+            ServicesPMember.SetPermission("COM", "NEW", true, Data.PMemberId(otherAuthKey), false, 1);
+            Assert.Equal(0, (int)Api.Post($"api/pmember/DeleteComment?token={token}&authKey={otherAuthKey}&objType=idea&commentId={commentId}")["Data"]);
+            Assert.Equal(1, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.IdeaComment WHERE comment_id = @p0", commentId)));
             Assert.Equal(1, (int)Api.Post($"api/pmember/DeleteComment?token={token}&authKey={authKey}&objType=idea&commentId={commentId}")["Data"]);
             Assert.Equal(0, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.IdeaComment WHERE comment_id = @p0", commentId)));
         }
 
         [Fact]
-        public void AnImageSentWithACommentOnAnArticleIsStoredWithItsThumbnailsAndListedThenTheCommentDeleted()
+        public void AnImageSentWithACommentOnAnArticleIsStoredWithItsThumbnailsAndListedThenTheCommentDeletedByItsAuthorAlone()
         {
             var token = Api.Token();
             var authKey = Data.AuthKey(token);
@@ -65,6 +70,9 @@ namespace Tests.WebApi
                 Assert.Equal(new Size(800, 400), preview.Size);
             }
 
+            var otherAuthKey = Data.AuthKey(token);
+            ServicesPMember.SetPermission("COM", "NEW", true, Data.PMemberId(otherAuthKey), false, 1);
+            Assert.Equal(0, (int)Api.Post($"api/pmember/DeleteComment?token={token}&authKey={otherAuthKey}&objType=article&commentId={commentId}")["Data"]);
             Assert.Equal(1, (int)Api.Post($"api/pmember/DeleteComment?token={token}&authKey={authKey}&objType=article&commentId={commentId}")["Data"]);
             Assert.Equal(0, Convert.ToInt32(Database.Scalar("SELECT COUNT(*) FROM dbo.MessageComment WHERE comment_id = @p0", commentId)));
         }

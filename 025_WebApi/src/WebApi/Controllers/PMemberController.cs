@@ -343,10 +343,12 @@ namespace WebApi.Controllers
                 switch (objType)
                 {
                     case "idea":
-                        ret = DalComment.DeleteComment(commentId: commentId);
+                        if (ServicesComment.GetSimple(commentId)?.AuthorId == pmember.PMemberId)
+                            ret = DalComment.DeleteComment(commentId: commentId);
                         break;
                     case "article":
-                        ret = DalMessageComment.DeleteComment(commentId: commentId);
+                        if (ServicesMComment.GetSimple(commentId)?.AuthorId == pmember.PMemberId)
+                            ret = DalMessageComment.DeleteComment(commentId: commentId);
                         break;
                     default:
                         break;
