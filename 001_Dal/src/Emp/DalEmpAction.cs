@@ -295,6 +295,7 @@ public static class DalEmpAction {
         c.Parameters.Add(new SqlParameter("@Label", SqlDbType.NVarChar, 120));
         c.Parameters.Add(new SqlParameter("@Descr", SqlDbType.NVarChar, 255));
         c.Parameters.Add(new SqlParameter("@Subject", SqlDbType.NVarChar, 255));
+        c.Parameters.Add(new SqlParameter("@Body", SqlDbType.NVarChar));
         c.Parameters.Add(new SqlParameter("@AuthorId", SqlDbType.Int));
         c.Parameters.Add(new SqlParameter("@IsActive", SqlDbType.Bit));
         c.Parameters.Add(new SqlParameter("@ProjectId", SqlDbType.Int));
@@ -308,6 +309,7 @@ public static class DalEmpAction {
         c.Parameters["@Label"].Value = label;
         c.Parameters["@Descr"].Value = descr;
         c.Parameters["@Subject"].Value = subject;
+        c.Parameters["@Body"].Value = body;
         c.Parameters["@AuthorId"].Value = AuthorId;
         c.Parameters["@IsActive"].Value = 1;
         c.Parameters["@ProjectId"].Value = ProjectId;
