@@ -22,13 +22,13 @@ namespace Entities
         /// <summary>
         /// Clé de la propriété
         /// </summary>
-        [DataNames("epd_id")]
+        [DataNames("epdv_key")]
         public string Key { get; set; }
 
         /// <summary>
         /// Identifiant de la propriété
         /// </summary>
-        [DataNames("epdv_key")]
+        [DataNames("epd_id")]
         public int ExtPropDefId { get; set; }
 
         /// <summary>
