@@ -20,7 +20,7 @@ namespace Models.Areas.Shared
         /// </summary>
         public bool CanUpload { get; set; } = true;
         public string EndPointAdd { get; set; } = "/Backoffice/Shared/AddTempAttachment";
-        public string EndPointRemove { get; set; } = "/Backoffice/Shared/AddTempAttachment";
+        public string EndPointRemove { get; set; } = "/Backoffice/Shared/RemoveTempAttachment";
         public string UploaderDivId { get; set; } = "uploader";
         public string AllowedExtension { get; set; }
     }
