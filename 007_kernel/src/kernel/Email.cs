@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Mail;
 using System.Xml;
 using galrovex;
 
@@ -163,6 +165,27 @@ namespace kernel
         {
             // Paths passed to this overload are treated as relative.
             return LoadFromXml(pXmlFile, pLng, true);
+        }
+
+        /// <summary>
+        /// Sends the email through the SMTP server of the settings read by the constructor, once the
+        /// Parameters, if any, fill %1, %2... in the subject and the body. A failure is thrown.
+        /// </summary>
+        public void Send()
+        {
+            using (var smtp = new SmtpClient(SmtpHost, SmtpPort))
+            using (var message = new MailMessage(new MailAddress(FromAddress, FromName), new MailAddress(To)))
+            {
+                if (!string.IsNullOrEmpty(UserName))
+                {
+                    smtp.Credentials = new NetworkCredential(UserName, Password);
+                    smtp.EnableSsl = CfgVar.EMAIL_SSL_ENABLED;
+                }
+                message.Subject = string.IsNullOrEmpty(Parameters) ? Subject : ReplaceParam(Subject ?? "");
+                message.Body = string.IsNullOrEmpty(Parameters) ? Body : ReplaceParam(Body ?? "");
+                message.IsBodyHtml = true;
+                smtp.Send(message);
+            }
         }
 
         #endregion

@@ -342,6 +342,7 @@ namespace kernel
                 oMail.To = oMember.Email;
                 oMail.Subject = sSubject;
                 oMail.Body = sBody;
+                oMail.Send();
             }
         }
 

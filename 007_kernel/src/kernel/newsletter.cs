@@ -530,14 +530,14 @@ namespace kernel
             }
             else
             {
-                // In test mode the Email object is filled in, but no send call is made on it in
-                // this method.
+                // In test mode the email is sent to the member's main address only.
                 Email oMail = new Email();
                 oMail.FromAddress = CfgVar.POSTMASTER_EMAIL;
                 oMail.FromName = CfgVar.POSTMASTER_NAME;
                 oMail.To = oMember.Email;
                 oMail.Subject = sSubject;
                 oMail.Body = sBody;
+                oMail.Send();
             }
         }
 
