@@ -97,6 +97,7 @@ namespace kernel
 					eMail.Subject = aProject.InvitationEmailTemplate.Subject;
 					eMail.Body = aProject.InvitationEmailTemplate.Content;
 				}
+				eMail.Send();
             }
 		}
 
