@@ -18,7 +18,7 @@ namespace Socle.Contract.CompetencyBlock
         [FaultContract(typeof(Dictionary<string, string[]>))]
         CompetencyDTO Get(int id, string culture);
 
-        [OperationContract]
+        [OperationContract(Name = "GetByExternalId")]
         [FaultContract(typeof(Dictionary<string, string[]>))]
         CompetencyDTO Get(int projectId, string externalId, string culture);
 

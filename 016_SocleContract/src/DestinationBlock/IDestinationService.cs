@@ -60,7 +60,7 @@ namespace Socle.Contract.DestinationBlock
         /// </summary>
         /// <param name="resourceId"></param>
         /// <returns></returns>
-        [OperationContract]
+        [OperationContract(Name = "SearchAudDestinationResourceByResourceId")]
         [FaultContract(typeof(Dictionary<string, string[]>))]
         List<AudDestinationResourceDTO> SearchAudDestinationResource(int resourceId);
 
@@ -100,7 +100,7 @@ namespace Socle.Contract.DestinationBlock
         /// <param name="audDestinationId"></param>
         /// <param name="resourceId"></param>
         /// <param name="assignerId"></param>
-        [OperationContract]
+        [OperationContract(Name = "AddResourceWithAssigner")]
         [FaultContract(typeof(Dictionary<string, string[]>))]
         void AddResource(int audDestinationId, int resourceId, int assignerId);
 
