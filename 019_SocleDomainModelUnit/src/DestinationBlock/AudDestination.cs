@@ -166,7 +166,7 @@ namespace Socle.DomainModel.Unit.DestinationBlock
         public AudDestinationResourceSearch CheckProperties()
         {
             //Default sorting
-            this.SortingPropertyName = this.SortingPropertyName ?? "idea_id";
+            this.SortingPropertyName = this.SortingPropertyName ?? "ideaId";
 
             return this;
         }
