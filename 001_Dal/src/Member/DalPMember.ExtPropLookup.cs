@@ -18,10 +18,14 @@ namespace Dal.Member
             // Arguments are positional: key, value, then project id. They must stay in the
             // procedure's declared order.
             string sql = String.Format(@"exec [GetProjectMembersByExtProp] {0} ,  {1}, {2}", Utils.txt2sql(key), Utils.txt2sql(value), projectId);
-            DataSet lDS = lSQLConn.FillDataSet(sql);
-
-            lSQLConn.CloseConnection();
-            return lDS;
+            try
+            {
+                return lSQLConn.FillDataSet(sql);
+            }
+            finally
+            {
+                lSQLConn.CloseConnection();
+            }
         }
 
         public static int GetMemberIdByExtProp(string extPropKey, string extPropValue, int projectId)
@@ -29,9 +33,10 @@ namespace Dal.Member
             // Returns -1 only when an exception is thrown. A DBNull output gives empty text,
             // TryParse then fails and sets memberId to 0, so "not found" returns 0.
             var memberId = -1;
+            SQLConn lSQLConn = null;
             try
             {
-                var lSQLConn = new SQLConn();
+                lSQLConn = new SQLConn();
                 lSQLConn.OpenConnection();
                 SqlCommand lCommand = new SqlCommand("pmemberGetMemberIdByExtProp", lSQLConn.Connection);
                 lCommand.CommandType = CommandType.StoredProcedure;
@@ -54,12 +59,15 @@ namespace Dal.Member
 
                 int.TryParse(lCommand.Parameters["@MemberId"]?.Value.ToString(), out memberId);
 
-                lSQLConn.CloseConnection();
                 return memberId;
             }
             catch (Exception)
             {
                 return memberId;
+            }
+            finally
+            {
+                lSQLConn?.CloseConnection();
             }
         }
     }
