@@ -205,8 +205,8 @@ namespace Seedwork.Infrastructure.IO.Lucene
         }
 
         /// <summary>
-        /// Identifiers are collected by two searches of the same query, each capped at 2000, and
-        /// added into one list.
+        /// Identifiers are collected by two searches of the same query, each capped at 2000, into
+        /// one list that holds each identifier once.
         /// </summary>
         public List<string> SearchContent(string searchTerm, Operator _operator = Operator.AND)
         {
@@ -233,8 +233,8 @@ namespace Seedwork.Infrastructure.IO.Lucene
                             data.Add(values[0]);
                         }
 
-                        // The collector is created with docs scored in order, and its results are
-                        // appended after the first set.
+                        // The collector is created with docs scored in order, and its results that
+                        // the first set lacks are appended after it.
                         var collector = TopScoreDocCollector.Create(2000, true);
                         searcher.Search(luceneQuery, collector);
                         ScoreDoc[] hits2 = collector.GetTopDocs().ScoreDocs;
@@ -243,7 +243,8 @@ namespace Seedwork.Infrastructure.IO.Lucene
                         {
                             Document doc = searcher.Doc(hits2[i].Doc);
                             string[] values = doc.GetValues(IdField);
-                            data.Add(values[0]);
+                            if (!data.Contains(values[0]))
+                                data.Add(values[0]);
                         }
 
                         return data;

@@ -20,6 +20,7 @@ namespace Tests.IO
 
                 Assert.Equal(new[] { "7" }, indexer.SearchDocument("securite sauvegarde"));
                 Assert.Empty(indexer.SearchDocument("chiffrement"));
+                Assert.Equal(new[] { "8" }, indexer.SearchContent("postes"));
                 Assert.Equal("Securite des donnees", indexer.GetContentDocument("7"));
             }
         }
