@@ -90,7 +90,7 @@ namespace Tests.WebApi
         }
 
         [Fact]
-        public async Task DownloadDocumentGivesTheFileStoredForTheDocument()
+        public async Task DownloadDocumentGivesTheFileStoredForTheDocumentAndLogsItForTheCaller()
         {
             // Where the program stores a document of project 1: DOC_STORAGE_PATH, then the project's folder.
             var location = ServicesProject.Get(1).StorageLocation;
@@ -100,9 +100,14 @@ namespace Tests.WebApi
             var docId = Convert.ToInt32(Database.Scalar("INSERT INTO dbo.Document (project_id, sender_id, originalfilename, storagelocation, storagefilename) "
                 + "VALUES (1, 1, N'welcome.txt', @p0, @p1) SELECT SCOPE_IDENTITY()", location, fileName));
 
-            var response = Api.Send($"api/idea/DownloadDocument?token={Api.Token()}&docId={docId}");
+            var token = Api.Token();
+            var authKey = Data.AuthKey(token);
+            var response = Api.Send($"api/idea/DownloadDocument?token={token}&docId={docId}&authKey={authKey}");
             Assert.Equal("welcome.txt", response.Content.Headers.ContentDisposition.FileName);
             Assert.Equal("Welcome aboard", await response.Content.ReadAsStringAsync());
+            // The download is logged against the member who made it.
+            Assert.Equal(Database.Scalar("SELECT member_id FROM dbo.ProjectMember WHERE pm_id = @p0", Data.PMemberId(authKey)),
+                Database.Scalar("SELECT member_id FROM dbo.TraceLog WHERE verb = 'downloaded' AND object_type = 'document' AND object_id = @p0", docId));
             File.Delete(location + fileName);
         }
     }

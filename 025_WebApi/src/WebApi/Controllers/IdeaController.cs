@@ -205,7 +205,7 @@ namespace WebApi.Controllers
 
 		[Route("DownloadDocument")]
 		[HttpPost]
-		public HttpResponseMessage DownloadDocument(string token, int docId)
+		public HttpResponseMessage DownloadDocument(string token, int docId, string authKey = null)
 		{
 			var response = ServicesAPIAuth.CheckToken(token);
 			if (response.StatusCode == HttpStatusCode.OK)
@@ -221,7 +221,7 @@ namespace WebApi.Controllers
 				httpResponse.Content.Headers.ContentDisposition.FileName = document.OriginalFileName;
 				httpResponse.Content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
-				var pmember = ServicesPMember.Get(1);
+				var pmember = authKey == null ? null : ServicesPMember.Get(authKey);
 				EntityConsumer consumer = new EntityConsumer();
 				consumer = ServicesConsumer.LoadFromKey(token);
 				if (pmember != null && pmember.PMemberId > 0)
