@@ -323,7 +323,8 @@ namespace WebApi.Controllers
 
                             // The CRM session is logged out on both the normal and the failing
                             // path. A failure in one record ends processing of the remaining
-                            // records, but the call still answers with the lines gathered so far.
+                            // records, and the call answers it as a server error with the lines
+                            // gathered so far.
                             if (apiEfficy != null)
                             {
                                 apiEfficy.Logout();
@@ -337,10 +338,9 @@ namespace WebApi.Controllers
                             }
 
                             EfficyService.WriteAlphaLog("unknown error", error: true, exception: ex, statusCode: HttpStatusCode.InternalServerError.ToString());
+                            return Json(new { StatusCode = HttpStatusCode.InternalServerError, result = result.ToString() });
                         }
                     }
-                    // OK is returned even when the inner catch swallowed an error. The result text
-                    // then lists only the records processed before the failure.
                     return Json(new { StatusCode = HttpStatusCode.OK.ToString(), result = result.ToString() });
                 }
                 else

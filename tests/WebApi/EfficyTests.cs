@@ -129,10 +129,15 @@ namespace Tests.WebApi
         }
 
         [Fact]
-        public void ABadTokenIsRefusedAndAContactWithoutEmailIsReported()
+        public void ABadTokenIsRefusedAContactWithoutEmailIsReportedAndARecordThatFailsIsAServerError()
         {
             Assert.Equal("Bad token", Efficy(Guid.NewGuid().ToString(), ("1001", "Create")));
             Assert.Equal("User with key :1003 has empty email", Efficy(Api.Token(), ("1003", "Create")));
+
+            // The contact's email is a member's with no account in the back office: the record fails.
+            Database.Scalar("INSERT INTO dbo.Member (email, fname, lname) VALUES ('marc.leroy@example.org', N'Marc', N'Leroy')");
+            var records = new JObject { ["records"] = new JArray(new JObject { ["key"] = "1004", ["operation"] = "Update" }) };
+            Assert.Equal(500, (int)Api.PostJson("api/Efficy", records, "Token", Api.Token())["StatusCode"]);
         }
     }
 }
