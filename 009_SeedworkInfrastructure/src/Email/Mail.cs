@@ -124,8 +124,8 @@ namespace Seedwork.Infrastructure.Email
 
         public void Envoi()
         {
-            // Preparation errors are thrown to the caller; only failures of Send itself are caught
-            // and logged below.
+            // Preparation errors are thrown to the caller; failures of Send itself are logged below,
+            // then thrown to the caller too.
             MailMessage mes = PrepareEmail();
             try
             {
@@ -134,7 +134,6 @@ namespace Seedwork.Infrastructure.Email
             }
             catch (Exception ex)
             {
-                // The exception is swallowed, so the caller is not told the message was not sent.
                 _log.WarnFormat("InvalidOperationException : erreur lors de l'envoi d'un email {0}", ex.Message);
                 if (ex.Data != null)
                 {
@@ -147,8 +146,8 @@ namespace Seedwork.Infrastructure.Email
                 _log.Warn("Stacktrace");
                 _log.Warn(ex.StackTrace);
 
-                // Webmasters are alerted only when the failure carries an inner exception; other
-                // failures are just logged.
+                // Webmasters are alerted only when the failure carries an inner exception; the
+                // caller is told of every failure.
                 if (ex.InnerException != null)
                 {
                     _log.Warn("Stacktrace inner exception");
@@ -156,6 +155,7 @@ namespace Seedwork.Infrastructure.Email
 
                     AlerteWebMasters(ex, "Erreur lors d'une tentaive d'envoie de mail");
                 }
+                throw;
             }
             finally
             {
